@@ -1,0 +1,28 @@
+using System;
+using System.Threading.Tasks;
+using Microsoft.Win32;
+using LocationLibrary;
+
+namespace LocationTool
+{
+    class Program
+    {
+        static int Main(string[] args)
+        {
+            string loc = string.Empty;
+            Location _location = new Location();
+            Task.Run(async () =>
+            {
+                loc = await _location.GetCurrentLocation();
+            }).Wait();
+
+            if (loc != string.Empty)
+            {
+                RegistryUnit.SetKeyValue(loc);
+                return 1;
+            }
+
+            return 0;
+        }
+    }
+}

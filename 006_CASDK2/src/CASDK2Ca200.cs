@@ -1,0 +1,221 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace CASDK2
+{
+    public class CASDK2Ca200 : IDisposable
+    {
+        private unsafe global::CASDK2Ca200* m_pImpl;
+
+        public unsafe void deleteInstance()
+        {
+            global::CASDK2Ca200* ptr = m_pImpl;
+            if (ptr != null)
+            {
+                global::CASDK2Ca200* ptr2 = ptr;
+                Module1.zd(ptr2);
+                Module1.delete((void*)ptr2, 8u);
+                m_pImpl = null;
+            }
+        }
+
+        public unsafe CASDK2Ca200()
+        {
+            global::CASDK2Ca200* TypeName = (global::CASDK2Ca200*)Module1.@new(8u);
+            bool flag = false;
+            global::CASDK2Ca200* pImpl;
+            try
+            {
+                if (TypeName != null)
+                {
+                    pImpl = Module1.zc(TypeName);
+                    flag = true;
+                }
+                else
+                {
+                    pImpl = null;
+                    flag = true;
+                }
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    Module1.delete((void*)TypeName, 8u);
+                }
+            }
+            m_pImpl = pImpl;
+        }
+
+        private unsafe void ReleaseImpl()
+        {
+            global::CASDK2Ca200* ptr = m_pImpl;
+            if (ptr != null)
+            {
+                global::CASDK2Ca200* ptr2 = ptr;
+                Module1.zd(ptr2);
+                Module1.delete((void*)ptr2, 8u);
+            }
+        }
+
+        public unsafe int AutoConnect()
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                result = Module1.ze(m_pImpl);
+            }
+            return result;
+        }
+
+        public unsafe int AutoDisconnect()
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                result = Module1.zi(m_pImpl);
+            }
+            return result;
+        }
+
+        public unsafe int SetConfiguration(int lNumber, string strConnecString,
+            long lPort, int lBaudRate, int lType)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else if (strConnecString == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strConnecString);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.zf(m_pImpl, lNumber, ptr, lPort, lBaudRate, lType);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int Disconnect(int lNumber)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                result = Module1.zj(m_pImpl, lNumber);
+            }
+            return result;
+        }
+
+        public unsafe int DisconnectAll()
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                result = Module1.zk(m_pImpl);
+            }
+            return result;
+        }
+
+        public unsafe int SetEthernetSetting(int lNumber, string strIpAddress)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else if (strIpAddress == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strIpAddress);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.zl(m_pImpl, lNumber, ptr);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int SetBluetoothSetting(int lNumber, string strBtMacAddress, string strBtName)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                sbyte* ptr;
+                sbyte* ptr2;
+
+                IntPtr hglobalAnsi2 = Marshal.StringToHGlobalAnsi(strBtMacAddress);
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtName);
+                ptr = (sbyte*)(void*)hglobalAnsi2;
+                ptr2 = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.zm(m_pImpl, lNumber, ptr, ptr2);
+                Marshal.FreeHGlobal(hglobalAnsi2);
+                Marshal.FreeHGlobal(hglobalAnsi);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int SetBluetoothSetting(int lNumber, string strBtMacAddress)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtMacAddress);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.zm(m_pImpl, lNumber, ptr);
+                Marshal.FreeHGlobal(hglobalAnsi);
+                result = val;
+            }
+            return result;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseImpl();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace CASDK2
+{
+    public class CASDK2CalculateFunctions
+    {
+        public static int SetFilterType(int lFilterType)
+        {
+            return Module1.zp(lFilterType);
+        }
+
+        public static int SetSamplingCondition(double fFrequency, uint n)
+        {
+            return Module1.zq(fFrequency, n);
+        }
+
+        public static int SetCutoffFrequency(double fFrequency)
+        {
+            return Module1.zr(fFrequency);
+        }
+
+        public static int SetCircuit(int lCircuit)
+        {
+            return Module1.zs(lCircuit);
+        }
+    }
+}

@@ -1,0 +1,661 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace CASDK2
+{
+    public class CASDK2Cas : IDisposable
+    {
+        private unsafe global::CASDK2Cas* m_pImpl;
+
+        [return: MarshalAs(UnmanagedType.U1)]
+        private unsafe bool checkInstance()
+        {
+            return m_pImpl == null;
+        }
+
+        public unsafe CASDK2Cas()
+        {
+            m_pImpl = null;
+        }
+
+        private void ReleaseImpl()
+        {
+        }
+
+        public unsafe global::CASDK2Cas* getImpl()
+        {
+            return m_pImpl;
+        }
+
+        public unsafe void setImpl(global::CASDK2Cas* ptr)
+        {
+            m_pImpl = ptr;
+        }
+
+        public unsafe int SendMsr()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aaa(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int ReceiveMsr()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aab(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int SetCaID(int lNumber, string strID)
+        {
+            global::CASDK2Cas* impl = m_pImpl;
+            int result;
+            if (impl == null)
+            {
+                result = 410;
+            }
+            else if (strID == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.aac(impl, lNumber, ptr);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int CalZero()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aad(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int put_SyncMode(int newVal1, double newVal2)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aae(ptr, newVal1, newVal2);
+            }
+            return result;
+        }
+
+        public unsafe int put_SyncMode(double newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aae(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_DisplayMode(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aaf(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_AveragingMode(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aag(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_BrightnessUnit(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aah(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_RemoteMode(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aai(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_ChannelNO(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aaj(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_ChannelID(string newVal)
+        {
+            global::CASDK2Cas* impl = m_pImpl;
+            int result;
+            if (impl == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(newVal);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.aak(impl, ptr);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int SetChannelID(string strID)
+        {
+            global::CASDK2Cas* impl = m_pImpl;
+            int result;
+            if (impl == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.aal(impl, ptr);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int Measure(int samplingNumber)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aam(ptr, samplingNumber);
+            }
+            return result;
+        }
+
+        public unsafe int Measure()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aam(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int put_ExtlTrgrMeasDelay(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aan(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int EnableExtlTrgrMeas(
+            [MarshalAs(UnmanagedType.U1)] bool bEnable,
+            [MarshalAs(UnmanagedType.U1)] bool bForceDisable)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aao(ptr, bEnable, bForceDisable);
+            }
+            return result;
+        }
+
+        public unsafe int SetJEITAFlickerParams(double fFrequency, int lSampleCountIndex)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aap(ptr, fFrequency, lSampleCountIndex);
+            }
+            return result;
+        }
+
+        public unsafe int SetJEITAFlickerParams(double fFrequency)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aap(ptr, fFrequency);
+            }
+            return result;
+        }
+
+        public unsafe int OpenShutterForProbes(int lProbeNo)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aaq(ptr, lProbeNo);
+            }
+            return result;
+        }
+
+        public unsafe int CloseShutterForProbes(int lProbeNo)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aar(ptr, lProbeNo);
+            }
+            return result;
+        }
+
+        public unsafe int SetBaudRate(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aas(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int SetCurrentFlickerSensitivityFactorProfile(int profile)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aat(ptr, profile);
+            }
+            return result;
+        }
+
+        public unsafe int SetFlickerSensitivityFactorAttribs(int profile, double startFrequency,
+            double endFrequency, double frequencyPitch, uint dataCount)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aau(ptr, profile, startFrequency, endFrequency, frequencyPitch, dataCount);
+            }
+            return result;
+        }
+
+        public unsafe int LoadFlickerSensitivityFactorFromFile(int profile, string strFileName)
+        {
+            global::CASDK2Cas* impl = m_pImpl;
+            int result;
+            if (impl == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                sbyte* ptr;
+                IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strFileName);
+                ptr = (sbyte*)(void*)hglobalAnsi;
+                int val = Module1.aaw(impl, profile, ptr);
+                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
+                result = val;
+            }
+            return result;
+        }
+
+        public unsafe int SetLEDDspMode(int lMode)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aax(ptr, lMode);
+            }
+            return result;
+        }
+
+        public unsafe int SetColorFlickerMeas(int lNewVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aay(ptr, lNewVal);
+            }
+            return result;
+        }
+
+        public unsafe int InitSettings()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aaz(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int put_NegativeValue(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.aba(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int SetMesSwitch(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abb(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int SetWaveformParams(int lSampleCountIndex, int lSamplingInterval, int lXYZSensor)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abc(ptr, lSampleCountIndex, lSamplingInterval, lXYZSensor);
+            }
+            return result;
+        }
+
+        public unsafe int SetWaveformConditionSwitch(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abd(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int SetWaveformFilterType(int lFilter)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abe(ptr, lFilter);
+            }
+            return result;
+        }
+
+        public unsafe int SetLPFCutoffFrequency(int lLowPassParam)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abf(ptr, lLowPassParam);
+            }
+            return result;
+        }
+
+        public unsafe int DetectEmissionFrequency()
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abg(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int DetectVSync(double newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abh(ptr, newVal);
+            }
+            return result;
+        }
+
+        public unsafe int put_IntegrationMode(int newVal1, int newVal2)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abi(ptr, newVal1, newVal2);
+            }
+            return result;
+        }
+
+        public unsafe int put_IntegrationMode(int newVal1)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abi(ptr, newVal1);
+            }
+            return result;
+        }
+
+        public unsafe int put_ExternalSignalVoltage(int newVal)
+        {
+            global::CASDK2Cas* ptr = m_pImpl;
+            int result;
+            if (ptr == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                result = Module1.abj(ptr, newVal);
+            }
+            return result;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseImpl();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace MonitorMicroKeyDetector
+{
+    public class MonitorDevInfo
+    {
+
+        public int ModelIndex;
+
+        public int UARTVersion;
+
+
+    }
+}

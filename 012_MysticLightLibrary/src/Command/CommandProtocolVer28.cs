@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using MysticLightLibrary.Interface;
+using System.Windows.Media;
+
+namespace MysticLightLibrary.Command
+{
+    // ----- Ver 28 指令 -----
+    class CommandProtocolVer28 : NuvotonCmdBase
+    {
+        // Header 編號
+        private const byte Header = 0x72;
+
+        // CORSAIR 模式 Option
+        private const byte CORSAIR_Opt2 = 0x00;
+        public byte CORSAIR_Opt1 = 0x00;
+
+        // command len
+        private const int commandlen = 168;
+
+        // 燈數
+        public override int LEDCount { get { return 9; } }
+
+        // 方向
+        public override LEDDirection Direction { get { return LEDDirection.LeftToRight; } }
+
+        // default color and method
+        public override Color DefaultColor { get { return Colors.Red; } }
+        public override LightingMode DefaultLightingMode { get { return LightingMode.Static; } }
+
+        #region Method
+
+        /// <summary>
+        /// 指令所代表的韌體編號
+        /// </summary>
+        public override NuvotonVer GetVersion()
+        {
+            return NuvotonVer.V28;
+        }
+#pragma warning restore 1591
+
+        /// <summary>
+        /// 指令
+        /// </summary>
+        /// <returns></returns>
+        public override byte[] GetLEDCommands()
+        {
+            return BuildCommandDates();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// 拿 Color Byte 數值清單
+        /// </summary>
+        /// <param name="lednumber"></param>
+        /// <returns></returns>
+        public override List<int> GetColorNumberByte(int lednumber)
+        {
+            var modeBledchain = (ModeB_TOP_DOWN_LEDNumberByte)lednumber;
+
+            CommandAttribute attribute = CommandAttribute.ExtractAttribute(modeBledchain);
+
+            return new List<int>() { attribute.Color_R_AttributeValue, attribute.Color_G_AttributeValue, attribute.Color_B_AttributeValue };
+        }
+
+        public byte Speed = 0x01;
+        public byte Brightness = 100;
+
+        #region REAR_Color
+        private byte[] TOP_UP_Color1 = new byte[3];
+        private byte[] TOP_UP_Color2 = new byte[3];
+
+        public List<LEDColor> TOP_UP_ColorList = new List<LEDColor>()
+        {
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+        };
+        #endregion
+
+        #region RGB_Color
+        private byte[] TOP_DOWN_Color1 = new byte[3];
+        private byte[] TOP_DOWN_Color2 = new byte[3];
+
+        public List<LEDColor> TOP_DOWN_ColorList = new List<LEDColor>()
+        {
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+            new LEDColor(){ R=0xff,G=0x00,B=0x00 },
+        };
+        #endregion
+
+        // Build Command (Ten To LED)
+        private byte[] BuildCommandDates()
+        {
+            return new byte[] {
+                //LED Position 1 - TOP_UP
+                Header,1,
+                TOP_UP_Color1[0], TOP_UP_Color1[1], TOP_UP_Color1[2],
+                Speed, Brightness,
+                TOP_UP_Color2[0], TOP_UP_Color2[1], TOP_UP_Color2[2],
+                CORSAIR_Opt1, CORSAIR_Opt2,
+
+                //LED Position 2 - TOP_DOWN
+                1,
+                TOP_DOWN_Color1[0], TOP_DOWN_Color1[1], TOP_DOWN_Color1[2],
+                Speed, Brightness,
+                TOP_DOWN_Color2[0], TOP_DOWN_Color2[1], TOP_DOWN_Color2[2],
+                CORSAIR_Opt1, CORSAIR_Opt2,
+
+                //LED color list
+                TOP_UP_ColorList[0].R,TOP_UP_ColorList[0].G,TOP_UP_ColorList[0].B,
+                TOP_UP_ColorList[1].R,TOP_UP_ColorList[1].G,TOP_UP_ColorList[1].B,
+                TOP_UP_ColorList[2].R,TOP_UP_ColorList[2].G,TOP_UP_ColorList[2].B,
+                TOP_UP_ColorList[3].R,TOP_UP_ColorList[3].G,TOP_UP_ColorList[3].B,
+                TOP_UP_ColorList[4].R,TOP_UP_ColorList[4].G,TOP_UP_ColorList[4].B,
+                TOP_UP_ColorList[5].R,TOP_UP_ColorList[5].G,TOP_UP_ColorList[5].B,
+                TOP_UP_ColorList[6].R,TOP_UP_ColorList[6].G,TOP_UP_ColorList[6].B,
+                TOP_UP_ColorList[7].R,TOP_UP_ColorList[7].G,TOP_UP_ColorList[7].B,
+                TOP_UP_ColorList[8].R,TOP_UP_ColorList[8].G,TOP_UP_ColorList[8].B,
+                TOP_UP_ColorList[9].R,TOP_UP_ColorList[9].G,TOP_UP_ColorList[9].B,
+                TOP_UP_ColorList[10].R,TOP_UP_ColorList[10].G,TOP_UP_ColorList[10].B,
+                TOP_UP_ColorList[11].R,TOP_UP_ColorList[11].G,TOP_UP_ColorList[11].B,
+                TOP_UP_ColorList[12].R,TOP_UP_ColorList[12].G,TOP_UP_ColorList[12].B,
+                TOP_UP_ColorList[13].R,TOP_UP_ColorList[13].G,TOP_UP_ColorList[13].B,
+                TOP_UP_ColorList[14].R,TOP_UP_ColorList[14].G,TOP_UP_ColorList[14].B,
+                TOP_UP_ColorList[15].R,TOP_UP_ColorList[15].G,TOP_UP_ColorList[15].B,
+                TOP_UP_ColorList[16].R,TOP_UP_ColorList[16].G,TOP_UP_ColorList[16].B,
+                TOP_UP_ColorList[17].R,TOP_UP_ColorList[17].G,TOP_UP_ColorList[17].B,
+                TOP_UP_ColorList[18].R,TOP_UP_ColorList[18].G,TOP_UP_ColorList[18].B,
+                TOP_UP_ColorList[19].R,TOP_UP_ColorList[19].G,TOP_UP_ColorList[19].B,
+                TOP_UP_ColorList[20].R,TOP_UP_ColorList[20].G,TOP_UP_ColorList[20].B,
+                TOP_UP_ColorList[21].R,TOP_UP_ColorList[21].G,TOP_UP_ColorList[21].B,
+                TOP_UP_ColorList[22].R,TOP_UP_ColorList[22].G,TOP_UP_ColorList[22].B,
+                TOP_UP_ColorList[23].R,TOP_UP_ColorList[23].G,TOP_UP_ColorList[23].B,
+                TOP_DOWN_ColorList[0].R,TOP_DOWN_ColorList[0].G,TOP_DOWN_ColorList[0].B,
+                TOP_DOWN_ColorList[1].R,TOP_DOWN_ColorList[1].G,TOP_DOWN_ColorList[1].B,
+                TOP_DOWN_ColorList[2].R,TOP_DOWN_ColorList[2].G,TOP_DOWN_ColorList[2].B,
+                TOP_DOWN_ColorList[3].R,TOP_DOWN_ColorList[3].G,TOP_DOWN_ColorList[3].B,
+                TOP_DOWN_ColorList[4].R,TOP_DOWN_ColorList[4].G,TOP_DOWN_ColorList[4].B,
+                TOP_DOWN_ColorList[5].R,TOP_DOWN_ColorList[5].G,TOP_DOWN_ColorList[5].B,
+                TOP_DOWN_ColorList[6].R,TOP_DOWN_ColorList[6].G,TOP_DOWN_ColorList[6].B,
+                TOP_DOWN_ColorList[7].R,TOP_DOWN_ColorList[7].G,TOP_DOWN_ColorList[7].B,
+                TOP_DOWN_ColorList[8].R,TOP_DOWN_ColorList[8].G,TOP_DOWN_ColorList[8].B,
+                TOP_DOWN_ColorList[9].R,TOP_DOWN_ColorList[9].G,TOP_DOWN_ColorList[9].B,
+                TOP_DOWN_ColorList[10].R,TOP_DOWN_ColorList[10].G,TOP_DOWN_ColorList[10].B,
+                TOP_DOWN_ColorList[11].R,TOP_DOWN_ColorList[11].G,TOP_DOWN_ColorList[11].B,
+                TOP_DOWN_ColorList[12].R,TOP_DOWN_ColorList[12].G,TOP_DOWN_ColorList[12].B,
+                TOP_DOWN_ColorList[13].R,TOP_DOWN_ColorList[13].G,TOP_DOWN_ColorList[13].B,
+                TOP_DOWN_ColorList[14].R,TOP_DOWN_ColorList[14].G,TOP_DOWN_ColorList[14].B,
+                TOP_DOWN_ColorList[15].R,TOP_DOWN_ColorList[15].G,TOP_DOWN_ColorList[15].B,
+                TOP_DOWN_ColorList[16].R,TOP_DOWN_ColorList[16].G,TOP_DOWN_ColorList[16].B,
+                TOP_DOWN_ColorList[17].R,TOP_DOWN_ColorList[17].G,TOP_DOWN_ColorList[17].B,
+                TOP_DOWN_ColorList[18].R,TOP_DOWN_ColorList[18].G,TOP_DOWN_ColorList[18].B,
+                TOP_DOWN_ColorList[19].R,TOP_DOWN_ColorList[19].G,TOP_DOWN_ColorList[19].B,
+                TOP_DOWN_ColorList[20].R,TOP_DOWN_ColorList[20].G,TOP_DOWN_ColorList[20].B,
+                TOP_DOWN_ColorList[21].R,TOP_DOWN_ColorList[21].G,TOP_DOWN_ColorList[21].B,
+                TOP_DOWN_ColorList[22].R,TOP_DOWN_ColorList[22].G,TOP_DOWN_ColorList[22].B,
+                TOP_DOWN_ColorList[23].R,TOP_DOWN_ColorList[23].G,TOP_DOWN_ColorList[23].B,
+
+                //Store to Flash
+                (byte)DefaultStoreToFlash
+                };
+        }
+
+        public struct LEDColor
+        {
+            // RGB
+            public byte R { get; set; }
+            public byte G { get; set; }
+            public byte B { get; set; }
+
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MysticLightLibrary.Command
+{
+    public enum MonitorType : int
+    {
+        Common = 0,
+        SupportGI = 1
+    }
+}

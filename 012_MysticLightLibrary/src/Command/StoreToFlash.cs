@@ -1,0 +1,8 @@
+namespace MysticLightLibrary.Command
+{
+    public enum StoreToFlash : byte
+    {
+        Disable = 0,
+        Enable = 1
+    }
+}
