@@ -41,7 +41,7 @@ namespace MysticLightLibrary
         {
             NativeMethod.SelectObject(m_hMemDC, m_OldObj);
             NativeMethod.DeleteObject(m_hMemBmp);
-            NativeMethod.DeleteObject(m_hMemDC);
+            NativeMethod.DeleteDC(m_hMemDC);
             NativeMethod.ReleaseDC(IntPtr.Zero, m_hDesktopDC);
 
             m_pMemBuffer = null;

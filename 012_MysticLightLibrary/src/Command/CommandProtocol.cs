@@ -179,7 +179,7 @@ namespace MysticLightLibrary.Command
 
         public override int GetLEDArea()
         {
-            return 4;
+            return 1;
         }
 
         public override List<byte[]> GetAdvanceLEDCommandList()
@@ -225,8 +225,8 @@ namespace MysticLightLibrary.Command
                                         Speed, // 速度
                                         Brightness , // 亮度
                                         ARGB_STRIP1_Color2[0],  // 7
-                                        ARGB_STRIP2_Color1[1],  // 8
-                                        ARGB_STRIP1_Color1[2],  // 9
+                                        ARGB_STRIP1_Color2[1],  // 8
+                                        ARGB_STRIP1_Color2[2],  // 9
                                         CORSAIR_Opt1,           // 10
                                         0x00,                   // 11
                                         0x00,                   // 12
@@ -237,8 +237,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 17
                                         0x00,                   // 18
                                         ARGB_STRIP2_Color2[0],  // 19
-                                        ARGB_STRIP2_Color1[1],  // 20
-                                        ARGB_STRIP1_Color1[2],  // 21
+                                        ARGB_STRIP2_Color2[1],  // 20
+                                        ARGB_STRIP2_Color2[2],  // 21
                                         CORSAIR_Opt1,           // 22
                                         0x00,                   // 23
                                         0x00,                   // 24
@@ -249,8 +249,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 29
                                         0x00,                   // 30
                                         ARGB_STRIP3_Color2[0],  // 31
-                                        ARGB_STRIP2_Color1[1],  // 32
-                                        ARGB_STRIP1_Color1[2],  // 33
+                                        ARGB_STRIP3_Color2[1],  // 32
+                                        ARGB_STRIP3_Color2[2],  // 33
                                         CORSAIR_Opt1,           // 34
                                         0x00,                   // 35
                                         0x00,                   // 36
@@ -261,8 +261,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 41
                                         0x00,                   // 42
                                         ARGB_STRIP4_Color2[0],  // 43
-                                        ARGB_STRIP2_Color1[1],  // 44
-                                        ARGB_STRIP1_Color1[2],  // 45
+                                        ARGB_STRIP4_Color2[1],  // 44
+                                        ARGB_STRIP4_Color2[2],  // 45
                                         CORSAIR_Opt1,           // 46
                                         0x00,                   // 47
                                         0x00,                   // 48
@@ -273,8 +273,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 53
                                         0x00,                   // 54
                                         ARGB_STRIP5_Color2[0],  // 55
-                                        ARGB_STRIP2_Color1[1],  // 56
-                                        ARGB_STRIP1_Color1[2],  // 57
+                                        ARGB_STRIP5_Color2[1],  // 56
+                                        ARGB_STRIP5_Color2[2],  // 57
                                         CORSAIR_Opt1,           // 58
                                         0x00,                   // 59
                                         0x00,                   // 60
@@ -285,8 +285,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 65
                                         0x00,                   // 66
                                         ARGB_STRIP6_Color2[0],  // 67
-                                        ARGB_STRIP2_Color1[1],  // 68
-                                        ARGB_STRIP1_Color1[2],  // 69
+                                        ARGB_STRIP6_Color2[1],  // 68
+                                        ARGB_STRIP6_Color2[2],  // 69
                                         CORSAIR_Opt1,           // 70
                                         0x00,                   // 71
                                         0x00,                   // 72
@@ -297,8 +297,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 77
                                         0x00,                   // 78
                                         ARGB_STRIP7_Color2[0],  // 79
-                                        ARGB_STRIP2_Color1[1],  // 80
-                                        ARGB_STRIP1_Color1[2],  // 81
+                                        ARGB_STRIP7_Color2[1],  // 80
+                                        ARGB_STRIP7_Color2[2],  // 81
                                         CORSAIR_Opt1,           // 82
                                         0x00,                   // 83
                                         0x00,                   // 84
@@ -309,8 +309,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 89
                                         0x00,                   // 90
                                         ARGB_STRIP8_Color2[0],  // 91
-                                        ARGB_STRIP2_Color1[1],  // 92
-                                        ARGB_STRIP1_Color1[2],  // 93
+                                        ARGB_STRIP8_Color2[1],  // 92
+                                        ARGB_STRIP8_Color2[2],  // 93
                                         CORSAIR_Opt1,           // 94
                                         0x00,                   // 95
                                         0x00,                   // 96
@@ -321,8 +321,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 101
                                         0x00,                   // 102
                                         ARGB_STRIP9_Color2[0],  // 103
-                                        ARGB_STRIP2_Color1[1],  // 104
-                                        ARGB_STRIP1_Color1[2],  // 105
+                                        ARGB_STRIP9_Color2[1],  // 104
+                                        ARGB_STRIP9_Color2[2],  // 105
                                         CORSAIR_Opt1,           // 106
                                         0x00,                   // 107
                                         0x00,                   // 108
@@ -333,8 +333,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 113
                                         0x00,                   // 114
                                         ARGB_STRIP10_Color2[0],  // 115
-                                        ARGB_STRIP2_Color1[1],  // 116
-                                        ARGB_STRIP1_Color1[2],  // 117
+                                        ARGB_STRIP10_Color2[1],  // 116
+                                        ARGB_STRIP10_Color2[2],  // 117
                                         CORSAIR_Opt1,           // 118
                                         0x00, // 119
                                         0x00, // 120
@@ -600,8 +600,8 @@ namespace MysticLightLibrary.Command
                                         Speed, // 速度
                                         Brightness , // 亮度
                                         ARGB_STRIP1_Color2[0],  // 7
-                                        ARGB_STRIP2_Color1[1],  // 8
-                                        ARGB_STRIP1_Color1[2],  // 9
+                                        ARGB_STRIP1_Color2[1],  // 8
+                                        ARGB_STRIP1_Color2[2],  // 9
                                         CORSAIR_Opt1,           // 10
                                         0x00,                   // 11
                                         0x00,                   // 12
@@ -612,8 +612,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 17
                                         0x00,                   // 18
                                         ARGB_STRIP2_Color2[0],  // 19
-                                        ARGB_STRIP2_Color1[1],  // 20
-                                        ARGB_STRIP1_Color1[2],  // 21
+                                        ARGB_STRIP2_Color2[1],  // 20
+                                        ARGB_STRIP2_Color2[2],  // 21
                                         CORSAIR_Opt1,           // 22
                                         0x00,                   // 23
                                         0x00,                   // 24
@@ -624,8 +624,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 29
                                         0x00,                   // 30
                                         ARGB_STRIP3_Color2[0],  // 31
-                                        ARGB_STRIP2_Color1[1],  // 32
-                                        ARGB_STRIP1_Color1[2],  // 33
+                                        ARGB_STRIP3_Color2[1],  // 32
+                                        ARGB_STRIP3_Color2[2],  // 33
                                         CORSAIR_Opt1,           // 34
                                         0x00,                   // 35
                                         0x00,                   // 36
@@ -636,8 +636,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 41
                                         0x00,                   // 42
                                         ARGB_STRIP4_Color2[0],  // 43
-                                        ARGB_STRIP2_Color1[1],  // 44
-                                        ARGB_STRIP1_Color1[2],  // 45
+                                        ARGB_STRIP4_Color2[1],  // 44
+                                        ARGB_STRIP4_Color2[2],  // 45
                                         CORSAIR_Opt1,           // 46
                                         0x00,                   // 47
                                         0x00,                   // 48
@@ -648,8 +648,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 53
                                         0x00,                   // 54
                                         ARGB_STRIP5_Color2[0],  // 55
-                                        ARGB_STRIP2_Color1[1],  // 56
-                                        ARGB_STRIP1_Color1[2],  // 57
+                                        ARGB_STRIP5_Color2[1],  // 56
+                                        ARGB_STRIP5_Color2[2],  // 57
                                         CORSAIR_Opt1,           // 58
                                         0x00,                   // 59
                                         0x00,                   // 60
@@ -660,8 +660,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 65
                                         0x00,                   // 66
                                         ARGB_STRIP6_Color2[0],  // 67
-                                        ARGB_STRIP2_Color1[1],  // 68
-                                        ARGB_STRIP1_Color1[2],  // 69
+                                        ARGB_STRIP6_Color2[1],  // 68
+                                        ARGB_STRIP6_Color2[2],  // 69
                                         CORSAIR_Opt1,           // 70
                                         0x00,                   // 71
                                         0x00,                   // 72
@@ -672,8 +672,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 77
                                         0x00,                   // 78
                                         ARGB_STRIP7_Color2[0],  // 79
-                                        ARGB_STRIP2_Color1[1],  // 80
-                                        ARGB_STRIP1_Color1[2],  // 81
+                                        ARGB_STRIP7_Color2[1],  // 80
+                                        ARGB_STRIP7_Color2[2],  // 81
                                         CORSAIR_Opt1,           // 82
                                         0x00,                   // 83
                                         0x00,                   // 84
@@ -684,8 +684,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 89
                                         0x00,                   // 90
                                         ARGB_STRIP8_Color2[0],  // 91
-                                        ARGB_STRIP2_Color1[1],  // 92
-                                        ARGB_STRIP1_Color1[2],  // 93
+                                        ARGB_STRIP8_Color2[1],  // 92
+                                        ARGB_STRIP8_Color2[2],  // 93
                                         CORSAIR_Opt1,           // 94
                                         0x00,                   // 95
                                         0x00,                   // 96
@@ -696,8 +696,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 101
                                         0x00,                   // 102
                                         ARGB_STRIP9_Color2[0],  // 103
-                                        ARGB_STRIP2_Color1[1],  // 104
-                                        ARGB_STRIP1_Color1[2],  // 105
+                                        ARGB_STRIP9_Color2[1],  // 104
+                                        ARGB_STRIP9_Color2[2],  // 105
                                         CORSAIR_Opt1,           // 106
                                         0x00,                   // 107
                                         0x00,                   // 108
@@ -708,8 +708,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 113
                                         0x00,                   // 114
                                         ARGB_STRIP10_Color2[0],  // 115
-                                        ARGB_STRIP2_Color1[1],  // 116
-                                        ARGB_STRIP1_Color1[2],  // 117
+                                        ARGB_STRIP10_Color2[1],  // 116
+                                        ARGB_STRIP10_Color2[2],  // 117
                                         CORSAIR_Opt1,           // 118
                                         0x00, // 119
                                         0x00, // 120
@@ -920,8 +920,8 @@ namespace MysticLightLibrary.Command
                                         Speed, // 速度
                                         Brightness , // 亮度
                                         ARGB_STRIP1_Color2[0],  // 7
-                                        ARGB_STRIP2_Color1[1],  // 8
-                                        ARGB_STRIP1_Color1[2],  // 9
+                                        ARGB_STRIP1_Color2[1],  // 8
+                                        ARGB_STRIP1_Color2[2],  // 9
                                         CORSAIR_Opt1,           // 10
                                         0x00,                   // 11
                                         0x00,                   // 12
@@ -932,8 +932,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 17
                                         0x00,                   // 18
                                         ARGB_STRIP2_Color2[0],  // 19
-                                        ARGB_STRIP2_Color1[1],  // 20
-                                        ARGB_STRIP1_Color1[2],  // 21
+                                        ARGB_STRIP2_Color2[1],  // 20
+                                        ARGB_STRIP2_Color2[2],  // 21
                                         CORSAIR_Opt1,           // 22
                                         0x00,                   // 23
                                         0x00,                   // 24
@@ -944,8 +944,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 29
                                         0x00,                   // 30
                                         ARGB_STRIP3_Color2[0],  // 31
-                                        ARGB_STRIP2_Color1[1],  // 32
-                                        ARGB_STRIP1_Color1[2],  // 33
+                                        ARGB_STRIP3_Color2[1],  // 32
+                                        ARGB_STRIP3_Color2[2],  // 33
                                         CORSAIR_Opt1,           // 34
                                         0x00,                   // 35
                                         0x00,                   // 36
@@ -956,8 +956,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 41
                                         0x00,                   // 42
                                         ARGB_STRIP4_Color2[0],  // 43
-                                        ARGB_STRIP2_Color1[1],  // 44
-                                        ARGB_STRIP1_Color1[2],  // 45
+                                        ARGB_STRIP4_Color2[1],  // 44
+                                        ARGB_STRIP4_Color2[2],  // 45
                                         CORSAIR_Opt1,           // 46
                                         0x00,                   // 47
                                         0x00,                   // 48
@@ -968,8 +968,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 53
                                         0x00,                   // 54
                                         ARGB_STRIP5_Color2[0],  // 55
-                                        ARGB_STRIP2_Color1[1],  // 56
-                                        ARGB_STRIP1_Color1[2],  // 57
+                                        ARGB_STRIP5_Color2[1],  // 56
+                                        ARGB_STRIP5_Color2[2],  // 57
                                         CORSAIR_Opt1,           // 58
                                         0x00,                   // 59
                                         0x00,                   // 60
@@ -980,8 +980,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 65
                                         0x00,                   // 66
                                         ARGB_STRIP6_Color2[0],  // 67
-                                        ARGB_STRIP2_Color1[1],  // 68
-                                        ARGB_STRIP1_Color1[2],  // 69
+                                        ARGB_STRIP6_Color2[1],  // 68
+                                        ARGB_STRIP6_Color2[2],  // 69
                                         CORSAIR_Opt1,           // 70
                                         0x00,                   // 71
                                         0x00,                   // 72
@@ -992,8 +992,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 77
                                         0x00,                   // 78
                                         ARGB_STRIP7_Color2[0],  // 79
-                                        ARGB_STRIP2_Color1[1],  // 80
-                                        ARGB_STRIP1_Color1[2],  // 81
+                                        ARGB_STRIP7_Color2[1],  // 80
+                                        ARGB_STRIP7_Color2[2],  // 81
                                         CORSAIR_Opt1,           // 82
                                         0x00,                   // 83
                                         0x00,                   // 84
@@ -1004,8 +1004,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 89
                                         0x00,                   // 90
                                         ARGB_STRIP8_Color2[0],  // 91
-                                        ARGB_STRIP2_Color1[1],  // 92
-                                        ARGB_STRIP1_Color1[2],  // 93
+                                        ARGB_STRIP8_Color2[1],  // 92
+                                        ARGB_STRIP8_Color2[2],  // 93
                                         CORSAIR_Opt1,           // 94
                                         0x00,                   // 95
                                         0x00,                   // 96
@@ -1016,8 +1016,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 101
                                         0x00,                   // 102
                                         ARGB_STRIP9_Color2[0],  // 103
-                                        ARGB_STRIP2_Color1[1],  // 104
-                                        ARGB_STRIP1_Color1[2],  // 105
+                                        ARGB_STRIP9_Color2[1],  // 104
+                                        ARGB_STRIP9_Color2[2],  // 105
                                         CORSAIR_Opt1,           // 106
                                         0x00,                   // 107
                                         0x00,                   // 108
@@ -1028,8 +1028,8 @@ namespace MysticLightLibrary.Command
                                         0x00,                   // 113
                                         0x00,                   // 114
                                         ARGB_STRIP10_Color2[0],  // 115
-                                        ARGB_STRIP2_Color1[1],  // 116
-                                        ARGB_STRIP1_Color1[2],  // 117
+                                        ARGB_STRIP10_Color2[1],  // 116
+                                        ARGB_STRIP10_Color2[2],  // 117
                                         CORSAIR_Opt1,           // 118
                                         0x00, // 119
                                         0x00, // 120

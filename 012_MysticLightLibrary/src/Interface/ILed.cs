@@ -37,6 +37,6 @@ namespace MysticLightLibrary.Interface
     #region Types
     public enum LEDChip : int { None = 0, Nuvoton = 1 }
     public enum SwitchState : int { Previous = 0, Next = 1 }
-    public enum LEDDirection : int { RightToLeft = 0, LeftToRight = 1, UpToDown = 2, Circle = 3 }
+    public enum LEDDirection : int { RightToLeft = 0, LeftToRight = 1, UpToDown = 2, Circle = 3, Ctype = 4 }
     #endregion
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace MysticLightLibrary
+namespace MonitorControlLibrary.Helper
 {
     public class MonitorHelper
     {
