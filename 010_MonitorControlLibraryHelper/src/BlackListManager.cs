@@ -45,7 +45,7 @@ namespace MonitorControlLibrary.Helper
         {
             foreach (string s in blackList)
             {
-                if (name.IndexOf(s.ToLowerInvariant()) >= 0)
+                if (name.ToLowerInvariant().IndexOf(s.ToLowerInvariant()) >= 0)
                     return true;
             }
             return false;

@@ -16,6 +16,7 @@ namespace MonitorControlLibrary.Helper
         private static object lockObj = new object();
         private static bool IsDeviceDetected = false;
         private static List<String> DeviceName = new List<String>();
+        private static List<String> DevicePath = new List<String>();
         private static int DeviceCount = 0;
         private static int tempNumber = 0;
         private static object lockCountObj = new object();
@@ -67,6 +68,11 @@ namespace MonitorControlLibrary.Helper
             return DeviceName;
         }
 
+        public static List<String> GetDevicePath()
+        {
+            return DevicePath;
+        }
+
         public static int GetDeviceCount()
         {
             return DeviceCount;
@@ -91,6 +97,7 @@ namespace MonitorControlLibrary.Helper
 
             if (DeviceName.Count > 0)
                 DeviceName.Clear();
+            DevicePath.Clear();
 
             if (list == null || list.Count == 0)
                 return false;
@@ -103,6 +110,7 @@ namespace MonitorControlLibrary.Helper
                     {
                         ++tempNumber;
                         DeviceName.Add(supportDev);
+                        DevicePath.Add(device);
                         break;
                     }
                 }

@@ -1,5 +1,6 @@
 using MonitorControlLibrary.Interface;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace MonitorControlLibrary
 {
@@ -29,7 +30,7 @@ namespace MonitorControlLibrary
 
         public static IMonitor newInstance()
         {
-            curMonitorType = InitMonitorType(Helper.MonitorHelper.GetDeviceName());
+            curMonitorType = InitMonitorType(Helper.MonitorHelper.GetDeviceName().FirstOrDefault() ?? string.Empty);
 
             MonitorType t = GetMonitorType();
             if (t == MonitorType.Nuvoton)
@@ -132,6 +133,56 @@ namespace MonitorControlLibrary
             MAG281URV = 81,
             MPG273CQR_QD = 82,
             MPG321UR_QD_Xbox_Edition = 83,
+            MPG275CQRXF = 84,
+            MPG325CQRXF = 85,
+            MPG345CQR_QD = 86,
+            MPG274URF_QD = 87,
+            MPG271QRX_QD_OLED = 88,
+            MPG321URX_QD_OLED = 89,
+            MPG341CQPX_QD_OLED = 90,
+            MAG274QRF_QD_E2_MH = 91,
+            MAG275CQRF_QD_E2 = 92,
+            MAG325CQRF_QD_E2 = 93,
+            MPG491CQPX_QD_OLED = 94,
+            MPG321CURX_QD_OLED = 95,
+            MPG322URX_QD_OLED = 96,
+            MPG272URX_QD_OLED = 97,
+            MPG321URXW_QD_OLED = 98,
+            MPG274URDFWE16M = 99,
+            MAG273CQR = 100,
+            MAG401QR = 101,
+            MAG275CQRXF = 102,
+            MAG325CQRXF = 103,
+            MAG323UPF = 104,
+            MAG274UPF = 105,
+            MAG322UPF = 106,
+            MAG272URDFE16 = 107,
+            MPG242RX60N = 108,
+            MAG322URDFE16 = 109,
+            MPG346CQRFX24 = 110,
+            MAG274QRF_QD_E2 = 111,
+            MEG342C_QD_OLED = 112,
+            MAG321QR_QD = 113,
+            MAG325CQRF_QD = 114,
+            MAG275CQRF_QD = 115,
+            MAG341CQP_QD_OLED = 116,
+            MPG491CQP_QD_OLED = 117,
+            PDS27UD = 118,
+            PDS31UD = 119,
+            PDS32UD = 120,
+            PDS49DC = 121,
+            PDS49DC_FastScanRate = 122,
+            VDS28UD = 123,
+            VDS28UD2 = 124,
+            E42Q8U = 125,
+            E42Q8U2 = 126,
+            E42Q8U_GTG180 = 127,
+            E42Q9U = 128,
+            E42Q9U_FastScanRate = 129,
+            E42Q11P = 130,
+            PDS34Q10U = 131,
+            PDS34Q10U_FastScanRate = 132,
+            VDS32UD2 = 133,
         }
 
 
