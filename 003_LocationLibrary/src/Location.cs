@@ -1,5 +1,6 @@
 using Windows.Devices.Geolocation;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 
 namespace LocationLibrary
@@ -17,7 +18,7 @@ namespace LocationLibrary
 
                 var geoPosition = position.Coordinate.Point.Position;
 
-                result = string.Format("lat={0}&lon={1}", geoPosition.Latitude, geoPosition.Longitude);
+                result = string.Format(CultureInfo.InvariantCulture, "lat={0}&lon={1}", geoPosition.Latitude, geoPosition.Longitude);
             }
             catch(Exception ex) { }
             return result;
