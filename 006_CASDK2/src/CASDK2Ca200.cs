@@ -55,6 +55,7 @@ namespace CASDK2
                 global::CASDK2Ca200* ptr2 = ptr;
                 Module1.zd(ptr2);
                 Module1.delete((void*)ptr2, 8u);
+                m_pImpl = null;
             }
         }
 
@@ -68,6 +69,46 @@ namespace CASDK2
             else
             {
                 result = Module1.ze(m_pImpl);
+            }
+            return result;
+        }
+
+        public unsafe int get_Cas(CASDK2Cas pVal)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else if (pVal == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                global::CASDK2Cas* ptr = null;
+                result = Module1.zg(m_pImpl, &ptr);
+                pVal.setImpl(ptr);
+            }
+            return result;
+        }
+
+        public unsafe int get_SingleCa(int lNumber, CASDK2Ca pVal)
+        {
+            int result;
+            if (!GlobalFunctions.CASDK2_CheckVersions())
+            {
+                result = 240;
+            }
+            else if (pVal == null)
+            {
+                result = 410;
+            }
+            else
+            {
+                global::CASDK2Ca* ptr = null;
+                result = Module1.zh(m_pImpl, lNumber, &ptr);
+                pVal.setImpl(ptr);
             }
             return result;
         }
