@@ -32,8 +32,7 @@ namespace FaceRecognitionLibrary
                 {
                     try
                     {
-                        var fileInfo = new FileInfo(filepath);
-                        _cache.Add(fileInfo.Name.Replace(fileInfo.Extension, ""), File.ReadAllBytes(filepath));
+                        _cache.Add(Path.GetFileNameWithoutExtension(filepath), File.ReadAllBytes(filepath));
                     }
                     catch { }
                 }
