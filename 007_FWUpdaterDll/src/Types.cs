@@ -12,6 +12,15 @@ namespace FWUpdaterDll
         ColorTemperature = 5
     }
 
+    /// <summary>
+    /// 一個 port 的 EDID 檔案：Backup Function Type 與 OpenEDIDFile 傳回的資料
+    /// </summary>
+    public class PortInfo
+    {
+        public BackupFuncType Type { get; set; }
+        public IntPtr DataPtr { get; set; }
+    }
+
     public enum DeviceUpdateFunction
     {
         None = 0,
@@ -87,7 +96,12 @@ namespace FWUpdaterDll
         /// <summary>
         /// 只燒錄FW: 是
         /// </summary>
-        UpdateFW
+        UpdateFW,
+
+        /// <summary>
+        /// 只燒錄FW，不備份EDID與色溫、不帶 setting
+        /// </summary>
+        UpdateFWWithoutBackupAndSetting
     }
     #endregion
 }

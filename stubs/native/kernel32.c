@@ -1,11 +1,16 @@
 /* Stand-in for Windows' kernel32.dll, shared by every part: only the functions the parts call.
+ * Libraries: LoadLibrary("Name.dll") loads the stand-in libName.so that lies beside this library
+ * and gives a small handle, as the parts keep it in an int; GetProcAddress and FreeLibrary use it.
  * Files: CreateFile opens the stand-in monitors of monitor.h by their HID path; WriteFile takes
  * one OSD frame (report ID 0 + the 11 bytes of CommandBytesFormat) and ReadFile gives the answer.
  * The monitor keeps every value written to it; a value never written reads as its start value:
  * model index STUB_MONITOR_MODEL (default 44), UART version STUB_MONITOR_UART (default 56),
  * EDID serial STUB_MONITOR_SN (default "SN001"), current mode STUB_MONITOR_MODE (two digits,
  * group then mode; default "00"), every other value 0. */
+#define _GNU_SOURCE
+#include <dlfcn.h>
 #include <errno.h>
+#include <strings.h>
 #include <stdlib.h>
 #include <stdio.h>
 #include <string.h>
@@ -105,4 +110,51 @@ int ReadFile(void *handle, unsigned char *buffer, unsigned int length, unsigned 
 int GetLastError(void)
 {
     return errno;
+}
+
+static void *libraries[64];
+
+int LoadLibrary(const char *name)
+{
+    Dl_info self;
+    char path[4096], base[256];
+    const char *file = name;
+    for (const char *p = name; *p; p++)
+        if (*p == '\\' || *p == '/')
+            file = p + 1;
+    snprintf(base, sizeof base, "%s", file);
+    size_t len = strlen(base);
+    if (len > 4 && strcasecmp(base + len - 4, ".dll") == 0)
+        base[len - 4] = 0;
+    if (!dladdr((void *)LoadLibrary, &self))
+        return 0;
+    snprintf(path, sizeof path, "%s", self.dli_fname);
+    char *slash = strrchr(path, '/');
+    snprintf(slash ? slash + 1 : path, sizeof path - (slash ? slash + 1 - path : 0), "lib%s.so", base);
+    void *library = dlopen(path, RTLD_NOW);
+    if (!library) {
+        errno = 126; /* ERROR_MOD_NOT_FOUND */
+        return 0;
+    }
+    for (int i = 0; i < 64; i++)
+        if (!libraries[i]) {
+            libraries[i] = library;
+            return i + 1;
+        }
+    dlclose(library);
+    return 0;
+}
+
+void *GetProcAddress(int module, const char *name)
+{
+    return module > 0 && module <= 64 && libraries[module - 1] ? dlsym(libraries[module - 1], name) : NULL;
+}
+
+int FreeLibrary(int module)
+{
+    if (module <= 0 || module > 64 || !libraries[module - 1])
+        return 0;
+    dlclose(libraries[module - 1]);
+    libraries[module - 1] = NULL;
+    return 1;
 }

@@ -87,6 +87,7 @@ namespace FWUpdaterDll.Device
                 case UpdateType.UpdateFWAndEDIDWithBackupColor: return this.UpdateFWAndEDIDWithBackupColor(hwnd, bufferPtr, index, EDIDFiles, setting);
                 case UpdateType.UpdateFWWithBackupEDIDAndColor: return this.UpdateFWWithBackupEDIDAndColor(hwnd, bufferPtr, index, setting, backupSelection);
                 case UpdateType.UpdateEDID: return this.UpdateEDID(hwnd, index, EDIDFiles, setting);
+                case UpdateType.UpdateFW: return this.UpdateFWWithBackupEDIDAndColor(hwnd, bufferPtr, index, setting, backupSelection);
                 default: return UpdatedStatus.Fail;
             }
         }

@@ -63,7 +63,7 @@ namespace FWUpdaterDll.Device
                 return false;
         }
 		
-        public IntPtr OpenFile(string path, byte model, int index)
+        public IntPtr OpenFile(string path, byte model)
         {
             curPath = path;
 

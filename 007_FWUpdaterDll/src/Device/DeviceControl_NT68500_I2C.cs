@@ -134,7 +134,7 @@ namespace FWUpdaterDll.Device
         /// <returns>
         /// buffer pointer
         /// </returns>
-        public IntPtr OpenFile(string path, byte model, int index)
+        public IntPtr OpenFile(string path, byte model)
         {            
             IntPtr buffer = IntPtr.Zero;
             buffer = nuvoton.OpenFW(path, model);

@@ -331,7 +331,7 @@ namespace FWUpdaterDll.Device
             isSuccess = GetScalerFWFilePanelName(path, out pNameFile);
             if (isSuccess == 0) return false;
 
-            if((modelIndex == modelIndex_file)) 
+            if (modelIndex == modelIndex_file && (string.IsNullOrEmpty(panelName) || panelName == pNameFile))
                 return true;
             else
                 return false;

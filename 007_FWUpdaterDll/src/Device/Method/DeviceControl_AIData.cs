@@ -59,7 +59,7 @@ namespace FWUpdaterDll.Device.Method
             }
             return false;
         }
-        public IntPtr OpenFile(string path, byte model, int index)
+        public IntPtr OpenFile(string path, byte model)
         {
             IntPtr bufferPtr = IntPtr.Zero;
             return nuvoton.OpenFW(path, model);            

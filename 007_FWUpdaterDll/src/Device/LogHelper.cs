@@ -1,0 +1,10 @@
+namespace FWUpdaterDll.Device
+{
+    internal class LogHelper
+    {
+        public static void Log(string logMessage)
+        {
+            System.Diagnostics.Debug.WriteLine(logMessage);
+        }
+    }
+}
