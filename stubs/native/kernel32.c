@@ -1,4 +1,5 @@
 /* Stand-in for Windows' kernel32.dll, shared by every part: only the functions the parts call.
+ * Errors: FormatMessage gives "System error N.".
  * Libraries: LoadLibrary("Name.dll") loads the stand-in libName.so that lies beside this library
  * and gives a small handle, as the parts keep it in an int; GetProcAddress and FreeLibrary use it.
  * Files: CreateFile opens the stand-in monitors of monitor.h by their HID path; WriteFile takes
@@ -157,4 +158,22 @@ int FreeLibrary(int module)
     dlclose(libraries[module - 1]);
     libraries[module - 1] = NULL;
     return 1;
+}
+
+#define FORMAT_MESSAGE_ALLOCATE_BUFFER 0x00000100
+
+/* Formats the text of a system error number. */
+unsigned int FormatMessage(unsigned int flags, const void *source, unsigned int id, unsigned int language,
+                           char **buffer, unsigned int size, void *arguments)
+{
+    char text[64];
+    int length = snprintf(text, sizeof text, "System error %u.", id);
+    if (flags & FORMAT_MESSAGE_ALLOCATE_BUFFER) {
+        *buffer = strdup(text);
+        return *buffer ? (unsigned int)length : 0;
+    }
+    if (size <= (unsigned int)length)
+        return 0;
+    memcpy(buffer, text, length + 1);
+    return (unsigned int)length;
 }

@@ -45,7 +45,7 @@ namespace GamingOSDLiteLibrary.Display
         public static event EventHandler OnSet;
 
         private const double baseDPI = 96;
-        public static int lastDPI = 0;
+        public static int lastDPI = -1;
 
         public static void SetDPI(int dpi)
         {
@@ -529,7 +529,7 @@ namespace GamingOSDLiteLibrary.Display
                 Index = idx,
                 Width = (int)mode.dmPelsWidth,
                 Height = (int)mode.dmPelsHeight,
-                Orientation = (Orientation)mode.dmDisplayOrientation,
+                Orientation = (RotateMode)mode.dmDisplayOrientation,
                 BitCount = (int)mode.dmBitsPerPel,
                 Frequency = (int)mode.dmDisplayFrequency,
                 DeviceName = devName,

@@ -16,7 +16,7 @@ namespace GamingOSDLiteLibrary.Display
         public int Index { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
-        public Orientation Orientation { get; set; }
+        public DisplayManager.RotateMode Orientation { get; set; }
         public int BitCount { get; set; }
         public int Frequency { get; set; }
         public int Flag { get; set; }
