@@ -31,6 +31,11 @@ namespace OLEDCareLibrary
         /// <summary>
         /// 10分鐘稍後再執行
         /// </summary>
-        ResultMsgFormPopup_Later = 0x135d //4957
+        ResultMsgFormPopup_Later = 0x135d, //4957
+
+        /// <summary>
+        /// 提示視窗未經選擇即關閉
+        /// </summary>
+        ResultMsgFormPopup_AutoHide = 0x135e //4958
     }
 }

@@ -150,45 +150,45 @@ namespace OSDPopupHandler
         {
             switch (info.Type)
             {
-                case OLEDCareEventType.MANUAL_SHORT_TIME_FROM_UI:
-                case OLEDCareEventType.MANUAL_LONG_TIME_FROM_UI:
-                    if (info.Result == 1 || info.Result == 3)
-                        return OLEDEventMessage.HotkeyClickOk;
-                    else if (info.Result == 2)
-                        return OLEDEventMessage.HotkeyClickCancel;
-                    return OLEDEventMessage.PopupPromptAutoHide;
+                case OLEDCareEventType.ManualShortTime_FromUI:
+                case OLEDCareEventType.ManualLongTime_FromUI:
+                    if (info.Result == 2 || info.Result == 3)
+                        return OLEDEventMessage.ResultMsgFormPopup_Execute;
+                    else if (info.Result == 1)
+                        return OLEDEventMessage.ResultMsgFormPopup_Cancel;
+                    return OLEDEventMessage.ResultMsgFormPopup_AutoHide;
 
-                case OLEDCareEventType.MANUAL_SHORT_TIME:
-                case OLEDCareEventType.MANUAL_LONG_TIME:
-                case OLEDCareEventType.MANUAL_SHORT_TIME_POWERBUTTON_CANCEL:
-                case OLEDCareEventType.MANUAL_LONG_TIME_POWERBUTTON_CANCEL:
-                    if (info.Result == 1 || info.Result == 3)
-                        return OLEDEventMessage.HotkeyClickOk;
-                    else if (info.Result == 2)
-                        return OLEDEventMessage.HotkeyClickCancel;
-                    return OLEDEventMessage.PopupPromptAutoHide;
+                case OLEDCareEventType.ShortTime:
+                case OLEDCareEventType.LongTime:
+                case OLEDCareEventType.AutoShortTimePowerButtonCancel:
+                case OLEDCareEventType.AutoLongTimePowerButtonCancel:
+                    if (info.Result == 2 || info.Result == 3)
+                        return OLEDEventMessage.ResultMsgFormPopup_Execute;
+                    else if (info.Result == 1)
+                        return OLEDEventMessage.ResultMsgFormPopup_Cancel;
+                    return OLEDEventMessage.ResultMsgFormPopup_AutoHide;
 
-                case OLEDCareEventType.FORCED_SHORT_TIME:
-                case OLEDCareEventType.FORCED_LONG_TIME:
-                case OLEDCareEventType.FORCED_SHORT_TIME_POERBUTTON_CANCEL:
-                case OLEDCareEventType.FORCED_LONG_TIME_POERBUTTON_CANCEL:
+                case OLEDCareEventType.ForcedShortTime:
+                case OLEDCareEventType.ForcedLongTime:
+                case OLEDCareEventType.ForcedShortTimePowerButtonCancel:
+                case OLEDCareEventType.ForcedLongTimePowerButtonCancel:
                     if (info.Result == 1)
-                        return OLEDEventMessage.HotkeyClickOk;
-                    return OLEDEventMessage.HotkeyClickCancel;
+                        return OLEDEventMessage.ResultMsgFormPopup_Cancel;
+                    return OLEDEventMessage.ResultMsgFormPopup_Execute;
 
-                case OLEDCareEventType.MANUAL_SHORT_TIME_WARNING_MSG:
-                case OLEDCareEventType.MANUAL_LONG_TIME_WARNING_MSG:
-                    return OLEDEventMessage.HotkeyClickOk;
+                case OLEDCareEventType.ManualShortTime_WarningMsg:
+                case OLEDCareEventType.ManualLongTime_WarningMsg:
+                    return OLEDEventMessage.ResultMsgFormPopup_Execute;
 
-                case OLEDCareEventType.MANUAL_SHORT_TIME_WARNING_SKP_ONLY_BATT:
+                case OLEDCareEventType.ManualShortTime_WarningMsgSkpOnlyBatt:
                     if (info.Result == 5)
-                        return OLEDEventMessage.ShutDownOKSkpOnlyBatt;
-                    return OLEDEventMessage.ShutDownCancelSkpOnlyBatt;
+                        return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualExecute;
+                    return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualCancel;
 
-                case OLEDCareEventType.MANUAL_LONG_TIME_WARNING_SKP_ONLY_BATT:
+                case OLEDCareEventType.ManualLongTime_WarningMsgSkpOnlyBatt:
                     if (info.Result == 5)
-                        return OLEDEventMessage.LongTimeShutDownOKSkpOnlyBatt;
-                    return OLEDEventMessage.LongTimeShutDownCancelSkpOnlyBatt;
+                        return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualExecute;
+                    return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualCancel;
 
                 default:
                     return OLEDEventMessage.None;

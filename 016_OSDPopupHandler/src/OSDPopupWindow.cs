@@ -150,63 +150,63 @@ namespace OSDPopupHandler
         {
             switch (status)
             {
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCount:
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTime:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTimeWithLater:
                     Status.Text = "Count:" + count.ToString() + " Auto Short Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCount:
+                case OLEDCareLibrary.OLEDCareEventType.LongTime:
                     Status.Text = "Count:" + count.ToString() + " Auto Long Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCountForced:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedShortTime:
                     Status.Text = "Count:" + count.ToString() + " Forced Short Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCountForced:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedLongTime:
                     Status.Text = "Count:" + count.ToString() + " Forced Long Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromServiceToolFinish:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_WarningMsg:
                     Status.Text = "Count:" + count.ToString() + " Manual Short Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualOnWindowFinish:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_WarningMsg:
                     Status.Text = "Count:" + count.ToString() + " Manual Long Time"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUIShort:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_FromUI:
                     Status.Text = "Count:" + count.ToString() + " Manual Short Time from UI"; break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUILong:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_FromUI:
                     Status.Text = "Count:" + count.ToString() + " Manual Long Time from UI"; break;
                 default:
                     break;
             }
             switch (status)
             {
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCount:
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTime:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTimeWithLater:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.PanelUsingOver4Hours);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = string.Empty;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCount:
+                case OLEDCareLibrary.OLEDCareEventType.LongTime:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.PanelUsingOver1500Hours);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = string.Empty;
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCountForced:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedShortTime:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.PanelUsingOver4Hours);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeAuto);
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCountForced:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedLongTime:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.PanelUsingOver1500Hours);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = LanguageProvider.FindString(LanguageProvider.ResourceType.LongTimeAuto);
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromServiceToolFinish:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_WarningMsg:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.IfNeedsLater);
                     viewModel.Content3 = string.Empty;
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventManualOnWindowFinish:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_WarningMsg:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.LongTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.IfNeedsLater);
@@ -215,47 +215,47 @@ namespace OSDPopupHandler
 
 
 
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUIShort:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_FromUI:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = string.Empty;
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = string.Empty;
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUILong:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_FromUI:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = string.Empty;
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.ForPanelQuality);
                     viewModel.Content3 = string.Empty;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLGTStandby:
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromServiceToolFinishStandby:
+                case OLEDCareLibrary.OLEDCareEventType.AutoShortTimePowerButtonCancelWithLater:
+                case OLEDCareLibrary.OLEDCareEventType.AutoShortTimePowerButtonCancel:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.PressButtonToDo);
                     viewModel.Content3 = string.Empty;
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventManualOnWindowFinishStandby:
+                case OLEDCareLibrary.OLEDCareEventType.AutoLongTimePowerButtonCancel:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.LongTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.PressButtonToDo);
                     viewModel.Content3 = string.Empty;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLGTForcedStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedShortTimePowerButtonCancel:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.PressButtonToDo);
                     viewModel.Content3 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeAuto);
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTForcedStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedLongTimePowerButtonCancel:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle) + " " + LanguageProvider.FindString(LanguageProvider.ResourceType.LongTime);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.LongTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.PressButtonToDo);
                     viewModel.Content3 = LanguageProvider.FindString(LanguageProvider.ResourceType.LongTimeAuto);
                     break;
 
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTWarning:
+                case OLEDCareLibrary.OLEDCareEventType.PanelProtectCanelWithoutLater:
                     viewModel.Title = LanguageProvider.FindString(LanguageProvider.ResourceType.PopupTitle);
                     viewModel.Content1 = LanguageProvider.FindString(LanguageProvider.ResourceType.ShortTimeNotComplete);
                     viewModel.Content2 = LanguageProvider.FindString(LanguageProvider.ResourceType.PressButtonToDo);
@@ -267,7 +267,7 @@ namespace OSDPopupHandler
 
             switch (status)
             {
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTWarning:
+                case OLEDCareLibrary.OLEDCareEventType.PanelProtectCanelWithoutLater:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -277,7 +277,7 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Visible;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLGTStandby:
+                case OLEDCareLibrary.OLEDCareEventType.AutoShortTimePowerButtonCancelWithLater:
                     NormalCancelPanelWithLater.Visibility = Visibility.Visible;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -287,7 +287,7 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTimeWithLater:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Visible;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -297,8 +297,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCount:
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCount:
+                case OLEDCareLibrary.OLEDCareEventType.ShortTime:
+                case OLEDCareLibrary.OLEDCareEventType.LongTime:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Visible;
@@ -308,8 +308,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLongTimeCountForced:
-                case OLEDCareLibrary.OLEDCareEventType.EventLongTimeCountForced:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedShortTime:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedLongTime:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -319,8 +319,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromServiceToolFinish:
-                case OLEDCareLibrary.OLEDCareEventType.EventManualOnWindowFinish:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_WarningMsg:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_WarningMsg:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -330,8 +330,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUIShort:
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromUILong:
+                case OLEDCareLibrary.OLEDCareEventType.ManualShortTime_FromUI:
+                case OLEDCareLibrary.OLEDCareEventType.ManualLongTime_FromUI:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -341,8 +341,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Hidden;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventManualFromServiceToolFinishStandby:
-                case OLEDCareLibrary.OLEDCareEventType.EventManualOnWindowFinishStandby:
+                case OLEDCareLibrary.OLEDCareEventType.AutoShortTimePowerButtonCancel:
+                case OLEDCareLibrary.OLEDCareEventType.AutoLongTimePowerButtonCancel:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;
@@ -352,8 +352,8 @@ namespace OSDPopupHandler
                     NormalCancelPanel.Visibility = Visibility.Visible;
                     ForcedCancelPanel.Visibility = Visibility.Hidden;
                     break;
-                case OLEDCareLibrary.OLEDCareEventType.EventLLGTForcedStandby:
-                case OLEDCareLibrary.OLEDCareEventType.EventLGTForcedStandby:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedShortTimePowerButtonCancel:
+                case OLEDCareLibrary.OLEDCareEventType.ForcedLongTimePowerButtonCancel:
                     NormalCancelPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanelWithLater.Visibility = Visibility.Hidden;
                     NormalPanel.Visibility = Visibility.Hidden;

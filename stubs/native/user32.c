@@ -2,7 +2,8 @@
  * Mouse: pointer speed (default 10), wheel scroll lines (default 3) and double-click time (default
  * 500 ms) keep what is set. Displays: STUB_DISPLAY_COUNT of them (0 to 2; default 2), each an
  * adapter \\.\DISPLAYn with one monitor and a few modes; a mode that is set is kept, so a later
- * read shows it. */
+ * read shows it. Windows: those whose titles STUB_WINDOWS lists (separated by ';') exist;
+ * PostMessage to one appends "<title> <message> <wParam> <lParam>" to the file STUB_MESSAGE_LOG. */
 #include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -198,4 +199,37 @@ int ChangeDisplaySettingsEx(const char *device, DEVMODEA *mode, void *hwnd, unsi
     display_current[display] = *best;
     display_orientation[display] = orientation;
     return 0;
+}
+
+/* Windows */
+static char window_titles[16][128];
+
+void *FindWindow(const char *className, const char *title)
+{
+    const char *list = getenv("STUB_WINDOWS");
+    int index = 0;
+    while (list && *list && title && index < 16) {
+        size_t length = strcspn(list, ";");
+        if (strlen(title) == length && strncmp(list, title, length) == 0) {
+            snprintf(window_titles[index], sizeof window_titles[index], "%s", title);
+            return (void *)(long)(0x7000 + index);
+        }
+        list += length + (list[length] == ';');
+        index++;
+    }
+    return NULL;
+}
+
+int PostMessage(void *window, int message, intptr_t wParam, intptr_t lParam)
+{
+    long index = (long)window - 0x7000;
+    const char *log = getenv("STUB_MESSAGE_LOG");
+    if (index < 0 || index >= 16 || !window_titles[index][0])
+        return 0;
+    FILE *file = log ? fopen(log, "a") : NULL;
+    if (file) {
+        fprintf(file, "%s %d %ld %ld\n", window_titles[index], message, (long)(int)wParam, (long)(int)lParam);
+        fclose(file);
+    }
+    return 1;
 }
