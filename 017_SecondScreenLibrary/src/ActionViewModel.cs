@@ -14,6 +14,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Data;
+using GamingOSDLiteLibrary.Display;
 
 namespace SecondScreenLibrary
 {

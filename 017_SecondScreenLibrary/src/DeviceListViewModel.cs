@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
+using GamingOSDLiteLibrary.Display;
 
 namespace SecondScreenLibrary
 {
@@ -143,7 +144,10 @@ namespace SecondScreenLibrary
                                                         devInfo.DeviceID,
                                                         devInfo.DeviceKey,
                                                         devInfo.StateFlags,
-                                                        devname);
+                                                        devname)
+                {
+                    CloneName = devname
+                };
 
                 displayDevList.Add(dev);
             }

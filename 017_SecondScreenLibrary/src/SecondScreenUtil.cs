@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
 using WinFormScreen = System.Windows.Forms.Screen;
+using GamingOSDLiteLibrary.Display;
 
 namespace SecondScreenLibrary
 {    

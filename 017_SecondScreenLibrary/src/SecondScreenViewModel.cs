@@ -17,6 +17,7 @@ using System.Windows.Controls;
 
 using Microsoft.Win32;
 
+using GamingOSDLiteLibrary.Display;
 
 namespace SecondScreenLibrary
 {

@@ -1,0 +1,10 @@
+namespace SecondScreenLibrary
+{
+    class LogHelper
+    {
+        public static void Log(string logMessage)
+        {
+            System.Diagnostics.Debug.WriteLine(logMessage);
+        }
+    }
+}
