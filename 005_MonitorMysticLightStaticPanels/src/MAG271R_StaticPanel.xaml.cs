@@ -4,7 +4,8 @@
  * each colour it reports is written to the solid colour and gradient stops of every ticked light,
  * or of all lights when select-all is on. Closing the picker unticks every box, which also clears
  * select-all, so each pick starts from an empty selection. Colour writes and the close
- * notification happen only when the view model reports the Ver4 controller. The view model is read
+ * notification happen only when the view model reports this panel's version (V4, or that of a
+ * panel that reuses this layout). The view model is read
  * from DataContext on load, and the select handlers do nothing before then.
  */
 using System;
@@ -30,13 +31,21 @@ namespace MonitorMysticLight.StaticPanels
         private double _colorpickerhorizontaloffset = -225;
         private PlacementMode _colorpickerplacement = PlacementMode.Bottom;
         private GradientColorDirection _colordirection = GradientColorDirection.LeftToRight;
-        private NuvotonVer _mysticver = NuvotonVer.Ver4;
+        private NuvotonVer _mysticver = NuvotonVer.V4;
         private int _maxmizegradientcount = 8;
         private double _uiscaling = 1;
 
         private WindowViewModel currentviewmodel;
         private CheckBox mainCbColor;
         private ColorPickerControl ColorPicker;
+
+        /// <summary>
+        /// For a panel of the same layout on another firmware version.
+        /// </summary>
+        protected MAG271R_StaticPanel(NuvotonVer version) : this()
+        {
+            _mysticver = version;
+        }
 
         public MAG271R_StaticPanel()
         {
@@ -100,8 +109,8 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
 
-            // Only listeners of a Ver4 controller hear that the picker closed.
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver4)
+            // Only listeners of this panel's controller version hear that the picker closed.
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
                 if(OnPopupClosed != null)
                     OnPopupClosed.Invoke(sender, null);
@@ -110,7 +119,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver4)
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
                 // The picker passes the picked colour as the sender, boxed as a Color.
                 Color c = (Color)sender;
@@ -177,7 +186,7 @@ namespace MonitorMysticLight.StaticPanels
                 cb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(ColorPicker.LastSelectedColor.ToString());
             }
 
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver4)
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
                 ColorPicker.SetColorPickerPlacement(ColorPickerHorizontalOffset, ColorPickerPlacement);
                 ColorPicker.OpenColorPicker(sender, e);

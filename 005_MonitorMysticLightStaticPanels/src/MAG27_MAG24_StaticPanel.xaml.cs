@@ -52,7 +52,7 @@ namespace MonitorMysticLight.StaticPanels
         public GradientColorDirection ColorDirection => this._colordirection;
 
         // different mb version, differnet background image
-        private NuvotonVer _mysticver = NuvotonVer.Ver1;
+        private NuvotonVer _mysticver = NuvotonVer.V1;
         public NuvotonVer MysticVer => this._mysticver;
 
         // maximize number for logo
@@ -117,13 +117,13 @@ namespace MonitorMysticLight.StaticPanels
 
             // The close is passed on only while a version-1 device is current, so closes meant for
             // another panel's device are not forwarded.
-            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver1 && OnPopupClosed != null)
+            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.V1 && OnPopupClosed != null)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void PickerColorChanged(object sender, System.EventArgs e)
         {
-            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver1)
+            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.V1)
             {
                 // The picker sends the chosen Color itself as the sender, so it is unboxed here.
                 var pickercolor = (System.Windows.Media.Color)sender;
@@ -181,7 +181,7 @@ namespace MonitorMysticLight.StaticPanels
             else
                 cbsender.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(this.ColorPicker.LastSelectedColor.ToString());
 
-            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.Ver1)
+            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.V1)
             {
                 this.ColorPicker.SetColorPickerPlacement(this.ColorPickerHorizontalOffset, this.ColorPickerPlacement);
                 this.ColorPicker.OpenColorPicker(sender, e);

@@ -16,9 +16,9 @@ namespace MonitorMysticLight.StaticPanels
     using MysticLightLibrary.Command;
 
     /// <summary>
-    /// 1) Ver17 support MAG2417 MAG2536 MAG2527 MAG2724 MAG2736
-    /// 2) Ver0 support MAG270 MAG2422 MAG2424 MAG2434 MAG2424
-    /// 3) Ver13 support MAG32C MAG34CQ
+    /// 1) V17 support MAG2417 MAG2536 MAG2527 MAG2724 MAG2736
+    /// 2) V0 support MAG270 MAG2422 MAG2424 MAG2434 MAG2424
+    /// 3) V13 support MAG32C MAG34CQ
     /// </summary>
     public partial class MAG2x5R_Ver17_StaticPanel : UserControl, IStaticPanel
     {
@@ -47,7 +47,7 @@ namespace MonitorMysticLight.StaticPanels
         public GradientColorDirection ColorDirection => this._colordirection;
 
         // different mb version, differnet background image
-        private NuvotonVer _mysticver = NuvotonVer.Ver17;
+        private NuvotonVer _mysticver = NuvotonVer.V17;
         public NuvotonVer MysticVer => this._mysticver;
 
         // maximize number for logo
@@ -60,6 +60,14 @@ namespace MonitorMysticLight.StaticPanels
         // uiscaling
         private double _uiscaling = 1.0;
         public double UIScaling { get => this._uiscaling; set => this._uiscaling = value; }
+
+        /// <summary>
+        /// For a panel of the same layout on another firmware version.
+        /// </summary>
+        protected MAG2x5R_Ver17_StaticPanel(NuvotonVer version) : this()
+        {
+            _mysticver = version;
+        }
 
         public MAG2x5R_Ver17_StaticPanel()
         {

@@ -41,7 +41,7 @@ namespace MonitorMysticLight.StaticPanels
         private GradientColorDirection _colordirection = GradientColorDirection.Circle;
         public GradientColorDirection ColorDirection { get => _colordirection; }
 
-        private NuvotonVer _mysticver = NuvotonVer.Ver8;
+        private NuvotonVer _mysticver = NuvotonVer.V8;
         public NuvotonVer MysticVer { get => _mysticver; }
 
         private int _maxmizegradientcount = 24;

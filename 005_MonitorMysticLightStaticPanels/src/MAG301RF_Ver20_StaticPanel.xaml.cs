@@ -4,7 +4,7 @@
  * WindowViewModel.LedNumColor and passed to SetLinerGradientColor. Closing the popup unchecks
  * every box, so the next selection starts empty. Other panels also subscribe to the same picker,
  * so colour changes and the close notification are applied only when CurrentDeviceVer equals
- * VER_20.
+ * V20.
  */
 using MysticLightLibrary.Command;
 using System;
@@ -50,7 +50,7 @@ namespace MonitorMysticLight.StaticPanels
             = GradientColorDirection.LeftToRight;
 
         private NuvotonVer _mysticver
-            = NuvotonVer.VER_20;
+            = NuvotonVer.V20;
 
         private int _maxmizegradientcount = 11;
 

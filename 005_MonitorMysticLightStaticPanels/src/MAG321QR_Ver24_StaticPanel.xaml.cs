@@ -3,7 +3,7 @@
  * ColorPickerControl popup. Picked colours update both the brushes in WindowViewModel.LedNumColor
  * and the gradient, through SetLinerGradientColor. When the popup closes, every box is unchecked
  * and unlocked. Because other panels listen to the same picker, colour changes and the
- * OnPopupClosed notification are acted on only when CurrentDeviceVer equals VER_24.
+ * OnPopupClosed notification are acted on only when CurrentDeviceVer equals V24.
  */
 using MysticLightLibrary.Command;
 using System;
@@ -48,7 +48,7 @@ namespace MonitorMysticLight.StaticPanels
             = GradientColorDirection.LeftToRight;
 
         private NuvotonVer _mysticver
-            = NuvotonVer.VER_24;
+            = NuvotonVer.V24;
 
         private int _maxmizegradientcount = 11;
 

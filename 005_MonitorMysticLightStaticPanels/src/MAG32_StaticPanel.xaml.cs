@@ -4,11 +4,12 @@
  * picker and stores that box in mainCbColor. Each colour the picker reports is written to the
  * WindowViewModel taken from DataContext: either to every LED brush and gradient stop, or to the
  * brush and multi-colour gradient of each checked LED. Closing the picker unchecks every box and,
- * for a Ver3 device, raises OnPopupClosed. Handlers that check currentviewmodel for null do
+ * for a V3 device, raises OnPopupClosed. Handlers that check currentviewmodel for null do
  * nothing until Loaded has run.
  */
 using MonitorMysticLight.Static;
 using MysticLightLibrary;
+using Command = MysticLightLibrary.Command;
 using System;
 using System.Linq;
 using System.Windows;
@@ -56,7 +57,7 @@ namespace MonitorMysticLight.StaticPanels
         /// <summary>
         /// 控制晶片版本
         /// </summary>
-        private Command.NuvotonVer _mysticver = Command.NuvotonVer.Ver3;
+        private Command.NuvotonVer _mysticver = Command.NuvotonVer.V3;
 
         /// <summary>
         /// 最大漸層個數
@@ -75,7 +76,7 @@ namespace MonitorMysticLight.StaticPanels
         {
             InitializeComponent();
 
-            // The picker handlers below act only when the view model's CurrentDeviceVer is Ver3,
+            // The picker handlers below act only when the view model's CurrentDeviceVer is V3,
             // so these subscriptions have no effect while a device of another version is active.
             ColorPicker = ColorPickerControl.GetInstance();
             ColorPicker.OnPickerColorChanged += PickerColorChanged;
@@ -106,8 +107,8 @@ namespace MonitorMysticLight.StaticPanels
                     cb.IsHitTestVisible = true;
                 }
             }
-            // Raised with null event args, and only for a Ver3 device.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver3)
+            // Raised with null event args, and only for a V3 device.
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V3)
                 //關閉彈出視窗是應用所有設定
                 OnPopupClosed?.Invoke(sender, null);
         }
@@ -117,7 +118,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver3)
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V3)
             {
                 // The picker passes the chosen colour boxed as the sender. Color.ToString gives
                 // its #AARRGGBB text, which BrushConverter parses back into a SolidColorBrush.
@@ -224,9 +225,9 @@ namespace MonitorMysticLight.StaticPanels
             else
                 globalcb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(ColorPicker.LastSelectedColor.ToString());
 
-            // The picker opens only for a Ver3 device. The select-all box then becomes unclickable
+            // The picker opens only for a V3 device. The select-all box then becomes unclickable
             // until the close handler turns hit-testing back on.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver3)
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V3)
             {
                 ColorPicker.SetColorPickerPlacement(ColorPickerHorizontalOffset, ColorPickerPlacement);
                 ColorPicker.OpenColorPicker(sender, e);

@@ -4,11 +4,12 @@
  * first stores a horizontal offset and a placement for the kind of box that opened it, and records
  * that box in mainCbColor. Colours the picker reports go into the WindowViewModel read from
  * DataContext: LED brushes plus linear gradient stops, except that the DragonShield region gets
- * only its brush. Closing the picker unchecks every box and, for a Ver11 device, raises
- * OnPopupClosed. All picker reactions are limited to devices whose CurrentDeviceVer is Ver11.
+ * only its brush. Closing the picker unchecks every box and, for a V11 device, raises
+ * OnPopupClosed. All picker reactions are limited to devices whose CurrentDeviceVer is V11.
  */
 using MonitorMysticLight.Static;
 using MysticLightLibrary;
+using Command = MysticLightLibrary.Command;
 using System;
 using System.Linq;
 using System.Windows;
@@ -51,7 +52,7 @@ namespace MonitorMysticLight.StaticPanels
         /// <summary>
         /// 晶片版本
         /// </summary>
-        private const Command.NuvotonVer _mysticver = Command.NuvotonVer.Ver11;
+        private const Command.NuvotonVer _mysticver = Command.NuvotonVer.V11;
 
         /// <summary>
         /// 取色器水平偏移置
@@ -81,7 +82,7 @@ namespace MonitorMysticLight.StaticPanels
             InitializeComponent();
 
             // The handlers subscribed here ignore picker events unless the view model reports a
-            // Ver11 device.
+            // V11 device.
             ColorPicker = ColorPickerControl.GetInstance();
             ColorPicker.OnPickerColorChanged += ColorPicker_OnPickerColorChanged;
             ColorPicker.OnPopupClosed += ColorPicker_OnPopupClosed;
@@ -110,8 +111,8 @@ namespace MonitorMysticLight.StaticPanels
                     cb.IsHitTestVisible = true;
                 }
             }
-            // Raised with null event args, and only when the connected device is Ver11.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver11)
+            // Raised with null event args, and only when the connected device is V11.
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V11)
                 //關閉彈出視窗是應用所有設定
                 OnPopupClosed?.Invoke(sender, null);
         }
@@ -120,7 +121,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver11)
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V11)
             {
                 // The colour arrives boxed as the sender. Its #AARRGGBB text from Color.ToString
                 // is parsed into a SolidColorBrush.
@@ -248,9 +249,9 @@ namespace MonitorMysticLight.StaticPanels
             else
                 globalcb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(ColorPicker.LastSelectedColor.ToString());
 
-            // For a Ver11 device the picker opens with no offset, and the select-all box stays
+            // For a V11 device the picker opens with no offset, and the select-all box stays
             // unclickable until the close handler restores it.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Ver11)
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V11)
             {
                 // Overwrites the stored offset, so ColorPickerHorizontalOffset returns whatever
                 // the most recent opening set: -245/UIScaling, or 0.

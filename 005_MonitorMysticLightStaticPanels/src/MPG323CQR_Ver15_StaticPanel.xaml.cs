@@ -1,13 +1,12 @@
 /*
- * Lets the user colour the LEDs of the VER_15 panel. Checking an LED box, the LedDragonShield box
+ * Lets the user colour the LEDs of the V15 panel. Checking an LED box, the LedDragonShield box
  * or the select-all box positions and opens the picker returned by ColorPickerControl.GetInstance,
  * and records that box in mainCbColor. When the picker reports a colour, every checked LED gets a
  * brush, or every entry of LedNumColor does in select-all mode, and every LED except 18 also gets
  * a gradient stop. Closing the popup unchecks all boxes and re-raises OnPopupClosed. The colour
- * handler and the forwarded event act only while CurrentDeviceVer is VER_15, and they use the view
+ * handler and the forwarded event act only while CurrentDeviceVer is V15, and they use the view
  * model that UserControl_Loaded takes from DataContext.
  */
-using MonitorMysticLight.MysticLightDeviceFramework;
 using MysticLightLibrary.Command;
 using System;
 using System.Linq;
@@ -48,7 +47,7 @@ namespace MonitorMysticLight.StaticPanels
             get { return _mysticver; }
         }
 
-        private const NuvotonVer _mysticver = NuvotonVer.VER_15;
+        private const NuvotonVer _mysticver = NuvotonVer.V15;
 
         private int _maxmizeGradientCount = 16;
         /// <summary>
@@ -131,8 +130,8 @@ namespace MonitorMysticLight.StaticPanels
             }
 
             // The boxes are cleared for any device version; only the forwarded event depends on
-            // VER_15. It passes on the picker's sender with null event args.
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_15)
+            // V15. It passes on the picker's sender with null event args.
+            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V15)
             {
                 if (OnPopupClosed != null)
                 {
@@ -143,7 +142,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_15)
+            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V15)
             {
 
                 // The picker passes the picked Color itself as sender.
@@ -277,7 +276,7 @@ namespace MonitorMysticLight.StaticPanels
                 _cb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(ColorPicker.LastSelectedColor.ToString());
             }
 
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_15)
+            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V15)
             {
                 _pickerhorizontaloffset = 0;
 

@@ -1,13 +1,13 @@
 /*
- * Lets the user colour the eighteen LEDs of the VER_21 panel. Checking an LED box or the
+ * Lets the user colour the eighteen LEDs of the V21 panel (or of a panel that reuses this
+ * layout). Checking an LED box or the
  * select-all box positions and opens the picker from ColorPickerControl.GetInstance, and records
  * that box in mainCbColor. When the picker reports a colour, each checked LED gets a brush and a
  * gradient stop, or every entry of LedNumColor does in select-all mode. Closing the popup unchecks
  * every box and re-raises OnPopupClosed. The colour handler and the forwarded event act only while
- * CurrentDeviceVer is VER_21, and the handlers use the view model that UserControl_Loaded takes
+ * CurrentDeviceVer is the panel's version, and the handlers use the view model that UserControl_Loaded takes
  * from DataContext.
  */
-using MonitorMysticLight.MysticLightDeviceFramework;
 using MysticLightLibrary.Command;
 using System;
 using System.Linq;
@@ -44,7 +44,7 @@ namespace MonitorMysticLight.StaticPanels
             get { return _mysticver; }
         }
 
-        private const NuvotonVer _mysticver = NuvotonVer.VER_21;
+        private NuvotonVer _mysticver = NuvotonVer.V21;
 
         private int _maxmizeGradientCount = 17;
 
@@ -87,6 +87,14 @@ namespace MonitorMysticLight.StaticPanels
             }
         }
 
+        /// <summary>
+        /// For a panel of the same layout on another firmware version.
+        /// </summary>
+        protected MPG341QR_Ver21_StaticPanel(NuvotonVer version) : this()
+        {
+            _mysticver = version;
+        }
+
         public MPG341QR_Ver21_StaticPanel()
         {
             InitializeComponent();
@@ -117,7 +125,7 @@ namespace MonitorMysticLight.StaticPanels
 
             // Only the forwarded event depends on the version; it passes on the picker's sender
             // with null event args.
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_21)
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
                 if (OnPopupClosed != null)
                 {
@@ -128,7 +136,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_21)
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
 
                 // The picker passes the picked Color as sender.
@@ -263,7 +271,7 @@ namespace MonitorMysticLight.StaticPanels
                 _cb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(ColorPicker.LastSelectedColor.ToString());
             }
 
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.VER_21)
+            if (currentviewmodel.CurrentDeviceVer == _mysticver)
             {
                 _colorpickerhorizontaloffset = 0;
 

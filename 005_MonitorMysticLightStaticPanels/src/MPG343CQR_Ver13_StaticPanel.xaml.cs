@@ -5,7 +5,7 @@
  * change from the picker is written to every checked box's LED entry, or to all entries in
  * select-all mode. Closing the popup unchecks every box, which also leaves select-all mode through
  * CbUnSelect_led. The view model is only read after Loaded, and every picker callback acts only
- * for the Nuvoton_13 device version.
+ * for the V13 device version.
  */
 using System;
 using System.Linq;
@@ -14,6 +14,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using MysticLightLibrary;
+using Command = MysticLightLibrary.Command;
 
 namespace MonitorMysticLight.StaticPanels
 {
@@ -62,8 +63,8 @@ namespace MonitorMysticLight.StaticPanels
             }
             
 
-            // Forwarded only for the Nuvoton_13 version, and only when something has subscribed.
-            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Nuvoton_13 && OnPopupClosed != null)
+            // Forwarded only for the V13 version, and only when something has subscribed.
+            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V13 && OnPopupClosed != null)
             {
                 OnPopupClosed?.Invoke(sender,null);
             }
@@ -73,7 +74,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Nuvoton_13)
+            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V13)
             {
                 // The picker passes the new Color itself as sender.
                 var pickercolor = (Color)sender;
@@ -200,7 +201,7 @@ namespace MonitorMysticLight.StaticPanels
         {
             get
             {
-                return Command.NuvotonVer.Nuvoton_13;
+                return Command.NuvotonVer.V13;
             }
         }
 
@@ -239,7 +240,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         const int DragonShieldLEDNumber = 21;
 
-        const Command.NuvotonVer _mysticver = Command.NuvotonVer.Nuvoton_13;
+        const Command.NuvotonVer _mysticver = Command.NuvotonVer.V13;
 
         /// <summary>
         /// Null until Loaded, and handlers that check it return early before then.
@@ -281,7 +282,7 @@ namespace MonitorMysticLight.StaticPanels
                 scb.Background = (SolidColorBrush)new BrushConverter().ConvertFromString(this.ColorPicker.LastSelectedColor.ToString());
             }                    
 
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.Nuvoton_13)
+            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V13)
             {
                 _pickerhorizontaloffset = 0;
                 this.ColorPicker.SetColorPickerPlacement(this.ColorPickerHorizontalOffset, PlacementMode.Top); 

@@ -51,7 +51,7 @@ namespace MonitorMysticLight.StaticPanels
         //Gradient mode Gradient 연출방향
         GradientColorDirection _colordirection = GradientColorDirection.UpToDown;
         //Gradient mode 연출 Device Version
-        NuvotonVer _mysticver = NuvotonVer.Ver2;
+        NuvotonVer _mysticver = NuvotonVer.V2;
         //최대 Color Gradient 연출 개수
         int _maxmizegradientcount = 6;
         //UI 화면비율

@@ -5,7 +5,7 @@
  * brush list and, through SetLinerGradientColor, into its single-line gradient, keyed by LED
  * number. When the picker closes, the box that opened it and every checked LED box are cleared.
  * Colour changes are applied, and OnPopupClosed is raised, only when the view model's device
- * version is Ver14.
+ * version is V14.
  */
 using MysticLightLibrary.Command;
 using System;
@@ -36,7 +36,7 @@ namespace MonitorMysticLight.StaticPanels
         //NXG253은 단방향 Gradient연출만 가능
         GradientColorDirection _colordirection = GradientColorDirection.LeftToRight;
         //Gradient mode 연출 Device Version
-        NuvotonVer _mysticver = NuvotonVer.Ver14;
+        NuvotonVer _mysticver = NuvotonVer.V14;
         //최대 Color Gradient 연출 개수
         int _maxmizegradientcount = 13;
         //UI 화면비율

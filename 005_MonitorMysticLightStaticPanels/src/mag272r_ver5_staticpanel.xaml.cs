@@ -40,7 +40,7 @@ namespace MonitorMysticLight.StaticPanels
         /// Compared with CurrentDeviceVer so this panel ignores picker events meant for another
         /// device version.
         /// </summary>
-        private NuvotonVer _mysticver = NuvotonVer.Ver5;
+        private NuvotonVer _mysticver = NuvotonVer.V5;
         private int _maxmizegradientcount = 11;
         private double _uiscaling = 1;
 

@@ -35,7 +35,7 @@ namespace MonitorMysticLight.StaticPanels
         private double _colorpickerhorizontaloffset = -225;
         private PlacementMode _colorpickerplacement = PlacementMode.Bottom;
         private GradientColorDirection _colordirection = GradientColorDirection.LeftToRight;
-        private NuvotonVer _mysticver = NuvotonVer.Ver10;
+        private NuvotonVer _mysticver = NuvotonVer.V10;
         private int _maxmizegradientcount = 8;
         private double _uiscaling = 1;
 

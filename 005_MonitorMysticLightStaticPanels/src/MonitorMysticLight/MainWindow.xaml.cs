@@ -23,6 +23,7 @@ using MonitorMysticLight.MultiLanguage;
 using MonitorMysticLight.Properties;
 using MonitorMysticLight.StaticPanels;
 using MysticLightLibrary;
+using Command = MysticLightLibrary.Command;
 using WinForms = System.Windows.Forms;
 
 namespace MonitorMysticLight
@@ -383,7 +384,7 @@ namespace MonitorMysticLight
 
         private void RbtnWaterDrop_Checked(object sender, RoutedEventArgs e)
         {
-            SwitchMode(LEDMsg.CmdMode.Meteor);
+            SwitchMode(LEDMsg.CmdMode.Water_Drop);
         }
 
         private void RbtnStatc_Checked(object sender, RoutedEventArgs e)
@@ -408,7 +409,7 @@ namespace MonitorMysticLight
 
         private void RbtnLightning_Checked(object sender, RoutedEventArgs e)
         {
-            SwitchMode(LEDMsg.CmdMode.Lightning);
+            SwitchMode(LEDMsg.CmdMode.Lighting);
         }
 
         private void RbtnFlashing_Checked(object sender, RoutedEventArgs e)
@@ -433,12 +434,12 @@ namespace MonitorMysticLight
         }
 
         /// <summary>
-        /// The Synchronize button maps to CmdMode.Yoda, and UpdateUI maps Yoda back to the same
-        /// button and its animation.
+        /// The Synchronize button maps to CmdMode.ScreenExtractorColor (the LEDs follow the screen's
+        /// colours), and UpdateUI maps it back to the same button and its animation.
         /// </summary>
         private void RbtnSynchronize_Checked(object sender, RoutedEventArgs e)
         {
-            SwitchMode(LEDMsg.CmdMode.Yoda);
+            SwitchMode(LEDMsg.CmdMode.ScreenExtractorColor);
         }
         #endregion
 
@@ -466,17 +467,17 @@ namespace MonitorMysticLight
             led.ContextMenu.Closed += new RoutedEventHandler(ContextMenu_Closed);
             led.ContextMenu.PlacementTarget = led;
 
-            // Menu offsets depend on the layout version. Ver1 opens directly below the LED. Ver2
-            // shifts left by 215 for the select-all button and by 245 for a single LED. Ver3
+            // Menu offsets depend on the layout version. V1 opens directly below the LED. V2
+            // shifts left by 215 for the select-all button and by 245 for a single LED. V3
             // shifts left by 265 and opens above. Any other version keeps the placement the menu
             // already had.
             switch (viewmodel.CurrentDeviceVer)
             {
-                case Command.NuvotonVer.Ver1:
+                case Command.NuvotonVer.V1:
                     led.ContextMenu.HorizontalOffset = 0;
                     led.ContextMenu.Placement = PlacementMode.Bottom;
                     break;
-                case Command.NuvotonVer.Ver2:
+                case Command.NuvotonVer.V2:
                     if (led.Name== "RbColorSelectAll")
                     {
                         led.ContextMenu.HorizontalOffset = -215;
@@ -489,7 +490,7 @@ namespace MonitorMysticLight
                     }
                    
                     break;
-                case Command.NuvotonVer.Ver3:
+                case Command.NuvotonVer.V3:
                     led.ContextMenu.HorizontalOffset = -265;
                     led.ContextMenu.Placement = PlacementMode.Top;
                     break;
@@ -540,7 +541,7 @@ namespace MonitorMysticLight
 
             // Apply path: in select-all mode every LED's brush text is written to LEDNumList,
             // otherwise only the entry for Ledselcetion. The list is then saved under the device
-            // version name, for example "Ver2".
+            // version name, for example "V2".
             if (picker.ApplySetting)
             {
                 if (viewmodel.ColorSelectAll)
@@ -671,12 +672,13 @@ namespace MonitorMysticLight
                     {
                         try
                         {
+                            RemoveLedModeCheckedEvent();
                             InitUI();
                         }
                         catch
                         {
                         }
-
+                        AddLedModeCheckedEvent();
                     }
                     break;
                 case UTIL_MSG_DISPATCHER_TO_UPPER_APPLICATION:
@@ -706,7 +708,7 @@ namespace MonitorMysticLight
                                    
 
                                     LEDMsg.CmdMode mode = (LEDMsg.CmdMode)LEDStateSetting.GetMode();
-                                    UpdateUI(mode);
+                                    RemoteSwitchMode(mode);
                                    
                                     MonitorCount = notifyvalue;
                                     
@@ -733,7 +735,9 @@ namespace MonitorMysticLight
                             // panel is enabled again.
                             case MONITOR_NOTIFY_MSG_MONITOR_SWITCH_END:
                                 {
+                                    RemoveLedModeCheckedEvent();
                                     UpdateMonitorSwitch(notifyvalue);
+                                    AddLedModeCheckedEvent();
                                     MainPanel.IsEnabled = true;
 
                                     break;
@@ -1046,10 +1050,10 @@ namespace MonitorMysticLight
 
                 var dev = StaticPanel.Children.Cast<IStaticPanel>().Single(s => s.MysticVer == viewmodel.CurrentDeviceVer);
 
-                // Versions from Ver14 up also rebuild the single-line gradient: its stops are
+                // Versions from V14 up also rebuild the single-line gradient: its stops are
                 // cleared, recreated for the panel's direction and LED count, then each LED's
                 // colour is placed by its number.
-                if ((int)dev.MysticVer >= (int)Command.NuvotonVer.Ver14)
+                if ((int)dev.MysticVer >= (int)Command.NuvotonVer.V14)
                 {
                     viewmodel.GradientColorWithSingleLiner.GradientColor.GradientStops.Clear();
                     viewmodel.GradientColorWithSingleLiner.CreateGradientColorForSingleLiner(dev.ColorDirection, viewmodel.LedNumColor.Count);
@@ -1142,7 +1146,7 @@ namespace MonitorMysticLight
 
                
                 // On the build path the single-line gradient is always created; the update path
-                // recreates it only for Ver14 and later.
+                // recreates it only for V14 and later.
                 var dev2= StaticPanel.Children.Cast<IStaticPanel>().Single(s => s.MysticVer == viewmodel.CurrentDeviceVer);
 
 
@@ -1260,14 +1264,14 @@ namespace MonitorMysticLight
             // name makes Enum.Parse throw.
             Command.NuvotonVer dev = (Command.NuvotonVer)System.Enum.Parse(typeof(Command.NuvotonVer), LEDStateSetting.GetDeviceCommandVer(), true);
 
-            // Only Ver2 devices load the logo-light toggle into the view model.
-            if (dev == Command.NuvotonVer.Ver2)
+            // Only V2 devices load the logo-light toggle into the view model.
+            if (dev == Command.NuvotonVer.V2)
                 viewmodel.DragonShieldLightEnable = LEDStateSetting.GetDragonShieldLightEnable();
 
-            // Ver0 is treated as Ver1, and the corrected value is written back to LEDStateSetting.
-            if (dev == Command.NuvotonVer.Ver0)
+            // V0 is treated as V1, and the corrected value is written back to LEDStateSetting.
+            if (dev == Command.NuvotonVer.V0)
             {
-                dev = Command.NuvotonVer.Ver1;
+                dev = Command.NuvotonVer.V1;
                 LEDStateSetting.SetDeviceCommandVer(dev.ToString());
             }
 
@@ -1352,7 +1356,7 @@ namespace MonitorMysticLight
                     RbtnFlashing.IsChecked = true;
                        break;
                 }
-                case LEDMsg.CmdMode.Lightning:
+                case LEDMsg.CmdMode.Lighting:
                 {
                     GifImage.Visibility = Visibility.Visible;
                     viewmodel.MediaSource = new Uri("pack://application:,,,/EffectImage/Lightning.gif");
@@ -1388,7 +1392,7 @@ namespace MonitorMysticLight
                     break;
                 }
 
-                case LEDMsg.CmdMode.Yoda:
+                case LEDMsg.CmdMode.ScreenExtractorColor:
                     {
                         GifImage.Visibility = Visibility.Visible;
                         viewmodel.MediaSource = new Uri("pack://application:,,,/EffectImage/Synchronize.gif");
@@ -1430,12 +1434,12 @@ namespace MonitorMysticLight
             switch (viewmodel.CurrentDeviceVer)
             {
 
-                case Command.NuvotonVer.Ver1:
+                case Command.NuvotonVer.V1:
 
                     UpdateColorPickerControlState(MAG27MAG24_StaticPanel.ColorPanel, isEnable);
 
                     break;
-                case Command.NuvotonVer.Ver2:
+                case Command.NuvotonVer.V2:
 
                     UpdateColorPickerControlState(NXG251NXG252_StaticPanel.NXGColorSubPanel, isEnable);
                     NXG251NXG252_StaticPanel.NXGLogoLightPanel.IsEnabled = isEnable;
@@ -1445,7 +1449,7 @@ namespace MonitorMysticLight
                     else
                         NXG251NXG252_StaticPanel.NXGLogoLightPanel.Visibility = Visibility.Visible;
                     break;
-                case Command.NuvotonVer.Ver3:
+                case Command.NuvotonVer.V3:
 
                     UpdateColorPickerControlState(MAG32StaticPanel.MAG32ColorPanel, isEnable);
                     break;
@@ -1486,15 +1490,15 @@ namespace MonitorMysticLight
             switch (viewmodel.CurrentDeviceVer)
             {
 
-                case Command.NuvotonVer.Ver1:
+                case Command.NuvotonVer.V1:
 
                     UpdateColorBoxControlState(MAG27MAG24_StaticPanel.ColorPanel);
                     break;
-                case Command.NuvotonVer.Ver2:
+                case Command.NuvotonVer.V2:
 
                     UpdateColorBoxControlState(NXG251NXG252_StaticPanel.NXGColorSubPanel);
                     break;
-                case Command.NuvotonVer.Ver3:
+                case Command.NuvotonVer.V3:
 
                     UpdateColorBoxControlState(MAG32StaticPanel.MAG32ColorPanel);
                     break;
@@ -1591,20 +1595,20 @@ namespace MonitorMysticLight
         /// </summary>
         private void CloseOpeningColorPicker()
         {
-            // Closes the popup picker of the Ver1, Ver2 or Ver3 panel only; panels for other
+            // Closes the popup picker of the V1, V2 or V3 panel only; panels for other
             // versions are left alone. Every caller also calls ColorPickerCtrl.CloseColorPicker.
             switch (viewmodel.CurrentDeviceVer)
             {
 
-                case Command.NuvotonVer.Ver1:
+                case Command.NuvotonVer.V1:
                     if (MAG27MAG24_StaticPanel.ColorPickerPopup.IsOpen)
                         MAG27MAG24_StaticPanel.ColorPickerPopup.IsOpen = false;
                     break;
-                case Command.NuvotonVer.Ver2:
+                case Command.NuvotonVer.V2:
                     if (NXG251NXG252_StaticPanel.ColorPickerPopup.IsOpen)
                         NXG251NXG252_StaticPanel.ColorPickerPopup.IsOpen = false;
                     break;
-                case Command.NuvotonVer.Ver3:
+                case Command.NuvotonVer.V3:
                     if (MAG32StaticPanel.ColorPickerPopup.IsOpen)
                         MAG32StaticPanel.ColorPickerPopup.IsOpen = false;
                     break;

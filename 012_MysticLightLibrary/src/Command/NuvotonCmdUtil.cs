@@ -12,11 +12,11 @@ namespace MysticLightLibrary.Command
     {
         /// <summary>
         /// LED count of the firmware versions whose command class is not part of this library: the
-        /// lights that the lighting program's static panel of each version shows.
+        /// lights that the lighting program's static panel of each version shows (V0 is taken as V1).
         /// </summary>
         private static readonly Dictionary<NuvotonVer, int> LegacyLEDCount = new Dictionary<NuvotonVer, int>
         {
-            { NuvotonVer.V1, 9 }, { NuvotonVer.V2, 7 }, { NuvotonVer.V3, 9 }, { NuvotonVer.V4, 9 },
+            { NuvotonVer.V0, 9 }, { NuvotonVer.V1, 9 }, { NuvotonVer.V2, 7 }, { NuvotonVer.V3, 9 }, { NuvotonVer.V4, 9 },
             { NuvotonVer.V5, 12 }, { NuvotonVer.V6, 9 }, { NuvotonVer.V7, 8 }, { NuvotonVer.V8, 24 },
             { NuvotonVer.V10, 9 }, { NuvotonVer.V11, 16 }, { NuvotonVer.V12, 9 }, { NuvotonVer.V13, 21 },
             { NuvotonVer.V14, 14 }, { NuvotonVer.V15, 18 }, { NuvotonVer.V17, 8 }, { NuvotonVer.V20, 12 },

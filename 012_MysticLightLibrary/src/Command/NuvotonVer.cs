@@ -3,6 +3,7 @@ namespace MysticLightLibrary.Command
     public enum NuvotonVer : byte
     {
         None = 0xff,
+        V0 = 0,
         V1 = 1,
         V2 = 2,
         V3 = 3,
