@@ -78,6 +78,11 @@ public class FWUpdaterDllTests : IDisposable
         Assert.Equal(File.ReadAllBytes(edidFile), File.ReadAllBytes(flash + ".edid1"));
         Assert.Equal(1, device.EDIDBackup(IntPtr.Zero, 0, 0, 0));
 
+        File.Delete(flash + ".edid1");
+        Assert.Equal(UpdatedStatus.Success, Update(device, data, UpdateType.UpdateEDID, steps = new List<UpdatingStatus>(), edid));
+        Assert.Equal(new[] { UpdatingStatus.EDIDUpdate, UpdatingStatus.Done }, steps.ToArray());
+        Assert.Equal(File.ReadAllBytes(edidFile), File.ReadAllBytes(flash + ".edid1"));
+
         File.Delete(flash);
         Assert.Equal(UpdatedStatus.Success, Update(device, data, UpdateType.UpdateFW, steps = new List<UpdatingStatus>()));
         Assert.Equal(UpdatingStatus.Done, steps.Last());
