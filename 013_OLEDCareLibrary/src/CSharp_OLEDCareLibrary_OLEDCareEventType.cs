@@ -77,17 +77,7 @@ namespace OLEDCareLibrary
         /// <summary>
         /// firmware 判式可以引入保護模式等待10分鐘後.取消提示訊息。
         /// </summary>
-        PanelProtectCanelWithoutLater = 15,
-
-        /// <summary>
-        /// 手動方式 - 短時間，只能關機跳過 (SKP only battery)
-        /// </summary>
-        ManualShortTime_WarningMsgSkpOnlyBatt = 16,
-
-        /// <summary>
-        /// 手動方式 - 長時間，只能關機跳過 (SKP only battery)
-        /// </summary>
-        ManualLongTime_WarningMsgSkpOnlyBatt = 17
+        PanelProtectCanelWithoutLater = 15
     }
 
     /// <summary>

@@ -151,21 +151,28 @@ namespace OSDPopupHandler
             switch (info.Type)
             {
                 case OLEDCareEventType.ManualShortTime_FromUI:
+                    if (info.Result == 5)
+                        return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualExecute;
+                    return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualCancel;
+
                 case OLEDCareEventType.ManualLongTime_FromUI:
-                    if (info.Result == 2 || info.Result == 3)
-                        return OLEDEventMessage.ResultMsgFormPopup_Execute;
-                    else if (info.Result == 1)
-                        return OLEDEventMessage.ResultMsgFormPopup_Cancel;
-                    return OLEDEventMessage.ResultMsgFormPopup_AutoHide;
+                    if (info.Result == 5)
+                        return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualExecute;
+                    return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualCancel;
 
                 case OLEDCareEventType.ShortTime:
                 case OLEDCareEventType.LongTime:
                 case OLEDCareEventType.AutoShortTimePowerButtonCancel:
                 case OLEDCareEventType.AutoLongTimePowerButtonCancel:
+                case OLEDCareEventType.ShortTimeWithLater:
+                case OLEDCareEventType.AutoShortTimePowerButtonCancelWithLater:
+                case OLEDCareEventType.PanelProtectCanelWithoutLater:
                     if (info.Result == 2 || info.Result == 3)
                         return OLEDEventMessage.ResultMsgFormPopup_Execute;
                     else if (info.Result == 1)
                         return OLEDEventMessage.ResultMsgFormPopup_Cancel;
+                    else if (info.Result == 6)
+                        return OLEDEventMessage.ResultMsgFormPopup_Later;
                     return OLEDEventMessage.ResultMsgFormPopup_AutoHide;
 
                 case OLEDCareEventType.ForcedShortTime:
@@ -179,16 +186,6 @@ namespace OSDPopupHandler
                 case OLEDCareEventType.ManualShortTime_WarningMsg:
                 case OLEDCareEventType.ManualLongTime_WarningMsg:
                     return OLEDEventMessage.ResultMsgFormPopup_Execute;
-
-                case OLEDCareEventType.ManualShortTime_WarningMsgSkpOnlyBatt:
-                    if (info.Result == 5)
-                        return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualExecute;
-                    return OLEDEventMessage.ResultMsgFormPopup_ShortTimeManualCancel;
-
-                case OLEDCareEventType.ManualLongTime_WarningMsgSkpOnlyBatt:
-                    if (info.Result == 5)
-                        return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualExecute;
-                    return OLEDEventMessage.ResultMsgFormPopup_LongTimeManualCancel;
 
                 default:
                     return OLEDEventMessage.None;
