@@ -18,6 +18,7 @@ namespace SecondScreenLibrary
 
         [DllImport("user32.dll")] private static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
         [DllImport("user32.dll", EntryPoint = "GetClassLongPtr")] private static extern IntPtr GetClassLongPtr(IntPtr hWnd, int index);
+        [DllImport("user32.dll", EntryPoint = "GetClassLong")] private static extern IntPtr GetClassLong(IntPtr hWnd, int index);
 
         public static BitmapImage GetWindowBigIcon(IntPtr hWnd)
         {
@@ -30,7 +31,7 @@ namespace SecondScreenLibrary
             if (icon == IntPtr.Zero)
                 icon = SendMessage(hWnd, WM_GETICON, (IntPtr)ICON_SMALL, IntPtr.Zero);
             if (icon == IntPtr.Zero)
-                icon = GetClassLongPtr(hWnd, GCL_HICON);
+                icon = IntPtr.Size == 4 ? GetClassLong(hWnd, GCL_HICON) : GetClassLongPtr(hWnd, GCL_HICON);
             return ToImage(icon);
         }
 
