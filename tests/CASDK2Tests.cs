@@ -70,6 +70,28 @@ namespace CASDK2Tests
         }
 
         [Fact]
+        public void Ca_SavesAFlickerFactorProfileAndLoadsItIntoAnother()
+        {
+            using (var ca200 = new CASDK2Ca200())
+            {
+                var ca = new CASDK2Ca();
+                ca200.AutoConnect();
+                ca200.get_SingleCa(1, ca);
+                string saved = Path.GetTempFileName(), copy = Path.GetTempFileName();
+                Assert.Equal(0, ca.SetFlickerSensitivityFactorAttribs(1, 0.5, 60, 0.5, 120));
+                Assert.Equal(0, ca.SaveFlickerSensitivityFactorToFile(1, saved));
+                Assert.Equal(0, ca.LoadFlickerSensitivityFactorFromFile(2, saved));
+                Assert.Equal(0, ca.SaveFlickerSensitivityFactorToFile(2, copy));
+                Assert.Equal(File.ReadAllText(saved), File.ReadAllText(copy));
+
+                Assert.Equal(410, ca.LoadFlickerSensitivityFactorFromFile(3, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())));
+                File.WriteAllText(copy, "No,Date,Lv,x,y");
+                Assert.Equal(410, ca.LoadFlickerSensitivityFactorFromFile(3, copy));
+                Assert.Equal(410, ca.SaveFlickerSensitivityFactorToFile(3, copy));
+            }
+        }
+
+        [Fact]
         public void Calls_WithoutAnInstanceOrWithANullArgument_Give410()
         {
             Assert.Equal(410, new CASDK2Ca().Measure());

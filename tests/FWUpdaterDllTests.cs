@@ -94,13 +94,18 @@ public class FWUpdaterDllTests : IDisposable
     }
 
     [Fact]
-    public void Nuvoton_WithoutAFirmwareFile_MayUpdateAgain()
+    public void Nuvoton_WithoutAFirmwareFileOfItsModel_MayUpdateAgain()
     {
         IDeviceControl device = DeviceFactory.CreateDeviceControl(DeviceFactory.DeviceType.Nuvoton);
         device.Initialize();
 
         Assert.Equal(IntPtr.Zero, device.OpenFile(Path.Combine(folder, "missing.bin"), 44));
         Assert.Equal(UpdatedStatus.FailCanReUpdate, Update(device, IntPtr.Zero, UpdateType.UpdateFWWithBackupEDIDAndColor, new List<UpdatingStatus>()));
+        Assert.False(File.Exists(flash));
+
+        IntPtr data = device.OpenFile(Firmware(50, "AUO"), 44);
+        Assert.Equal(IntPtr.Zero, data);
+        Assert.Equal(UpdatedStatus.FailCanReUpdate, Update(device, data, UpdateType.UpdateFW, new List<UpdatingStatus>()));
         Assert.False(File.Exists(flash));
         device.Release();
     }
@@ -149,6 +154,7 @@ public class FWUpdaterDllTests : IDisposable
         Assert.Equal(UpdatedStatus.Success, Update(device, IntPtr.Zero, UpdateType.UpdateFW, steps));
         Assert.Equal(new[] { UpdatingStatus.EnableISP, UpdatingStatus.ScalerProgram, UpdatingStatus.DisableISP, UpdatingStatus.Done }, steps.ToArray());
         Assert.Equal(File.ReadAllBytes(firmware), File.ReadAllBytes(flash));
+        Assert.Equal((int)new FileInfo(firmware).Length, device.GetDataSize());
         device.Release();
     }
 
@@ -166,6 +172,7 @@ public class FWUpdaterDllTests : IDisposable
         Assert.Equal(UpdatedStatus.Success, Update(device, data, UpdateType.UpdateFWWithoutBackupAndSetting, steps));
         Assert.Equal(UpdatingStatus.Done, steps.Last());
         Assert.Equal(File.ReadAllBytes(firmware), File.ReadAllBytes(flash));
+        Assert.Equal((int)new FileInfo(firmware).Length, device.GetDataSize());
         device.Release();
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the colour analyzer that the native layer of 006_CASDK2 talks to (a device): one
-// probe keeps its settings, zero calibration, user calibration, measurement memory and interval
-// log, and measures the light source that STUB_CASDK2_SOURCE names ("Lv,x,y" in cd/m2 and CIE
+// probe keeps its settings, zero calibration, user calibration, measurement memory, interval log
+// and flicker sensitivity factors, and measures the light source that STUB_CASDK2_SOURCE names ("Lv,x,y" in cd/m2 and CIE
 // 1931 x, y; default a 160 cd/m2 D65 white).
 using System;
 using System.Collections.Generic;
@@ -26,6 +26,7 @@ namespace CASDK2Native
         private bool intervalMode;
         private readonly List<double[]> memory = new List<double[]>();
         private readonly List<double[]> intervalLog = new List<double[]>();
+        private readonly Dictionary<int, double[]> flickerFactors = new Dictionary<int, double[]>();
 
         public Instrument(int number)
         {
@@ -111,6 +112,35 @@ namespace CASDK2Native
             memory.Clear();
             return OK;
         }
+
+        public int SetFlickerFactor(int profile, double start, double end, double pitch, uint count)
+        {
+            flickerFactors[profile] = new double[] { start, end, pitch, count };
+            return OK;
+        }
+
+        /// <summary>Writes a profile's flicker sensitivity factor attributes (start, end, pitch, count) to a file.</summary>
+        public int SaveFlickerFactor(int profile, string fileName)
+        {
+            if (fileName == null || !flickerFactors.TryGetValue(profile, out double[] factor))
+                return NoInstance;
+            File.WriteAllText(fileName, FlickerFactorHeader + string.Join(",", factor.Select(v => v.ToString("R", CultureInfo.InvariantCulture))));
+            return OK;
+        }
+
+        /// <summary>Reads a file that SaveFlickerFactor wrote into a profile; refuses a missing file or another one.</summary>
+        public int LoadFlickerFactor(int profile, string fileName)
+        {
+            string text = File.Exists(fileName) ? File.ReadAllText(fileName) : "";
+            double[] factor = text.StartsWith(FlickerFactorHeader) ? text.Substring(FlickerFactorHeader.Length).Split(',')
+                .Select(v => double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray() : new double[0];
+            if (factor.Length != 4 || factor.Any(double.IsNaN))
+                return NoInstance;
+            flickerFactors[profile] = factor;
+            return OK;
+        }
+
+        private const string FlickerFactorHeader = "FlickerSensitivityFactor,";
 
         public int SaveMeasurementData(string fileName, int dateFormat) => SaveCsv(fileName, memory, dateFormat);
 

@@ -212,8 +212,8 @@ public static unsafe class Module1
     public static int aar(CASDK2Cas* p, int probe) => AllSet(p, "Shutter", probe, false);
     public static int aas(CASDK2Cas* p, int v) => AllSet(p, "BaudRate", v);
     public static int aat(CASDK2Cas* p, int profile) => AllSet(p, "FlickerSensitivityFactorProfile", profile);
-    public static int aau(CASDK2Cas* p, int profile, double start, double end, double pitch, uint count) => AllSet(p, "FlickerSensitivityFactorAttribs", profile, start, end, pitch, count);
-    public static int aaw(CASDK2Cas* p, int profile, sbyte* file) => AllSet(p, "FlickerSensitivityFactorFile", profile, Handles.Text(file));
+    public static int aau(CASDK2Cas* p, int profile, double start, double end, double pitch, uint count) => All(p, i => i.SetFlickerFactor(profile, start, end, pitch, count));
+    public static int aaw(CASDK2Cas* p, int profile, sbyte* file) => All(p, i => i.LoadFlickerFactor(profile, Handles.Text(file)));
     public static int aax(CASDK2Cas* p, int v) => AllSet(p, "LEDDspMode", v);
     public static int aay(CASDK2Cas* p, int v) => AllSet(p, "ColorFlickerMeas", v);
     public static int aaz(CASDK2Cas* p) => All(p, i => { i.Settings.Clear(); return Instrument.OK; });

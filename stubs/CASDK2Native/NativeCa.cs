@@ -69,9 +69,9 @@ public static unsafe class NativeCa
     public static int CalibMeasure(CASDK2Ca* p, int colour) => With(p, i => i.Measure());
     public static int InitSettings(CASDK2Ca* p) => With(p, i => { i.Settings.Clear(); return Instrument.OK; });
     public static int SetCurrentFlickerSensitivityFactorProfile(CASDK2Ca* p, int profile) => Set(p, "FlickerSensitivityFactorProfile", profile);
-    public static int SetFlickerSensitivityFactorAttribs(CASDK2Ca* p, int profile, double start, double end, double pitch, uint count) => Set(p, "FlickerSensitivityFactorAttribs", profile, start, end, pitch, count);
-    public static int SaveFlickerSensitivityFactorToFile(CASDK2Ca* p, int profile, sbyte* file) => Set(p, "FlickerSensitivityFactorFile", profile, Handles.Text(file));
-    public static int LoadFlickerSensitivityFactorFromFile(CASDK2Ca* p, int profile, sbyte* file) => Set(p, "FlickerSensitivityFactorFile", profile, Handles.Text(file));
+    public static int SetFlickerSensitivityFactorAttribs(CASDK2Ca* p, int profile, double start, double end, double pitch, uint count) => With(p, i => i.SetFlickerFactor(profile, start, end, pitch, count));
+    public static int SaveFlickerSensitivityFactorToFile(CASDK2Ca* p, int profile, sbyte* file) => With(p, i => i.SaveFlickerFactor(profile, Handles.Text(file)));
+    public static int LoadFlickerSensitivityFactorFromFile(CASDK2Ca* p, int profile, sbyte* file) => With(p, i => i.LoadFlickerFactor(profile, Handles.Text(file)));
     public static int CancelSaveIntervalDataToCsv(CASDK2Ca* p) => With(p, i => Instrument.OK);
     public static int put_NegativeValue(CASDK2Ca* p, int v) => Set(p, "NegativeValue", v);
     public static int SetMesSwitch(CASDK2Ca* p, int v) => Set(p, "MesSwitch", v);

@@ -1,13 +1,13 @@
 /* Stand-in for the vendor's ISP DLL MSIISPDll, as 007's Nuvoton and Nuvoton_NT68500_I2C call it:
- * puts the scaler of scaler.h into ISP mode, takes it out, unprotects, erases and programs its
- * flash from a buffer, and backs up or writes the EDID of a port. */
+ * opens a firmware file of the model given, puts the scaler of scaler.h into ISP mode, takes it out,
+ * unprotects, erases and programs its flash from a buffer, and backs up or writes the EDID of a port. */
 #define ISP_EXPORTS
 #include "scaler.h"
 
 int _ScalerProgram(void **hWnd, int index, unsigned short *mcuId, Flash_Def *flash, const unsigned char *data,
                    int dualFw, int loadImage, unsigned int size)
 {
-    return scaler_program(index, data, size, 1);
+    return scaler_program(index, flash, data, size, 1);
 }
 
 int _GetScalerFileFWVersion(const unsigned char *data, unsigned int size, unsigned char hw, unsigned char *version, unsigned char *revision)

@@ -12,7 +12,7 @@ int _EnableMTKISP(void **hWnd, int index, unsigned short *mcuId, Flash_Def *flas
 int _ProgramMTKISP(void **hWnd, int index, unsigned short *mcuId, Flash_Def *flash, const unsigned char *data,
                    unsigned int size, int backUp, unsigned char *backupSelection, unsigned char *actionSelection)
 {
-    return scaler_program(index, data, size, 0);
+    return scaler_program(index, flash, data, size, 0);
 }
 
 int _ExitMTKISP(void **hWnd, int index, unsigned int delay)

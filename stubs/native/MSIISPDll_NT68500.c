@@ -5,15 +5,7 @@
 
 int _ScalerProgram(void **hWnd, int index, unsigned short *mcuId, Flash_Def *flash, const unsigned char *data, int dualFw)
 {
-    return scaler_program(index, data, flash->Page, 1);
-}
-
-/* The buffer stays with the DLL, as the caller never frees it. */
-unsigned char *OpenFWFile(const char *path, unsigned char model, unsigned int *size)
-{
-    unsigned char *data = file_read(path, size);
-    opened_size = *size;
-    return data;
+    return scaler_program(index, flash, data, flash->Page, 1);
 }
 
 unsigned char CheckFileModelCorrect(const unsigned char *data, Flash_Def *flash, unsigned char model,

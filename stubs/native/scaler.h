@@ -4,7 +4,8 @@
  * shows which firmware bytes reached it; the EDID of port P is kept beside it in "<flash>.edidP".
  * A firmware file holds 55 AA 66 99 "UART" then its model index, version and revision bytes,
  * and 55 AA 66 99 "PANEL" then the length and the characters of its panel name. A file that
- * defines ISP_EXPORTS before including this one also exports the ISP calls that those DLLs share. */
+ * defines ISP_EXPORTS before including this one also exports the ISP calls that those DLLs share,
+ * OpenFWFile among them. */
 #ifndef STUB_SCALER_H
 #define STUB_SCALER_H
 #include <stdio.h>
@@ -95,11 +96,13 @@ static int scaler_erase(int index)
     return scaler_write(index, "", (const unsigned char *)"", 0);
 }
 
-static int scaler_program(int index, const unsigned char *data, unsigned int size, int needsErase)
+/* Records the size of the firmware that reaches the DLL in the flash information (Page). */
+static int scaler_program(int index, Flash_Def *flash, const unsigned char *data, unsigned int size, int needsErase)
 {
     if (!scaler_valid(index) || !data || size == 0 || scaler_state[index] != (needsErase ? ERASED : ISP))
         return 0;
     scaler_state[index] = ISP;
+    opened_size = flash->Page = size;
     return scaler_write(index, "", data, size);
 }
 
@@ -191,4 +194,21 @@ static unsigned char *file_read(const char *path, unsigned int *size)
     *size = data ? (unsigned int)length : 0;
     return data;
 }
+
+#ifdef ISP_EXPORTS
+/* Reads a firmware file of the model given and records its size; a file of another model gives
+ * NULL. The buffer stays with the DLL, as the caller never frees it. */
+unsigned char *OpenFWFile(const char *path, unsigned char model, unsigned int *size)
+{
+    unsigned char fileModel;
+    unsigned char *data = file_read(path, size);
+    if (data && (!file_uart_byte(data, *size, 0, &fileModel) || fileModel != model)) {
+        free(data);
+        data = NULL;
+        *size = 0;
+    }
+    opened_size = *size;
+    return data;
+}
+#endif
 #endif

@@ -7,7 +7,7 @@ namespace FWUpdaterDll.Device
 {
     /// <summary>
     /// Nuvoton scaler behind the DDC2Bi ISP DLL (MSIISPDll): the calls of Nuvoton_NT68500, with the
-    /// firmware and EDID files read here and the EDID backup and update of the DLL.
+    /// firmware file opened by the DLL, the EDID files read here and the EDID backup and update of the DLL.
     /// </summary>
     internal class Nuvoton
     {
@@ -17,6 +17,7 @@ namespace FWUpdaterDll.Device
         private delegate int _EEPROM_WP(ref IntPtr hWnd, int index, int Enable, ref Flash_Def FlashInfo, IntPtr dataPtr, ref ushort McuId);
         private delegate int _EnableISP(ref IntPtr hWnd, int index, ref ushort McuId, ref Flash_Def FlashInfo, bool BackUpEDID, ref byte BackupSelection, bool ExportEDID, byte Setting);
         private delegate int _GetICNumber(out int num);
+        private delegate IntPtr _OpenFWFile(string path, byte modelIndex, ref uint size);
         private delegate int _ScalerErase(int index, ref ushort McuId, ref Flash_Def FlashInfo, bool DualFwEnable);
         private delegate int _ScalerProgram(ref IntPtr hWnd, int index, ref ushort McuId, ref Flash_Def FlashInfo, IntPtr dataPtr, bool DualFwEnable, bool LoadImage, uint size);
 
@@ -50,9 +51,9 @@ namespace FWUpdaterDll.Device
         private _ScalerProgram scalerProgram;
         private _EDIDBackup edidBackup;
         private _EDIDUpdate edidUpdate;
+        private _OpenFWFile openFWFile;
         private Flash_Def TargetFlashInfo;
         private ushort TargetID;
-        private IntPtr fwFile = IntPtr.Zero;
         private int CurFileSize;
         private Dictionary<IntPtr, int> edidFiles = new Dictionary<IntPtr, int>();
 
@@ -80,6 +81,7 @@ namespace FWUpdaterDll.Device
                 scalerProgram = Bind<_ScalerProgram>(hModule, "_ScalerProgram");
                 edidBackup = Bind<_EDIDBackup>(hModule, "_EDIDBackup");
                 edidUpdate = Bind<_EDIDUpdate>(hModule, "_EDIDUpdate");
+                openFWFile = Bind<_OpenFWFile>(hModule, "OpenFWFile");
                 Console.WriteLine("Initial Dll Done");
                 return true;
             }
@@ -101,7 +103,6 @@ namespace FWUpdaterDll.Device
         {
             try
             {
-                FreeFile(ref fwFile);
                 foreach (IntPtr edid in new List<IntPtr>(edidFiles.Keys))
                 {
                     IntPtr file = edid;
@@ -203,12 +204,21 @@ namespace FWUpdaterDll.Device
         }
 
         /// <summary>
-        /// 讀入 Firmware 檔案；傳回資料指標，失敗傳回 IntPtr.Zero
+        /// 讀入 modelIndex 機種的 Firmware 檔案；傳回資料指標，失敗或機種不符傳回 IntPtr.Zero
         /// </summary>
         public IntPtr OpenFW(string fileName, byte modelIndex)
         {
-            FreeFile(ref fwFile);
-            fwFile = ReadFile(fileName, out CurFileSize);
+            IntPtr fwFile = IntPtr.Zero;
+            uint size = 0;
+            try
+            {
+                fwFile = this.openFWFile(fileName, modelIndex, ref size);
+            }
+            catch (Exception e)
+            {
+                LogHelper.Log("Open FW file:" + e.Message);
+            }
+            CurFileSize = (int)size;
             LogHelper.Log("Open FW file:" + fwFile.ToString());
             return fwFile;
         }
