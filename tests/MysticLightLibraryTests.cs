@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using MysticLightLibrary;
 using MysticLightLibrary.Command;
 using Xunit;
@@ -40,5 +42,39 @@ public class MysticLightLibraryTests
         Assert.Equal(new[] { 95, 96, 97 }, new[] { first.Color_R_AttributeValue, first.Color_G_AttributeValue, first.Color_B_AttributeValue });
         Assert.Equal(166, last.Color_B_AttributeValue);
         Assert.Equal(23, CommandAttribute.ExtractAttribute(ModeB_TOP_UP_LEDNumberByte.ColorA).Color_R_AttributeValue);
+    }
+
+    [Fact]
+    public void ScreenColorExtractor_GivesEachRegionItsOwnColourInOrder()
+    {
+        // a 256x160 desktop (stubs/native/gdi32.c): rows from 32 to 96 red | green, below blue | yellow
+        int[][] colours = { new[] { 220, 40, 40 }, new[] { 40, 180, 60 }, new[] { 50, 80, 220 }, new[] { 210, 190, 40 } };
+        string desktop = Path.GetTempFileName();
+        using (var file = File.Create(desktop))
+        {
+            byte[] header = System.Text.Encoding.ASCII.GetBytes("P6\n256 160\n255\n");
+            file.Write(header, 0, header.Length);
+            for (int y = 0; y < 160; y++)
+                for (int x = 0; x < 256; x++)
+                    foreach (int channel in colours[(y < 96 ? 0 : 2) + (x < 128 ? 0 : 1)])
+                        file.WriteByte((byte)channel);
+        }
+        Environment.SetEnvironmentVariable("STUB_DESKTOP", desktop);
+        var extractor = new ScreenColorExtractor();
+        try
+        {
+            extractor.Init();
+            extractor.ExtractAllRegionColors(2, 2, out var regions);
+            Assert.Equal(colours, regions.Select(c => new[] { c.R, c.G, c.B }).ToArray());
+
+            extractor.ExtractAllRegionColors(0, 2, out regions);
+            Assert.Empty(regions);
+        }
+        finally
+        {
+            extractor.Dispose();
+            Environment.SetEnvironmentVariable("STUB_DESKTOP", null);
+            File.Delete(desktop);
+        }
     }
 }

@@ -3,7 +3,8 @@
  * 500 ms) keep what is set. Displays: STUB_DISPLAY_COUNT of them (0 to 2; default 2), each an
  * adapter \\.\DISPLAYn with one monitor and a few modes; a mode that is set is kept, so a later
  * read shows it. Windows: those whose titles STUB_WINDOWS lists (separated by ';') exist;
- * PostMessage to one appends "<title> <message> <wParam> <lParam>" to the file STUB_MESSAGE_LOG. */
+ * PostMessage to one appends "<title> <message> <wParam> <lParam>" to the file STUB_MESSAGE_LOG.
+ * GetDC hands out the desktop's DC, which gdi32.c copies from. */
 #include <errno.h>
 #include <stdint.h>
 #include <stdio.h>
@@ -18,6 +19,17 @@ void *RegisterDeviceNotification(void *recipient, void *filter, int flags)
 int UnregisterDeviceNotification(void *handle)
 {
     return handle == (void *)0x0de0;
+}
+
+/* Device contexts: every window's is the desktop's, which gdi32.c copies from. */
+void *GetDC(void *window)
+{
+    return (void *)0x0dc0;
+}
+
+int ReleaseDC(void *window, void *dc)
+{
+    return dc == (void *)0x0dc0;
 }
 
 /* Mouse */
