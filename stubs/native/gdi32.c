@@ -31,34 +31,47 @@ static int ppm_number(FILE *file)
     return value;
 }
 
-/* The desktop's RGB pixels, which the caller frees, or NULL with a size of 0. */
-static unsigned char *desktop_load(int *width, int *height)
+/* Opens the desktop picture and reads its size; the file then stands at its RGB pixels. */
+static FILE *desktop_open(int *width, int *height)
 {
     const char *path = getenv("STUB_DESKTOP");
     FILE *file = path ? fopen(path, "rb") : NULL;
-    unsigned char *pixels = NULL;
     *width = *height = 0;
-    if (!file)
-        return NULL;
-    if (fgetc(file) == 'P' && fgetc(file) == '6') {
-        int w = ppm_number(file), h = ppm_number(file), max = ppm_number(file);
-        pixels = w > 0 && h > 0 && max == 255 ? malloc((size_t)w * h * 3) : NULL;
-        if (pixels && fread(pixels, 3, (size_t)w * h, file) == (size_t)w * h) {
+    if (file && fgetc(file) == 'P' && fgetc(file) == '6') {
+        int w = ppm_number(file), h = ppm_number(file);
+        if (w > 0 && h > 0 && ppm_number(file) == 255) {
             *width = w;
             *height = h;
-        } else {
-            free(pixels);
-            pixels = NULL;
+            return file;
         }
     }
-    fclose(file);
+    if (file)
+        fclose(file);
+    return NULL;
+}
+
+/* The desktop's RGB pixels, which the caller frees, or NULL with a size of 0. */
+static unsigned char *desktop_load(int *width, int *height)
+{
+    FILE *file = desktop_open(width, height);
+    size_t count = (size_t)*width * *height;
+    unsigned char *pixels = file ? malloc(count * 3) : NULL;
+    if (file && (!pixels || fread(pixels, 3, count, file) != count)) {
+        free(pixels);
+        pixels = NULL;
+        *width = *height = 0;
+    }
+    if (file)
+        fclose(file);
     return pixels;
 }
 
 int GetDeviceCaps(void *hdc, int index)
 {
     int width, height;
-    free(desktop_load(&width, &height));
+    FILE *file = desktop_open(&width, &height);
+    if (file)
+        fclose(file);
     switch (index) {
     case HORZRES: case DESKTOPHORZRES: return width;
     case VERTRES: case DESKTOPVERTRES: return height;
