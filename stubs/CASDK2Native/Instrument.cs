@@ -1,7 +1,7 @@
 // Stand-in for the colour analyzer that the native layer of 006_CASDK2 talks to (a device): one
 // probe keeps its settings, zero calibration, user calibration, measurement memory, interval log
-// and flicker sensitivity factors, and measures the light source that STUB_CASDK2_SOURCE names ("Lv,x,y" in cd/m2 and CIE
-// 1931 x, y; default a 160 cd/m2 D65 white).
+// and flicker sensitivity factors, and measures the light source that STUB_CASDK2_SOURCE names
+// ("Lv,x,y" in cd/m2 and CIE 1931 x, y; default a 160 cd/m2 D65 white).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -124,23 +124,23 @@ namespace CASDK2Native
         {
             if (fileName == null || !flickerFactors.TryGetValue(profile, out double[] factor))
                 return NoInstance;
-            File.WriteAllText(fileName, FlickerFactorHeader + string.Join(",", factor.Select(v => v.ToString("R", CultureInfo.InvariantCulture))));
+            File.WriteAllText(fileName, FlickerFactorHeader + "," + string.Join(",", factor.Select(v => v.ToString("R", CultureInfo.InvariantCulture))));
             return OK;
         }
 
         /// <summary>Reads a file that SaveFlickerFactor wrote into a profile; refuses a missing file or another one.</summary>
         public int LoadFlickerFactor(int profile, string fileName)
         {
-            string text = File.Exists(fileName) ? File.ReadAllText(fileName) : "";
-            double[] factor = text.StartsWith(FlickerFactorHeader) ? text.Substring(FlickerFactorHeader.Length).Split(',')
-                .Select(v => double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : double.NaN).ToArray() : new double[0];
-            if (factor.Length != 4 || factor.Any(double.IsNaN))
+            string[] fields = File.Exists(fileName) ? File.ReadAllText(fileName).Split(',') : new string[0];
+            var factor = new double[4];
+            if (fields.Length != 5 || fields[0] != FlickerFactorHeader
+                || !Enumerable.Range(0, 4).All(n => double.TryParse(fields[n + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out factor[n])))
                 return NoInstance;
             flickerFactors[profile] = factor;
             return OK;
         }
 
-        private const string FlickerFactorHeader = "FlickerSensitivityFactor,";
+        private const string FlickerFactorHeader = "FlickerSensitivityFactor";
 
         public int SaveMeasurementData(string fileName, int dateFormat) => SaveCsv(fileName, memory, dateFormat);
 
