@@ -110,7 +110,7 @@ namespace MonitorMysticLight.StaticPanels
             }
 
             // Only listeners of this panel's controller version hear that the picker closed.
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 if(OnPopupClosed != null)
                     OnPopupClosed.Invoke(sender, null);
@@ -119,7 +119,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 // The picker passes the picked colour as the sender, boxed as a Color.
                 Color c = (Color)sender;

@@ -80,7 +80,7 @@ namespace MonitorMysticLight.StaticPanels
                     ledcb.IsHitTestVisible = true;
                 }
             }
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V12)
+            if (currentviewmodel?.CurrentDeviceVer == NuvotonVer.V12)
             {
                 if (OnPopupClosed != null)
                 {
@@ -92,7 +92,7 @@ namespace MonitorMysticLight.StaticPanels
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
             // disable when other panel active
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V12)
+            if (currentviewmodel?.CurrentDeviceVer == NuvotonVer.V12)
             {
                 // The picker passes the chosen Color as sender. Its text form (#AARRGGBB), run
                 // through BrushConverter, gives a SolidColorBrush of the same colour.

@@ -117,13 +117,13 @@ namespace MonitorMysticLight.StaticPanels
 
             // The close is passed on only while a version-1 device is current, so closes meant for
             // another panel's device are not forwarded.
-            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.V1 && OnPopupClosed != null)
+            if (this.currentviewmodel?.CurrentDeviceVer == NuvotonVer.V1 && OnPopupClosed != null)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void PickerColorChanged(object sender, System.EventArgs e)
         {
-            if (this.currentviewmodel.CurrentDeviceVer == NuvotonVer.V1)
+            if (this.currentviewmodel?.CurrentDeviceVer == NuvotonVer.V1)
             {
                 // The picker sends the chosen Color itself as the sender, so it is unboxed here.
                 var pickercolor = (System.Windows.Media.Color)sender;

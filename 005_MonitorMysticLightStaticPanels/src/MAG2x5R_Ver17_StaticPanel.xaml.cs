@@ -97,13 +97,13 @@ namespace MonitorMysticLight.StaticPanels
 
             // Compared with this panel's own version field, so the same code serves whichever
             // version the field holds.
-            if (this.currentviewmodel.CurrentDeviceVer == this._mysticver && OnPopupClosed != null)
+            if (this.currentviewmodel?.CurrentDeviceVer == this._mysticver && OnPopupClosed != null)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void ColorPicker_OnPickerColorChanged(object sender, System.EventArgs e)
         {
-            if (this.currentviewmodel.CurrentDeviceVer == this._mysticver)
+            if (this.currentviewmodel?.CurrentDeviceVer == this._mysticver)
             {
                 var pickercolor = (System.Windows.Media.Color)sender;
                 var color = (SolidColorBrush)new BrushConverter().ConvertFromString(pickercolor.ToString());

@@ -145,13 +145,13 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
 
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 // The picker passes the chosen Color itself as sender.
                 System.Windows.Media.Color selectedColor = (System.Windows.Media.Color)sender;

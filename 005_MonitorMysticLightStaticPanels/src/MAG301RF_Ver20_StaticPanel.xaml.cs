@@ -116,7 +116,7 @@ namespace MonitorMysticLight.StaticPanels
             }
 
             // Boxes are reset on every panel, but only the active version raises OnPopupClosed.
-            if (currentviewmodel.CurrentDeviceVer == this._mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == this._mysticver)
             {
                 this.OnPopupClosed?.Invoke(sender, null);
             }
@@ -126,7 +126,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == this._mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == this._mysticver)
             {
                 // The picker passes the chosen Color as sender, and this cast unboxes it.
                 Color newSelectedColor = (Color)sender;

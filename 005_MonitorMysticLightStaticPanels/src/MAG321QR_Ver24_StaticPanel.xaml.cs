@@ -117,7 +117,7 @@ namespace MonitorMysticLight.StaticPanels
             }
 
             // The reset above applies to every panel; only the active version notifies listeners.
-            if (currentviewmodel.CurrentDeviceVer == this._mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == this._mysticver)
             {
                 this.OnPopupClosed?.Invoke(sender, null);
             }
@@ -125,7 +125,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == this._mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == this._mysticver)
             {
                 // The picker sends the new Color as sender, unboxed here.
                 Color newSelectedColor = (Color)sender;

@@ -108,7 +108,7 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
             // Raised with null event args, and only for a V3 device.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V3)
+            if (currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V3)
                 //關閉彈出視窗是應用所有設定
                 OnPopupClosed?.Invoke(sender, null);
         }
@@ -118,7 +118,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V3)
+            if (currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V3)
             {
                 // The picker passes the chosen colour boxed as the sender. Color.ToString gives
                 // its #AARRGGBB text, which BrushConverter parses back into a SolidColorBrush.

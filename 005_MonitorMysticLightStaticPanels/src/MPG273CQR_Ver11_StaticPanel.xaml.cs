@@ -112,7 +112,7 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
             // Raised with null event args, and only when the connected device is V11.
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V11)
+            if (currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V11)
                 //關閉彈出視窗是應用所有設定
                 OnPopupClosed?.Invoke(sender, null);
         }
@@ -121,7 +121,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V11)
+            if (currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V11)
             {
                 // The colour arrives boxed as the sender. Its #AARRGGBB text from Color.ToString
                 // is parsed into a SolidColorBrush.
@@ -131,13 +131,14 @@ namespace MonitorMysticLight.StaticPanels
                 if (currentviewmodel.ColorSelectAll)
                 {
                     // With select-all on, every entry gets the same brush instance, and
-                    // SetLinerGradientColor is called with each entry's own Lednumber. This path
-                    // makes no exception for the DragonShield region.
+                    // SetLinerGradientColor is called with each entry's own Lednumber, except the
+                    // DragonShield region's.
                     foreach (var item in currentviewmodel.LedNumColor)
                     {
                         item.Ledcolor = selectedbrush;    //每顆燈珠
                         //Liner模式
-                        currentviewmodel.SetLinerGradientColor(Convert.ToInt32(item.Lednumber), selectedcolor);
+                        if (Convert.ToInt32(item.Lednumber) != DragonShieldLEDNumber)
+                            currentviewmodel.SetLinerGradientColor(Convert.ToInt32(item.Lednumber), selectedcolor);
                     }
                 }
                 else

@@ -131,7 +131,7 @@ namespace MonitorMysticLight.StaticPanels
 
             // The boxes are cleared for any device version; only the forwarded event depends on
             // V15. It passes on the picker's sender with null event args.
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V15)
+            if (currentviewmodel?.CurrentDeviceVer == NuvotonVer.V15)
             {
                 if (OnPopupClosed != null)
                 {
@@ -142,7 +142,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == NuvotonVer.V15)
+            if (currentviewmodel?.CurrentDeviceVer == NuvotonVer.V15)
             {
 
                 // The picker passes the picked Color itself as sender.
@@ -157,7 +157,8 @@ namespace MonitorMysticLight.StaticPanels
                     foreach (var stcm in currentviewmodel.LedNumColor)
                     {
                         stcm.Ledcolor = brush2;
-                        currentviewmodel.SetLinerGradientColor(Convert.ToInt32(stcm.Lednumber), color);
+                        if (Convert.ToInt32(stcm.Lednumber) != DragonShieldLEDNumber)
+                            currentviewmodel.SetLinerGradientColor(Convert.ToInt32(stcm.Lednumber), color);
                     }
                 }
                 else

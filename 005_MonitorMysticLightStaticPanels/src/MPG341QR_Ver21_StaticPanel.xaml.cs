@@ -125,7 +125,7 @@ namespace MonitorMysticLight.StaticPanels
 
             // Only the forwarded event depends on the version; it passes on the picker's sender
             // with null event args.
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 if (OnPopupClosed != null)
                 {
@@ -136,7 +136,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
 
                 // The picker passes the picked Color as sender.

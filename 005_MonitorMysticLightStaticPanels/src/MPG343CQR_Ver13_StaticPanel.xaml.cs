@@ -64,7 +64,7 @@ namespace MonitorMysticLight.StaticPanels
             
 
             // Forwarded only for the V13 version, and only when something has subscribed.
-            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V13 && OnPopupClosed != null)
+            if( currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V13 && OnPopupClosed != null)
             {
                 OnPopupClosed?.Invoke(sender,null);
             }
@@ -74,7 +74,7 @@ namespace MonitorMysticLight.StaticPanels
 
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if( currentviewmodel.CurrentDeviceVer == Command.NuvotonVer.V13)
+            if( currentviewmodel?.CurrentDeviceVer == Command.NuvotonVer.V13)
             {
                 // The picker passes the new Color itself as sender.
                 var pickercolor = (Color)sender;

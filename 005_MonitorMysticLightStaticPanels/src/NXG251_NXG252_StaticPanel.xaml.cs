@@ -162,7 +162,7 @@ namespace MonitorMysticLight.StaticPanels
                     item.IsHitTestVisible = true;
                 }
             }
-            if (currentviewmodel.CurrentDeviceVer == MysticVer)
+            if (currentviewmodel?.CurrentDeviceVer == MysticVer)
             {
                 OnPopupClosed?.Invoke(sender, null);
             }
@@ -175,7 +175,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == MysticVer)
+            if (currentviewmodel?.CurrentDeviceVer == MysticVer)
             {
                 var colorPickerColor = (Color)sender;
                 // The brush is built by parsing the colour's hex string, for example "#FF00FF00",

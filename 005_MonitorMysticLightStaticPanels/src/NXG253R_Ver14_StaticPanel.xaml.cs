@@ -99,7 +99,7 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
 
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 OnPopupClosed?.Invoke(sender, null);
             }
@@ -111,7 +111,7 @@ namespace MonitorMysticLight.StaticPanels
         /// </summary>
         private void ColorPicker_OnPickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 var colorPickerColor = (Color)sender;
                 var colorPickerBrush = (SolidColorBrush)new BrushConverter().ConvertFromString(colorPickerColor.ToString());

@@ -104,13 +104,13 @@ namespace MonitorMysticLight.StaticPanels
                 }
             }
 
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 var color = (Color)sender;
                 // Color.ToString gives the #AARRGGBB text that BrushConverter parses back, so

@@ -103,13 +103,13 @@ namespace MonitorMysticLight.StaticPanels
             }
 
             // Raised only by the panel whose version matches the active device.
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
                 OnPopupClosed?.Invoke(sender, null);
         }
 
         private void PickerColorChanged(object sender, EventArgs e)
         {
-            if (currentviewmodel.CurrentDeviceVer == _mysticver)
+            if (currentviewmodel?.CurrentDeviceVer == _mysticver)
             {
                 // The picker sends the picked Color as the event sender.
                 var color = (Color)sender;
