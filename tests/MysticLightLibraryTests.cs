@@ -50,15 +50,19 @@ public class MysticLightLibraryTests
         // a 256x160 desktop (stubs/native/gdi32.c): rows from 32 to 96 red | green, below blue | yellow
         int[][] colours = { new[] { 220, 40, 40 }, new[] { 40, 180, 60 }, new[] { 50, 80, 220 }, new[] { 210, 190, 40 } };
         string desktop = Path.GetTempFileName();
-        using (var file = File.Create(desktop))
+        void Draw(int width)
         {
-            byte[] header = System.Text.Encoding.ASCII.GetBytes("P6\n256 160\n255\n");
-            file.Write(header, 0, header.Length);
-            for (int y = 0; y < 160; y++)
-                for (int x = 0; x < 256; x++)
-                    foreach (int channel in colours[(y < 96 ? 0 : 2) + (x < 128 ? 0 : 1)])
-                        file.WriteByte((byte)channel);
+            using (var file = File.Create(desktop))
+            {
+                byte[] header = System.Text.Encoding.ASCII.GetBytes($"P6\n{width} 160\n255\n");
+                file.Write(header, 0, header.Length);
+                for (int y = 0; y < 160; y++)
+                    for (int x = 0; x < width; x++)
+                        foreach (int channel in colours[(y < 96 ? 0 : 2) + (x < width / 2 ? 0 : 1)])
+                            file.WriteByte((byte)channel);
+            }
         }
+        Draw(256);
         Environment.SetEnvironmentVariable("STUB_DESKTOP", desktop);
         var extractor = new ScreenColorExtractor();
         try
@@ -69,6 +73,11 @@ public class MysticLightLibraryTests
 
             extractor.ExtractAllRegionColors(0, 2, out regions);
             Assert.Empty(regions);
+
+            // the desktop grows after Init: the bitmap grows with it
+            Draw(512);
+            extractor.ExtractAllRegionColors(2, 2, out regions);
+            Assert.Equal(colours, regions.Select(c => new[] { c.R, c.G, c.B }).ToArray());
         }
         finally
         {

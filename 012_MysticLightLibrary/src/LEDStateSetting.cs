@@ -390,15 +390,22 @@ namespace MysticLightLibrary
 
         public static void SaveLEDNumList()
         {
+            if (File.Exists(fileName))
+            {
+                SaveLEDNumList(GetDeviceCommandVer());
+                return;
+            }
             XmlDocument xml = new XmlDocument();
             XmlElement xmlroot = xml.CreateElement("LEDNumList");
             xml.AppendChild(xmlroot);
+            XmlElement xmlele = xml.CreateElement(GetDeviceCommandVer());
+            xmlroot.AppendChild(xmlele);
             foreach (KeyValuePair<string, string> item in LEDNumList)
             {
                 XmlElement xmlclient = xml.CreateElement("Client");
                 xmlclient.SetAttribute("Number", item.Key);
                 xmlclient.SetAttribute("Color", item.Value as string);
-                xmlroot.AppendChild(xmlclient);
+                xmlele.AppendChild(xmlclient);
             }
             xml.Save(fileName);
         }
@@ -434,7 +441,7 @@ namespace MysticLightLibrary
                 XmlElement xmlroot = (XmlElement)xml.SelectSingleNode("LEDNumList");
                 if (LEDNumList.Count > 0)
                     LEDNumList.Clear();
-                foreach (XmlElement xe2 in xmlroot.ChildNodes)
+                foreach (XmlElement xe2 in xmlroot.SelectSingleNode(GetDeviceCommandVer()).ChildNodes)
                 {
                     LEDNumList.Add(xe2.GetAttribute("Number"), xe2.GetAttribute("Color"));
                 }

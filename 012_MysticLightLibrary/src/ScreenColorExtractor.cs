@@ -60,11 +60,18 @@ namespace MysticLightLibrary
             m_nScreenHeight = screenHeight;
 
             currentGraphics.ReleaseHdc();
+            currentGraphics.Dispose();
         }
 
         public void ExtractAllRegionColors(int columnCount, int rowCount, out List<CandidateColor> regionColorList)
         {
+            int bitmapWidth = m_nScreenWidth, bitmapHeight = m_nScreenHeight;
             GetPhysicalScreenbounds();
+            if (m_nScreenWidth != bitmapWidth || m_nScreenHeight != bitmapHeight)
+            {
+                Dispose();
+                Init();
+            }
 
             regionColorList = new List<CandidateColor>();
 
