@@ -127,8 +127,8 @@ namespace SecondScreenLibrary
             {
                 return;
             }
-            // Name map looked up per device by DeviceName; when the map itself is null, devname
-            // stays empty.
+            // Name map looked up per device by DeviceName; when the map is null or lacks the
+            // device, devname stays empty.
             var displayDevNames = DisplayUtil.Query();
             foreach (DisplayUtil.DisplayDevice devInfo in displayDevs)
             {
@@ -137,6 +137,7 @@ namespace SecondScreenLibrary
                 if (displayDevNames != null)
                 {
                     displayDevNames.TryGetValue(devInfo.DeviceName, out devname);
+                    devname = devname ?? string.Empty;
                 }
 
                     DeviceInfo dev = new DeviceInfo(devInfo.DeviceName,

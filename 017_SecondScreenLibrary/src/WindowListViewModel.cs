@@ -376,7 +376,7 @@ namespace SecondScreenLibrary
                 }
 
                 //Update selected window status.
-                RefreshSelectedWnds(SelectedWndList);
+                RefreshSelectedWnds(SelectedWndList.FindAll(wnd => currWindows.ContainsKey(wnd.Hwnd)));
 
                 //Update last window dictionary.
                 UpdateLastWindowDictionary();
