@@ -129,7 +129,7 @@ namespace OSDPopupHandler
                 IntPtr windowHandle = new System.Windows.Interop.WindowInteropHelper(this).Handle;
                 Rect desktopWorkingArea = System.Windows.SystemParameters.WorkArea;
 
-                double scale = 0.0f;
+                double scale = 1.0f;
 
                 try
                 {

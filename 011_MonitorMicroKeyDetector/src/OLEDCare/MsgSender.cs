@@ -57,7 +57,7 @@ namespace MonitorMicroKeyDetector.OLEDCare
             }
             else
             {
-                OSDPopupHandlerLauncher.LaunchPopupHandlerWithArgs(wParam.ToString(), lParam.ToString());
+                OSDPopupHandlerLauncher.LaunchPopupHandler();
 
                 LogHelper.ConsoleLog("MoveWindow OSDPopupHandler window Not found");
             }

@@ -62,7 +62,7 @@ namespace OSDPopupHandler.MutilLanguage
                 {
                     lock(lockObj)
                     {
-                        LanguageDictionary.Add(type.ToString(), LanguageResource.FindString(type.ToString()));
+                        LanguageDictionary[type.ToString()] = LanguageResource.FindString(type.ToString());
                     }
                 }
             }
