@@ -125,11 +125,17 @@ public class GamingOSDLiteLibraryTests
     }
 
     [Fact]
-    public void DisplayManager_SetDisplaySettingsRotatesThePrimaryMode_AndFailsWithoutADisplay()
+    public void DisplayManager_SetDisplaySettingsRotatesTheNamedDisplaysMode_AndFailsWithoutADisplay()
     {
         Assert.True(DisplayManager.SetDisplaySettings("\\\\.\\DISPLAY1", 2));
         Assert.Equal(DisplayManager.RotateMode.LandscapeFlipped, DisplayManager.GetCurrentSettings().Orientation);
         Assert.True(DisplayManager.SetDisplaySettings("\\\\.\\DISPLAY1", 0));
+
+        // the second display keeps its own 1920x1080, not the primary's 2560x1440
+        Assert.True(DisplayManager.SetDisplaySettings("\\\\.\\DISPLAY2", 1));
+        var rotated = DisplayManager.GetDisplaySettings(Second);
+        Assert.Equal(new uint[] { 1080, 1920, 1 }, new[] { rotated.dmPelsWidth, rotated.dmPelsHeight, rotated.dmDisplayOrientation });
+        Assert.True(DisplayManager.SetDisplaySettings("\\\\.\\DISPLAY2", 0));
 
         try
         {

@@ -24,11 +24,12 @@ public class LocationToolTests
     }
 
     [Theory]
-    [InlineData("48.1,11.5", 1)]
-    [InlineData(null, 0)]
-    public void LocationTool_StoresThePositionInTheMachineRegistry(string position, int exitCode)
+    [InlineData("48.1,11.5", true, 1)]
+    [InlineData(null, true, 0)]
+    [InlineData("48.1,11.5", false, 0)]   // the registry can't be written: nothing is stored
+    public void LocationTool_StoresThePositionInTheMachineRegistry(string position, bool writable, int exitCode)
     {
-        string registry = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        string registry = writable ? Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) : Path.GetTempFileName();
         var start = new ProcessStartInfo("mono", "LocationTool.exe") { UseShellExecute = false, WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory };
         start.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry;
         start.EnvironmentVariables["LANG"] = "de_DE.UTF-8";   // a comma culture must still write points
@@ -44,7 +45,7 @@ public class LocationToolTests
         }
 
         string values = Path.Combine(registry, "LocalMachine", "software", "pelravel", "gamingmonitor", "values.xml");
-        if (position == null)
+        if (position == null || !writable)
             Assert.False(File.Exists(values));
         else
             Assert.Contains("lat=48.1&amp;lon=11.5", File.ReadAllText(values));

@@ -54,13 +54,20 @@ public class MonitorControlLibraryTests
         try
         {
             Environment.SetEnvironmentVariable("STUB_MONITOR_COUNT", "2");
-            MonitorHelper.UpdateDeviceCount();
+            MonitorHelper.Initialize();
+            Assert.True(MonitorHelper.IsDetected());
             Assert.Equal(2, MonitorHelper.GetDeviceCount());
             Assert.Equal(new[] { "VID_1462&PID_3FA4", "VID_0416&PID_5020" }, MonitorHelper.GetDeviceName());
+
+            // one of two unplugged: a supported monitor is still detected
+            Environment.SetEnvironmentVariable("STUB_MONITOR_COUNT", "1");
+            Assert.True(MonitorHelper.CheckDeviceChanged());
+            Assert.True(MonitorHelper.IsDetected());
 
             Environment.SetEnvironmentVariable("STUB_MONITOR_COUNT", "0");
             Assert.True(MonitorHelper.CheckDeviceChanged());
             Assert.Equal(0, MonitorHelper.GetDeviceCount());
+            Assert.False(MonitorHelper.IsDetected());
         }
         finally
         {

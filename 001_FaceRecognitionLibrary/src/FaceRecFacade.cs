@@ -77,10 +77,11 @@ namespace FaceRecognitionLibrary
                 try
                 {
                     using (var gg = System.Drawing.Graphics.FromImage(bitmap))
+                    using (var pen = new System.Drawing.Pen(System.Drawing.Color.Red, 4))
                     {
                         foreach (var f in features)
                         {
-                            gg.DrawRectangle(new System.Drawing.Pen(System.Drawing.Color.Red, 4), f.FaceLoaction);
+                            gg.DrawRectangle(pen, f.FaceLoaction);
                         }
                     }
                 }

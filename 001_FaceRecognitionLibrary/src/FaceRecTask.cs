@@ -84,8 +84,12 @@ namespace FaceRecognitionLibrary
 
         protected override void onTaskStarted()
         {
-            if (FaceRcFacade.Initialize() == false && onInitFailed != null)
-                onInitFailed();
+            if (FaceRcFacade.Initialize() == false)
+            {
+                IsRunning = false;
+                if (onInitFailed != null)
+                    onInitFailed();
+            }
 
             VideoCapHandler.Initialize();
             FaceRecognitionLoop();

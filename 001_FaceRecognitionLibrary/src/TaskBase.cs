@@ -37,6 +37,7 @@ namespace FaceRecognitionLibrary
             }
             catch (Exception ex)
             {
+                IsRunning = false;
             }
         }
 

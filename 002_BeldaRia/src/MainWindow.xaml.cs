@@ -1242,6 +1242,7 @@ namespace BeldaRia
                 }
                 else
                 {
+                    registrysubkey.Close();
                     return true;
                 }
             }
@@ -1261,10 +1262,9 @@ namespace BeldaRia
             {
                 if (registryvalue != null)
                 {
-                    registryvalue.DeleteValue("pelravelReminder");
+                    registryvalue.DeleteValue("pelravelReminder", false);
+                    registryvalue.Close();
                 }
-
-                registryvalue.Close();
 
 
                 if (Is64Bit())
@@ -1274,10 +1274,9 @@ namespace BeldaRia
 
                     if (registryvalue64 != null)
                     {
-                        registryvalue64.DeleteValue("pelravelReminder");
+                        registryvalue64.DeleteValue("pelravelReminder", false);
+                        registryvalue64.Close();
                     }
-
-                    registryvalue64.Close();
 
                     // delete regkey pelravel
                     Microsoft.Win32.Registry.CurrentUser.DeleteSubKey(@"Software\pelravel\MNT Remind Manager");

@@ -16,9 +16,8 @@ namespace LocationTool
                 loc = await _location.GetCurrentLocation();
             }).Wait();
 
-            if (loc != string.Empty)
+            if (loc != string.Empty && RegistryUnit.SetKeyValue(loc))
             {
-                RegistryUnit.SetKeyValue(loc);
                 return 1;
             }
 

@@ -40,7 +40,7 @@ namespace MonitorControlLibrary.Helper
                     if (tempNumber > DeviceCount)
                         connect = true;
                     else if (tempNumber < DeviceCount)
-                        connect = false;
+                        connect = tempNumber > 0;
                     DeviceCount = tempNumber;
 
                     SetDetected(connect);

@@ -54,7 +54,8 @@ namespace GamingOSDLiteLibrary.DWM
             {
                 DWMAPIs.PSIZE Psize;
 
-                DWMAPIs.DwmQueryThumbnailSourceSize(thumb, out Psize);
+                if (DWMAPIs.DwmQueryThumbnailSourceSize(thumb, out Psize) != 0 || Psize.y == 0)
+                    return;
 
                 DWMAPIs.DWM_THUMBNAIL_PROPERTIES Dtp;
 

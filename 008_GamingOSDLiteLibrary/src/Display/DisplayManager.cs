@@ -117,10 +117,10 @@ namespace GamingOSDLiteLibrary.Display
         public static string SetDisplayRefreshrate(string friendName, string refreshrate, string flag)
         {
             SafeNativeMethods.DEVMODE mode = GetDisplaySettings(friendName);
-            mode.dmDisplayFlags = Convert.ToUInt32(flag);
 
             PreviousFriendlyName = friendName;
             PreviousMode = mode;
+            mode.dmDisplayFlags = Convert.ToUInt32(flag);
 
             if (mode.dmDisplayFrequency == Convert.ToUInt32(refreshrate))
             {
@@ -408,7 +408,7 @@ namespace GamingOSDLiteLibrary.Display
         {
             try
             {
-                SafeNativeMethods.DEVMODE mode = GetDeviceMode();
+                SafeNativeMethods.DEVMODE mode = GetDisplaySettingsWithDevName(deviceName);
 
                 mode.dmDisplayOrientation = rotation;
 
