@@ -79,7 +79,9 @@ namespace FWUpdaterDll.Device
         public int CheckFWFileCorrect(IntPtr dataBuffer, string panelName)
         {
             string panalName;
-            return mediaTek.GetScalerFWFilePanelName(curPath, out panalName);
+            if (mediaTek.GetScalerFWFilePanelName(curPath, out panalName) == 0 || panalName != panelName)
+                return 0;
+            return 1;
         }
         public void SetModelInfo(byte modelIndex, string panelName)
         {

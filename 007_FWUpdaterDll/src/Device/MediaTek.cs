@@ -136,13 +136,13 @@ namespace FWUpdaterDll.Device
                             if (hModuleI2C == 0) return false;
 
                             hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
                             if (hwnd == IntPtr.Zero) return false;
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
 
                             #region 客制化版本
                             hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             if (hwnd == IntPtr.Zero) return false;
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             #endregion
                         }
                         #endregion
@@ -152,10 +152,11 @@ namespace FWUpdaterDll.Device
                     try
                     {
                         #region 公版
-                        if (hModule != 0) return false;
-
-                        Thread.Sleep(1000);
-                        hModule = LoadLibrary("MSIISPDll_MTK.dll");
+                        if (hModule == 0)
+                        {
+                            Thread.Sleep(1000);
+                            hModule = LoadLibrary("MSIISPDll_MTK.dll");
+                        }
                         if (hModule == 0) return false;
 
                         hwnd = GetProcAddress(hModule, "_Initial");

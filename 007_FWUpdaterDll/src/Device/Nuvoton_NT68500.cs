@@ -92,11 +92,11 @@ namespace FWUpdaterDll.Device {
               }
 
               hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-              this.getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
               if (hwnd == IntPtr.Zero)
               {
                 return false;
               }
+              this.getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
             }
           }
           catch
@@ -105,12 +105,11 @@ namespace FWUpdaterDll.Device {
 
           try
           {
-            if (hModule != 0)
+            if (hModule == 0)
             {
-              return false;
+              System.Threading.Thread.Sleep(1000);
+              hModule = LoadLibrary("MSIISPDll_NT68500.dll");
             }
-            System.Threading.Thread.Sleep(1000);
-            hModule = LoadLibrary("MSIISPDll_NT68500.dll");
             if (hModule == 0)
             {
               return false;
@@ -335,6 +334,8 @@ namespace FWUpdaterDll.Device {
         bool ret = FreeLibrary(hModule);
         if (ret)
           hModule = 0;
+        if (FreeLibrary(hModuleI2C))
+          hModuleI2C = 0;
 
         Console.WriteLine("Release Dll Done");
 

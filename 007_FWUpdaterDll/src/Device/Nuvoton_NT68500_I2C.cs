@@ -127,13 +127,13 @@ namespace FWUpdaterDll.Device
                             hModuleI2C = LoadLibrary("PELRAVELMysticDll");
                             if (hModuleI2C == 0) return false;
                             hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
                             if (hwnd == IntPtr.Zero) return false;
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
 
                             #region 客制化版本
                             hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             if (hwnd == IntPtr.Zero) return false;
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             #endregion
                         }
                         #endregion
@@ -142,10 +142,10 @@ namespace FWUpdaterDll.Device
 
                     try {
                         #region 公版
-                        if (hModule != 0) return false;
-                        
-                        Thread.Sleep(1000);
-                        hModule = LoadLibrary("MSIISPDll.dll");
+                        if (hModule == 0) {
+                            Thread.Sleep(1000);
+                            hModule = LoadLibrary("MSIISPDll.dll");
+                        }
                         if (hModule == 0) return false;
                         hwnd = GetProcAddress(hModule, "_Initial");
                         initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
@@ -231,7 +231,7 @@ namespace FWUpdaterDll.Device
                     result = getScalerFileFWVersion(fwFile, (uint)fwFile.Length, hwVersion, ref ver, ref rev);
                 }
                 else if (hwVersion == 2) {
-                    result = getScalerFileFWVersion(fwFile, 0xF800, hwVersion, ref ver, ref rev);
+                    result = getScalerFileFWVersion(fwFile, (uint)Math.Min(fwFile.Length, 0xF800), hwVersion, ref ver, ref rev);
                 }
             }
             catch (Exception ex) {

@@ -101,18 +101,18 @@ namespace FWUpdaterDll.Device
                             }
 
                             hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
                             if (hwnd == IntPtr.Zero)
                             {
                                 return false;
                             }
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
 
                             hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             if (hwnd == IntPtr.Zero)
                             {
                                 return false;
                             }
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                         }
                     }
                     catch
@@ -120,38 +120,39 @@ namespace FWUpdaterDll.Device
                     }
                     try
                     {
-                        System.Threading.Thread.Sleep(1000);
-                        hModuleMCU = LoadLibrary(AppDomain.CurrentDomain.BaseDirectory + "\\PELRAVELLedDll.dll");
+                        if (hModuleMCU == 0)
+                        {
+                            System.Threading.Thread.Sleep(1000);
+                            hModuleMCU = LoadLibrary(AppDomain.CurrentDomain.BaseDirectory + "\\PELRAVELLedDll.dll");
+                        }
                         if (hModuleMCU == 0)
                         {
                             return false;
                         }
 
                         hwnd = GetProcAddress(hModuleMCU, "_Initial");
+                        if (hwnd == IntPtr.Zero)
+                        {
+                            return false;
+                        }
                         initMCU = (_InitialMCU)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMCU));
-                        if (hwnd == IntPtr.Zero)
-                        {
-                            return false;
-                        }
                         hwnd = GetProcAddress(hModuleMCU, "_GetID");
-                        getID = (_GetID)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetID));
                         if (hwnd == IntPtr.Zero)
                         {
                             return false;
                         }
+                        getID = (_GetID)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetID));
                     }
                     catch (Exception)
                     {
                     }
                     try
                     {
-                        if (hModule != 0)
+                        if (hModule == 0)
                         {
-                            return false;
+                            System.Threading.Thread.Sleep(1000);
+                            hModule = LoadLibrary("MSIISPDll.dll");
                         }
-
-                        System.Threading.Thread.Sleep(1000);
-                        hModule = LoadLibrary("MSIISPDll.dll");
                         if (hModule == 0)
                         {
                             return false;
@@ -213,6 +214,10 @@ namespace FWUpdaterDll.Device
                 {
                     hModuleI2C = 0;
                 }
+                if (FreeLibrary(hModuleMCU))
+                {
+                    hModuleMCU = 0;
+                }
                 Console.WriteLine("Release Dll Done");
                 return released;
             }
@@ -243,7 +248,7 @@ namespace FWUpdaterDll.Device
                 }
                 else if (hwVersion == 2)
                 {
-                    result = getScalerFileFWVersion(buffer, 0xF800, hwVersion, fileStartMark, revision);
+                    result = getScalerFileFWVersion(buffer, (uint)Math.Min(buffer.Length, 0xF800), hwVersion, fileStartMark, revision);
                 }
             }
             catch (Exception ex)
@@ -286,7 +291,7 @@ namespace FWUpdaterDll.Device
                 else if (hwVersion == 2)
                 {
 
-                    result = this.getScalerFileModelIndex(buffer, 0xF800, hwVersion, model, null);
+                    result = this.getScalerFileModelIndex(buffer, (uint)Math.Min(buffer.Length, 0xF800), hwVersion, model, null);
                 }
                 if (result == 1)
                 {

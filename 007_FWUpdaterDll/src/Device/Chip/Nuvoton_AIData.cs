@@ -71,30 +71,28 @@ namespace FWUpdaterDll.Device.Chip
                                 return false;
                             }
                             hwnd = GetProcAddress(hModuleI2C, "_Initial");
+                            if (hwnd == IntPtr.Zero)
+                            {
+                                return false;
+                            }
                             initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
-                            if (hwnd == IntPtr.Zero)
-                            {
-                                return false;
-                            }
                             hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                             if (hwnd == IntPtr.Zero)
                             {
                                 return false;
                             }
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
                         }
                     }
                     catch { }
 
                     try
                     {
-                        if (hModule != 0)
+                        if (hModule == 0)
                         {
-                            return false;
+                            System.Threading.Thread.Sleep(1000);
+                            hModule = LoadLibrary("MSIISPDll_MTK.dll");
                         }
-                        System.Threading.Thread.Sleep(1000);
-
-                        hModule = LoadLibrary("MSIISPDll_MTK.dll");
                         if (hModule == 0)
                         {
                             return false;
@@ -335,7 +333,7 @@ namespace FWUpdaterDll.Device.Chip
                 }
                 else if (hwVersion == 0x02)
                 {
-                    rev = getScalerFileFWVersion(rawFile, (1024 * 62), hwVersion, ref ver, ref res);
+                    rev = getScalerFileFWVersion(rawFile, (uint)Math.Min(rawFile.Length, 1024 * 62), hwVersion, ref ver, ref res);
                 }
                 
             }
