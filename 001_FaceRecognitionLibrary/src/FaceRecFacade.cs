@@ -16,7 +16,7 @@ namespace FaceRecognitionLibrary
         private FaceDetection _detection = null;
         private Stepon.FaceRecognization.FaceProcessor _processor = null;
         private Stepon.FaceRecognization.Recognization.FaceRecognize _recognize = null;
-        private FaceTracking _traking = null;
+        private FaceTracking _tracking = null;
         
         private object LockCacheObj = new object();
 
@@ -24,7 +24,7 @@ namespace FaceRecognitionLibrary
         {
             try
             {
-                _traking = LocatorFactory.GetTrackingLocator(
+                _tracking = LocatorFactory.GetTrackingLocator(
                             FaceApiConfig.AppId,
                             FaceApiConfig.FtKey,
                             41943040,
@@ -45,7 +45,7 @@ namespace FaceRecognitionLibrary
                                 FaceApiConfig.FrKey,
                                 41943040);
 
-            _processor = new Stepon.FaceRecognization.FaceProcessor(_traking, _recognize);
+            _processor = new Stepon.FaceRecognization.FaceProcessor(_tracking, _recognize);
 
             }
             catch (Exception)
@@ -56,14 +56,14 @@ namespace FaceRecognitionLibrary
             return true;
         }
 
-        public void SetFaceFeature(FaceFeature faceCaceh)
+        public void SetFaceFeature(FaceFeature faceCache)
         {
-            _faceFeature = faceCaceh;
+            _faceFeature = faceCache;
         }
 
         public void Dispose()
         {
-            if (_traking != null) _traking.Dispose();
+            if (_tracking != null) _tracking.Dispose();
             if (_detection != null) _detection.Dispose();
             if (_recognize != null) _recognize.Dispose();
         }
@@ -76,12 +76,12 @@ namespace FaceRecognitionLibrary
             {
                 try
                 {
-                    using (var gg = System.Drawing.Graphics.FromImage(bitmap))
+                    using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
                     using (var pen = new System.Drawing.Pen(System.Drawing.Color.Red, 4))
                     {
                         foreach (var f in features)
                         {
-                            gg.DrawRectangle(pen, f.FaceLoaction);
+                            graphics.DrawRectangle(pen, f.FaceLoaction);
                         }
                     }
                 }
@@ -137,7 +137,7 @@ namespace FaceRecognitionLibrary
                         locateResult.Faces[0],
                         locateResult.FacesOrient[0]))
                     {
-                        featureData = (byte[])ft.FeatureData;
+                        featureData = ft.FeatureData;
                         bRetValue = true;
                     }
                 }
@@ -174,7 +174,7 @@ namespace FaceRecognitionLibrary
             if (_faceFeature == null || _faceFeature.Count == 0) return result;
 
             var dic = _faceFeature.getCacheDictionary();
-            float[] similaritys = new float[features.Length];
+            float[] similarities = new float[features.Length];
 
             lock (LockCacheObj)
             {
@@ -183,9 +183,9 @@ namespace FaceRecognitionLibrary
                     for (int k = 0; k < features.Length; k++)
                     {
                         float similarity = _processor.Match(features[k].FeatureData, pair.Value, false, true);
-                        if (similarity > 0.5 && similarity > similaritys[k])
+                        if (similarity > 0.5 && similarity > similarities[k])
                         {
-                            similaritys[k] = similarity;
+                            similarities[k] = similarity;
                             result[k] = pair.Key;
                         }
                     }
