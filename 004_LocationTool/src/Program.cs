@@ -10,10 +10,10 @@ namespace LocationTool
         static int Main(string[] args)
         {
             string loc = string.Empty;
-            Location _location = new Location();
+            Location location = new Location();
             Task.Run(async () =>
             {
-                loc = await _location.GetCurrentLocation();
+                loc = await location.GetCurrentLocation();
             }).Wait();
 
             if (loc != string.Empty && RegistryUnit.SetKeyValue(loc))
