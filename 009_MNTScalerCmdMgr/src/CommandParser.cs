@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using System;
-using System.Collections.Generic; // Required for List<ScalerCommand> and deserializing array if needed
+using System.Collections.Generic;
 using System.Diagnostics;
 
 namespace MNTScalerCmdMgr
