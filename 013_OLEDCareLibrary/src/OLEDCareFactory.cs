@@ -5,11 +5,11 @@ namespace OLEDCareLibrary
 {
     public class OLEDCareFactory
     {
-        public static bool IsSupportUARTVersion(int version, int _model)
+        public static bool IsSupportUARTVersion(int version, int model)
         {
-            MonitorFactory.ModelType _modelEnum = (MonitorFactory.ModelType)_model;
-            if (SupportUARTVersionList.ContainsKey(_modelEnum) &&
-                SupportUARTVersionList[_modelEnum] <= version)
+            MonitorFactory.ModelType modelType = (MonitorFactory.ModelType)model;
+            if (SupportUARTVersionList.ContainsKey(modelType) &&
+                SupportUARTVersionList[modelType] <= version)
             {
                 return true;
             }
@@ -17,12 +17,12 @@ namespace OLEDCareLibrary
             return false;
         }
 
-        public static bool IsSupportOLEDModel(int _model)
+        public static bool IsSupportOLEDModel(int model)
         {
-            MonitorFactory.ModelType _modelEnum = (MonitorFactory.ModelType)_model;
-            foreach (MonitorFactory.ModelType _m in OLEDSupportList)
+            MonitorFactory.ModelType modelType = (MonitorFactory.ModelType)model;
+            foreach (MonitorFactory.ModelType supportedModel in OLEDSupportList)
             {
-                if (_m == _modelEnum)
+                if (supportedModel == modelType)
                 {
                     return true;
                 }
