@@ -142,7 +142,7 @@ namespace CASDK2
 			dLogSave = null;
 		}
 
-		private void afr()
+		private void ReleaseImpl()
 		{
 		}
 

@@ -12,23 +12,22 @@ namespace CASDK2
             global::CASDK2Ca200* ptr = m_pImpl;
             if (ptr != null)
             {
-                global::CASDK2Ca200* ptr2 = ptr;
-                Module1.zd(ptr2);
-                Module1.delete((void*)ptr2, 8u);
+                Module1.Destruct(ptr);
+                Module1.delete((void*)ptr, 8u);
                 m_pImpl = null;
             }
         }
 
         public unsafe CASDK2Ca200()
         {
-            global::CASDK2Ca200* TypeName = (global::CASDK2Ca200*)Module1.@new(8u);
+            global::CASDK2Ca200* allocated = (global::CASDK2Ca200*)Module1.@new(8u);
             bool flag = false;
             global::CASDK2Ca200* pImpl;
             try
             {
-                if (TypeName != null)
+                if (allocated != null)
                 {
-                    pImpl = Module1.zc(TypeName);
+                    pImpl = Module1.Construct(allocated);
                     flag = true;
                 }
                 else
@@ -41,7 +40,7 @@ namespace CASDK2
             {
                 if (!flag)
                 {
-                    Module1.delete((void*)TypeName, 8u);
+                    Module1.delete((void*)allocated, 8u);
                 }
             }
             m_pImpl = pImpl;
@@ -52,9 +51,8 @@ namespace CASDK2
             global::CASDK2Ca200* ptr = m_pImpl;
             if (ptr != null)
             {
-                global::CASDK2Ca200* ptr2 = ptr;
-                Module1.zd(ptr2);
-                Module1.delete((void*)ptr2, 8u);
+                Module1.Destruct(ptr);
+                Module1.delete((void*)ptr, 8u);
                 m_pImpl = null;
             }
         }
@@ -68,7 +66,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.ze(m_pImpl);
+                result = Module1.AutoConnect(m_pImpl);
             }
             return result;
         }
@@ -87,7 +85,7 @@ namespace CASDK2
             else
             {
                 global::CASDK2Cas* ptr = null;
-                result = Module1.zg(m_pImpl, &ptr);
+                result = Module1.get_Cas(m_pImpl, &ptr);
                 pVal.setImpl(ptr);
             }
             return result;
@@ -107,7 +105,7 @@ namespace CASDK2
             else
             {
                 global::CASDK2Ca* ptr = null;
-                result = Module1.zh(m_pImpl, lNumber, &ptr);
+                result = Module1.get_SingleCa(m_pImpl, lNumber, &ptr);
                 pVal.setImpl(ptr);
             }
             return result;
@@ -122,7 +120,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.zi(m_pImpl);
+                result = Module1.AutoDisconnect(m_pImpl);
             }
             return result;
         }
@@ -144,7 +142,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strConnecString);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.zf(m_pImpl, lNumber, ptr, lPort, lBaudRate, lType);
+                int val = Module1.SetConfiguration(m_pImpl, lNumber, ptr, lPort, lBaudRate, lType);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -160,7 +158,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.zj(m_pImpl, lNumber);
+                result = Module1.Disconnect(m_pImpl, lNumber);
             }
             return result;
         }
@@ -174,7 +172,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.zk(m_pImpl);
+                result = Module1.DisconnectAll(m_pImpl);
             }
             return result;
         }
@@ -195,7 +193,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strIpAddress);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.zl(m_pImpl, lNumber, ptr);
+                int val = Module1.SetEthernetSetting(m_pImpl, lNumber, ptr);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -218,7 +216,7 @@ namespace CASDK2
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtName);
                 ptr = (sbyte*)(void*)hglobalAnsi2;
                 ptr2 = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.zm(m_pImpl, lNumber, ptr, ptr2);
+                int val = Module1.SetBluetoothSetting(m_pImpl, lNumber, ptr, ptr2);
                 Marshal.FreeHGlobal(hglobalAnsi2);
                 Marshal.FreeHGlobal(hglobalAnsi);
                 result = val;
@@ -238,7 +236,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtMacAddress);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.zm(m_pImpl, lNumber, ptr);
+                int val = Module1.SetBluetoothSetting(m_pImpl, lNumber, ptr);
                 Marshal.FreeHGlobal(hglobalAnsi);
                 result = val;
             }

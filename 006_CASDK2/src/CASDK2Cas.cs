@@ -42,7 +42,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aaa(ptr);
+                result = Module1.SendMsr(ptr);
             }
             return result;
         }
@@ -57,7 +57,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aab(ptr);
+                result = Module1.ReceiveMsr(ptr);
             }
             return result;
         }
@@ -79,7 +79,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.aac(impl, lNumber, ptr);
+                int val = Module1.SetCaID(impl, lNumber, ptr);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -96,7 +96,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aad(ptr);
+                result = Module1.CalZero(ptr);
             }
             return result;
         }
@@ -111,7 +111,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aae(ptr, newVal1, newVal2);
+                result = Module1.put_SyncMode(ptr, newVal1, newVal2);
             }
             return result;
         }
@@ -126,7 +126,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aae(ptr, newVal);
+                result = Module1.put_SyncMode(ptr, newVal);
             }
             return result;
         }
@@ -141,7 +141,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aaf(ptr, newVal);
+                result = Module1.put_DisplayMode(ptr, newVal);
             }
             return result;
         }
@@ -156,7 +156,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aag(ptr, newVal);
+                result = Module1.put_AveragingMode(ptr, newVal);
             }
             return result;
         }
@@ -171,7 +171,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aah(ptr, newVal);
+                result = Module1.put_BrightnessUnit(ptr, newVal);
             }
             return result;
         }
@@ -186,7 +186,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aai(ptr, newVal);
+                result = Module1.put_RemoteMode(ptr, newVal);
             }
             return result;
         }
@@ -201,7 +201,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aaj(ptr, newVal);
+                result = Module1.put_ChannelNO(ptr, newVal);
             }
             return result;
         }
@@ -219,7 +219,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(newVal);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.aak(impl, ptr);
+                int val = Module1.put_ChannelID(impl, ptr);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -239,7 +239,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.aal(impl, ptr);
+                int val = Module1.SetChannelID(impl, ptr);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -256,7 +256,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aam(ptr, samplingNumber);
+                result = Module1.Measure(ptr, samplingNumber);
             }
             return result;
         }
@@ -271,7 +271,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aam(ptr);
+                result = Module1.Measure(ptr);
             }
             return result;
         }
@@ -286,7 +286,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aan(ptr, newVal);
+                result = Module1.put_ExtlTrgrMeasDelay(ptr, newVal);
             }
             return result;
         }
@@ -303,7 +303,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aao(ptr, bEnable, bForceDisable);
+                result = Module1.EnableExtlTrgrMeas(ptr, bEnable, bForceDisable);
             }
             return result;
         }
@@ -318,7 +318,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aap(ptr, fFrequency, lSampleCountIndex);
+                result = Module1.SetJEITAFlickerParams(ptr, fFrequency, lSampleCountIndex);
             }
             return result;
         }
@@ -333,7 +333,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aap(ptr, fFrequency);
+                result = Module1.SetJEITAFlickerParams(ptr, fFrequency);
             }
             return result;
         }
@@ -348,7 +348,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aaq(ptr, lProbeNo);
+                result = Module1.OpenShutterForProbes(ptr, lProbeNo);
             }
             return result;
         }
@@ -363,7 +363,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aar(ptr, lProbeNo);
+                result = Module1.CloseShutterForProbes(ptr, lProbeNo);
             }
             return result;
         }
@@ -378,7 +378,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aas(ptr, newVal);
+                result = Module1.SetBaudRate(ptr, newVal);
             }
             return result;
         }
@@ -393,7 +393,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aat(ptr, profile);
+                result = Module1.SetCurrentFlickerSensitivityFactorProfile(ptr, profile);
             }
             return result;
         }
@@ -409,7 +409,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aau(ptr, profile, startFrequency, endFrequency, frequencyPitch, dataCount);
+                result = Module1.SetFlickerSensitivityFactorAttribs(ptr, profile, startFrequency, endFrequency, frequencyPitch, dataCount);
             }
             return result;
         }
@@ -427,7 +427,7 @@ namespace CASDK2
                 sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strFileName);
                 ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.aaw(impl, profile, ptr);
+                int val = Module1.LoadFlickerSensitivityFactorFromFile(impl, profile, ptr);
                 Marshal.FreeHGlobal((IntPtr)(void*)ptr);
                 result = val;
             }
@@ -444,7 +444,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aax(ptr, lMode);
+                result = Module1.SetLEDDspMode(ptr, lMode);
             }
             return result;
         }
@@ -459,7 +459,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aay(ptr, lNewVal);
+                result = Module1.SetColorFlickerMeas(ptr, lNewVal);
             }
             return result;
         }
@@ -474,7 +474,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aaz(ptr);
+                result = Module1.InitSettings(ptr);
             }
             return result;
         }
@@ -489,7 +489,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.aba(ptr, newVal);
+                result = Module1.put_NegativeValue(ptr, newVal);
             }
             return result;
         }
@@ -504,7 +504,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abb(ptr, newVal);
+                result = Module1.SetMesSwitch(ptr, newVal);
             }
             return result;
         }
@@ -519,7 +519,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abc(ptr, lSampleCountIndex, lSamplingInterval, lXYZSensor);
+                result = Module1.SetWaveformParams(ptr, lSampleCountIndex, lSamplingInterval, lXYZSensor);
             }
             return result;
         }
@@ -534,7 +534,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abd(ptr, newVal);
+                result = Module1.SetWaveformConditionSwitch(ptr, newVal);
             }
             return result;
         }
@@ -549,7 +549,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abe(ptr, lFilter);
+                result = Module1.SetWaveformFilterType(ptr, lFilter);
             }
             return result;
         }
@@ -564,7 +564,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abf(ptr, lLowPassParam);
+                result = Module1.SetLPFCutoffFrequency(ptr, lLowPassParam);
             }
             return result;
         }
@@ -579,7 +579,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abg(ptr);
+                result = Module1.DetectEmissionFrequency(ptr);
             }
             return result;
         }
@@ -594,7 +594,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abh(ptr, newVal);
+                result = Module1.DetectVSync(ptr, newVal);
             }
             return result;
         }
@@ -609,7 +609,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abi(ptr, newVal1, newVal2);
+                result = Module1.put_IntegrationMode(ptr, newVal1, newVal2);
             }
             return result;
         }
@@ -624,7 +624,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abi(ptr, newVal1);
+                result = Module1.put_IntegrationMode(ptr, newVal1);
             }
             return result;
         }
@@ -639,7 +639,7 @@ namespace CASDK2
             }
             else
             {
-                result = Module1.abj(ptr, newVal);
+                result = Module1.put_ExternalSignalVoltage(ptr, newVal);
             }
             return result;
         }

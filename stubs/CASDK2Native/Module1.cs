@@ -101,27 +101,27 @@ public static unsafe class Module1
     }
 
     // Ca200
-    public static CASDK2Ca200* zc(CASDK2Ca200* p)
+    public static CASDK2Ca200* Construct(CASDK2Ca200* p)
     {
         Handles.Objects[(IntPtr)p] = new Ca200System();
         return p;
     }
 
-    public static void zd(CASDK2Ca200* p)
+    public static void Destruct(CASDK2Ca200* p)
     {
         Ca200System system = System(p) ?? throw new InvalidOperationException("Ca200 instance deleted twice");
-        zk(p);
+        DisconnectAll(p);
         if (system.CasPointer != IntPtr.Zero)
             Handles.Free(system.CasPointer);
     }
 
     /// <summary>AutoConnect: the stand-in has one instrument on USB, number 1.</summary>
-    public static int ze(CASDK2Ca200* p) => Connect(p, 1, "USB");
+    public static int AutoConnect(CASDK2Ca200* p) => Connect(p, 1, "USB");
 
-    public static int zf(CASDK2Ca200* p, int lNumber, sbyte* connect, long lPort, int lBaudRate, int lType) =>
+    public static int SetConfiguration(CASDK2Ca200* p, int lNumber, sbyte* connect, long lPort, int lBaudRate, int lType) =>
         Handles.Text(connect) == null ? Instrument.NoInstance : Connect(p, lNumber, "Configuration", Handles.Text(connect), lPort, lBaudRate, lType);
 
-    public static int zg(CASDK2Ca200* p, CASDK2Cas** cas)
+    public static int get_Cas(CASDK2Ca200* p, CASDK2Cas** cas)
     {
         Ca200System system = System(p);
         if (system == null || cas == null)
@@ -135,7 +135,7 @@ public static unsafe class Module1
         return Instrument.OK;
     }
 
-    public static int zh(CASDK2Ca200* p, int lNumber, CASDK2Ca** ca)
+    public static int get_SingleCa(CASDK2Ca200* p, int lNumber, CASDK2Ca** ca)
     {
         Ca200System system = System(p);
         if (system == null || ca == null || !system.Connected.TryGetValue(lNumber, out Instrument instrument))
@@ -149,11 +149,11 @@ public static unsafe class Module1
         return Instrument.OK;
     }
 
-    public static int zi(CASDK2Ca200* p) => zk(p);
+    public static int AutoDisconnect(CASDK2Ca200* p) => DisconnectAll(p);
 
-    public static int zj(CASDK2Ca200* p, int lNumber) => Disconnect(System(p), lNumber);
+    public static int Disconnect(CASDK2Ca200* p, int lNumber) => Disconnect(System(p), lNumber);
 
-    public static int zk(CASDK2Ca200* p)
+    public static int DisconnectAll(CASDK2Ca200* p)
     {
         Ca200System system = System(p);
         if (system == null)
@@ -163,17 +163,17 @@ public static unsafe class Module1
         return Instrument.OK;
     }
 
-    public static int zl(CASDK2Ca200* p, int lNumber, sbyte* ip) => Connect(p, lNumber, "Ethernet", Handles.Text(ip));
+    public static int SetEthernetSetting(CASDK2Ca200* p, int lNumber, sbyte* ip) => Connect(p, lNumber, "Ethernet", Handles.Text(ip));
 
-    public static int zm(CASDK2Ca200* p, int lNumber, sbyte* mac, sbyte* name) => Connect(p, lNumber, "Bluetooth", Handles.Text(mac), Handles.Text(name));
+    public static int SetBluetoothSetting(CASDK2Ca200* p, int lNumber, sbyte* mac, sbyte* name) => Connect(p, lNumber, "Bluetooth", Handles.Text(mac), Handles.Text(name));
 
-    public static int zm(CASDK2Ca200* p, int lNumber, sbyte* mac) => Connect(p, lNumber, "Bluetooth", Handles.Text(mac));
+    public static int SetBluetoothSetting(CASDK2Ca200* p, int lNumber, sbyte* mac) => Connect(p, lNumber, "Bluetooth", Handles.Text(mac));
 
     // Calculation settings
-    public static int zp(int lFilterType) => SetCalculation("FilterType", lFilterType);
-    public static int zq(double fFrequency, uint n) => SetCalculation("SamplingCondition", fFrequency, n);
-    public static int zr(double fFrequency) => SetCalculation("CutoffFrequency", fFrequency);
-    public static int zs(int lCircuit) => SetCalculation("Circuit", lCircuit);
+    public static int SetFilterType(int lFilterType) => SetCalculation("FilterType", lFilterType);
+    public static int SetSamplingCondition(double fFrequency, uint n) => SetCalculation("SamplingCondition", fFrequency, n);
+    public static int SetCutoffFrequency(double fFrequency) => SetCalculation("CutoffFrequency", fFrequency);
+    public static int SetCircuit(int lCircuit) => SetCalculation("Circuit", lCircuit);
 
     private static int SetCalculation(string name, params object[] values)
     {
@@ -185,47 +185,47 @@ public static unsafe class Module1
     private static int All(CASDK2Cas* p, Func<Instrument, int> call) => System(p)?.ForAll(call) ?? Instrument.NoInstance;
     private static int AllSet(CASDK2Cas* p, string name, params object[] values) => All(p, i => i.Set(name, values));
 
-    public static int aaa(CASDK2Cas* p) => All(p, i => i.Set("Measuring", true));
-    public static int aab(CASDK2Cas* p) => All(p, i => i.Measure());
-    public static int aac(CASDK2Cas* p, int lNumber, sbyte* id)
+    public static int SendMsr(CASDK2Cas* p) => All(p, i => i.Set("Measuring", true));
+    public static int ReceiveMsr(CASDK2Cas* p) => All(p, i => i.Measure());
+    public static int SetCaID(CASDK2Cas* p, int lNumber, sbyte* id)
     {
         Ca200System system = System(p);
         return system != null && system.Connected.TryGetValue(lNumber, out Instrument i) ? i.Set("ID", Handles.Text(id)) : Instrument.NoInstance;
     }
-    public static int aad(CASDK2Cas* p) => All(p, i => i.CalZero());
-    public static int aae(CASDK2Cas* p, int mode, double frequency) => AllSet(p, "SyncMode", mode, frequency);
-    public static int aae(CASDK2Cas* p, double frequency) => AllSet(p, "SyncMode", frequency);
-    public static int aaf(CASDK2Cas* p, int v) => AllSet(p, "DisplayMode", v);
-    public static int aag(CASDK2Cas* p, int v) => AllSet(p, "AveragingMode", v);
-    public static int aah(CASDK2Cas* p, int v) => AllSet(p, "BrightnessUnit", v);
-    public static int aai(CASDK2Cas* p, int v) => AllSet(p, "RemoteMode", v);
-    public static int aaj(CASDK2Cas* p, int v) => AllSet(p, "ChannelNO", v);
-    public static int aak(CASDK2Cas* p, sbyte* v) => AllSet(p, "ChannelID", Handles.Text(v));
-    public static int aal(CASDK2Cas* p, sbyte* v) => AllSet(p, "ChannelID", Handles.Text(v));
-    public static int aam(CASDK2Cas* p, int samplingNumber) => All(p, i => { i.Set("SamplingNumber", samplingNumber); return i.Measure(); });
-    public static int aam(CASDK2Cas* p) => All(p, i => i.Measure());
-    public static int aan(CASDK2Cas* p, int v) => AllSet(p, "ExtlTrgrMeasDelay", v);
-    public static int aao(CASDK2Cas* p, bool enable, bool forceDisable) => AllSet(p, "ExtlTrgrMeas", enable && !forceDisable);
-    public static int aap(CASDK2Cas* p, double frequency, int sampleCountIndex) => AllSet(p, "JEITAFlickerParams", frequency, sampleCountIndex);
-    public static int aap(CASDK2Cas* p, double frequency) => AllSet(p, "JEITAFlickerParams", frequency);
-    public static int aaq(CASDK2Cas* p, int probe) => AllSet(p, "Shutter", probe, true);
-    public static int aar(CASDK2Cas* p, int probe) => AllSet(p, "Shutter", probe, false);
-    public static int aas(CASDK2Cas* p, int v) => AllSet(p, "BaudRate", v);
-    public static int aat(CASDK2Cas* p, int profile) => AllSet(p, "FlickerSensitivityFactorProfile", profile);
-    public static int aau(CASDK2Cas* p, int profile, double start, double end, double pitch, uint count) => All(p, i => i.SetFlickerFactor(profile, start, end, pitch, count));
-    public static int aaw(CASDK2Cas* p, int profile, sbyte* file) => All(p, i => i.LoadFlickerFactor(profile, Handles.Text(file)));
-    public static int aax(CASDK2Cas* p, int v) => AllSet(p, "LEDDspMode", v);
-    public static int aay(CASDK2Cas* p, int v) => AllSet(p, "ColorFlickerMeas", v);
-    public static int aaz(CASDK2Cas* p) => All(p, i => { i.Settings.Clear(); return Instrument.OK; });
-    public static int aba(CASDK2Cas* p, int v) => AllSet(p, "NegativeValue", v);
-    public static int abb(CASDK2Cas* p, int v) => AllSet(p, "MesSwitch", v);
-    public static int abc(CASDK2Cas* p, int sampleCountIndex, int interval, int sensor) => AllSet(p, "WaveformParams", sampleCountIndex, interval, sensor);
-    public static int abd(CASDK2Cas* p, int v) => AllSet(p, "WaveformConditionSwitch", v);
-    public static int abe(CASDK2Cas* p, int v) => AllSet(p, "WaveformFilterType", v);
-    public static int abf(CASDK2Cas* p, int v) => AllSet(p, "LPFCutoffFrequency", v);
-    public static int abg(CASDK2Cas* p) => All(p, i => Instrument.OK);
-    public static int abh(CASDK2Cas* p, double v) => AllSet(p, "VSync", v);
-    public static int abi(CASDK2Cas* p, int mode, int time) => AllSet(p, "IntegrationMode", mode, time);
-    public static int abi(CASDK2Cas* p, int mode) => AllSet(p, "IntegrationMode", mode);
-    public static int abj(CASDK2Cas* p, int v) => AllSet(p, "ExternalSignalVoltage", v);
+    public static int CalZero(CASDK2Cas* p) => All(p, i => i.CalZero());
+    public static int put_SyncMode(CASDK2Cas* p, int mode, double frequency) => AllSet(p, "SyncMode", mode, frequency);
+    public static int put_SyncMode(CASDK2Cas* p, double frequency) => AllSet(p, "SyncMode", frequency);
+    public static int put_DisplayMode(CASDK2Cas* p, int v) => AllSet(p, "DisplayMode", v);
+    public static int put_AveragingMode(CASDK2Cas* p, int v) => AllSet(p, "AveragingMode", v);
+    public static int put_BrightnessUnit(CASDK2Cas* p, int v) => AllSet(p, "BrightnessUnit", v);
+    public static int put_RemoteMode(CASDK2Cas* p, int v) => AllSet(p, "RemoteMode", v);
+    public static int put_ChannelNO(CASDK2Cas* p, int v) => AllSet(p, "ChannelNO", v);
+    public static int put_ChannelID(CASDK2Cas* p, sbyte* v) => AllSet(p, "ChannelID", Handles.Text(v));
+    public static int SetChannelID(CASDK2Cas* p, sbyte* v) => AllSet(p, "ChannelID", Handles.Text(v));
+    public static int Measure(CASDK2Cas* p, int samplingNumber) => All(p, i => { i.Set("SamplingNumber", samplingNumber); return i.Measure(); });
+    public static int Measure(CASDK2Cas* p) => All(p, i => i.Measure());
+    public static int put_ExtlTrgrMeasDelay(CASDK2Cas* p, int v) => AllSet(p, "ExtlTrgrMeasDelay", v);
+    public static int EnableExtlTrgrMeas(CASDK2Cas* p, bool enable, bool forceDisable) => AllSet(p, "ExtlTrgrMeas", enable && !forceDisable);
+    public static int SetJEITAFlickerParams(CASDK2Cas* p, double frequency, int sampleCountIndex) => AllSet(p, "JEITAFlickerParams", frequency, sampleCountIndex);
+    public static int SetJEITAFlickerParams(CASDK2Cas* p, double frequency) => AllSet(p, "JEITAFlickerParams", frequency);
+    public static int OpenShutterForProbes(CASDK2Cas* p, int probe) => AllSet(p, "Shutter", probe, true);
+    public static int CloseShutterForProbes(CASDK2Cas* p, int probe) => AllSet(p, "Shutter", probe, false);
+    public static int SetBaudRate(CASDK2Cas* p, int v) => AllSet(p, "BaudRate", v);
+    public static int SetCurrentFlickerSensitivityFactorProfile(CASDK2Cas* p, int profile) => AllSet(p, "FlickerSensitivityFactorProfile", profile);
+    public static int SetFlickerSensitivityFactorAttribs(CASDK2Cas* p, int profile, double start, double end, double pitch, uint count) => All(p, i => i.SetFlickerFactor(profile, start, end, pitch, count));
+    public static int LoadFlickerSensitivityFactorFromFile(CASDK2Cas* p, int profile, sbyte* file) => All(p, i => i.LoadFlickerFactor(profile, Handles.Text(file)));
+    public static int SetLEDDspMode(CASDK2Cas* p, int v) => AllSet(p, "LEDDspMode", v);
+    public static int SetColorFlickerMeas(CASDK2Cas* p, int v) => AllSet(p, "ColorFlickerMeas", v);
+    public static int InitSettings(CASDK2Cas* p) => All(p, i => { i.Settings.Clear(); return Instrument.OK; });
+    public static int put_NegativeValue(CASDK2Cas* p, int v) => AllSet(p, "NegativeValue", v);
+    public static int SetMesSwitch(CASDK2Cas* p, int v) => AllSet(p, "MesSwitch", v);
+    public static int SetWaveformParams(CASDK2Cas* p, int sampleCountIndex, int interval, int sensor) => AllSet(p, "WaveformParams", sampleCountIndex, interval, sensor);
+    public static int SetWaveformConditionSwitch(CASDK2Cas* p, int v) => AllSet(p, "WaveformConditionSwitch", v);
+    public static int SetWaveformFilterType(CASDK2Cas* p, int v) => AllSet(p, "WaveformFilterType", v);
+    public static int SetLPFCutoffFrequency(CASDK2Cas* p, int v) => AllSet(p, "LPFCutoffFrequency", v);
+    public static int DetectEmissionFrequency(CASDK2Cas* p) => All(p, i => Instrument.OK);
+    public static int DetectVSync(CASDK2Cas* p, double v) => AllSet(p, "VSync", v);
+    public static int put_IntegrationMode(CASDK2Cas* p, int mode, int time) => AllSet(p, "IntegrationMode", mode, time);
+    public static int put_IntegrationMode(CASDK2Cas* p, int mode) => AllSet(p, "IntegrationMode", mode);
+    public static int put_ExternalSignalVoltage(CASDK2Cas* p, int v) => AllSet(p, "ExternalSignalVoltage", v);
 }
