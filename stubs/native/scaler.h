@@ -16,7 +16,7 @@
 typedef struct {
     unsigned char En, ID1, ID2, ID3, FE2P, ByteWrite, SE_Code, BE32K_Code, BE64K_Code, CE_Code;
     unsigned int Page;
-    unsigned short SE_Time, BE32K_TineOut, BE64K_TimeOut;
+    unsigned short SE_Time, BE32K_TimeOut, BE64K_TimeOut;
     unsigned int CE_Time;
     unsigned char Name[46];
 } Flash_Def;

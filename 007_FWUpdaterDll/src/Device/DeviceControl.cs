@@ -148,10 +148,10 @@ namespace FWUpdaterDll.Device
                 this.RaiseStatusEvent(UpdatingStatus.EnableISP);
 
                 FirmwareUpdatorMutex.Acquire();
-                int resule1 = this.nuvoton.Enable_ISP(hwnd, index, true, backupSelection, setting);
+                int result1 = this.nuvoton.Enable_ISP(hwnd, index, true, backupSelection, setting);
                 FirmwareUpdatorMutex.Release();
 
-                if (resule1 == 0)
+                if (result1 == 0)
                 {
                     return UpdatedStatus.FailCanReUpdate;
                 }

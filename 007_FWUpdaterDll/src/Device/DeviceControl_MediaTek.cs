@@ -78,8 +78,8 @@ namespace FWUpdaterDll.Device
 		
         public int CheckFWFileCorrect(IntPtr dataBuffer, string panelName)
         {
-            string panalName;
-            if (mediaTek.GetScalerFWFilePanelName(curPath, out panalName) == 0 || panalName != panelName)
+            string filePanelName;
+            if (mediaTek.GetScalerFWFilePanelName(curPath, out filePanelName) == 0 || filePanelName != panelName)
                 return 0;
             return 1;
         }
@@ -120,7 +120,7 @@ namespace FWUpdaterDll.Device
 
                 if (mediaTek.CheckFileCorrect(path, curModelIdx, panelName) == false)
                 {
-                    Console.WriteLine("CheckFileCorrent fail");
+                    Console.WriteLine("CheckFileCorrect fail");
                     return UpdatedStatus.FailCanReUpdate;
                 }
                 clearModelInfo();

@@ -257,7 +257,7 @@ namespace FWUpdaterDll.Device {
 
         byte modelIndex = this.curModelIndex;
         string panelName = this.curPanelName;
-        int fileCorrect = nuvoton.CheckFileCorrent(bufferPtr, modelIndex, panelName);
+        int fileCorrect = nuvoton.CheckFileCorrect(bufferPtr, modelIndex, panelName);
         clearModelInfo();
         if (fileCorrect == 0) {
           this.RaiseStatusEvent(UpdatingStatus.DisableISP);

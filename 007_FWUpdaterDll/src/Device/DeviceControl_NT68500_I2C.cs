@@ -448,10 +448,10 @@ namespace FWUpdaterDll.Device
             {
                 byte modelIndex = curModelIndex;
                 string panelName = curPanelName;
-                int statusEE = nuvoton.CheckFileCorrent(bufferPtr, modelIndex, panelName);
+                int statusEE = nuvoton.CheckFileCorrect(bufferPtr, modelIndex, panelName);
                 if (statusEE == 0)
                 {
-                    Console.WriteLine("CheckFileCorrent fail");
+                    Console.WriteLine("CheckFileCorrect fail");
                     return UpdatedStatus.FailCanReUpdate;
                 }
                 clearModelInfo();
@@ -554,10 +554,10 @@ namespace FWUpdaterDll.Device
             {
                 byte modelIndex = curModelIndex;
                 string panelName = curPanelName;
-                int statusEE = nuvoton.CheckFileCorrent(bufferPtr, modelIndex, panelName);
+                int statusEE = nuvoton.CheckFileCorrect(bufferPtr, modelIndex, panelName);
                 if (statusEE == 0)
                 {
-                    Console.WriteLine("CheckFileCorrent fail");
+                    Console.WriteLine("CheckFileCorrect fail");
                     return UpdatedStatus.FailCanReUpdate;
                 }
                 clearModelInfo();

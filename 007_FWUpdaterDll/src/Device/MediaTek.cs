@@ -10,7 +10,7 @@ namespace FWUpdaterDll.Device
 {
     public class MediaTek
     {
-        IntPtr hwnd = IntPtr.Zero;
+        IntPtr procAddress = IntPtr.Zero;
 
         #region DLL Functions
         [DllImport("kernel32.dll", EntryPoint = "LoadLibrary")]
@@ -88,7 +88,7 @@ namespace FWUpdaterDll.Device
             public byte CE_Code;
             public uint Page;
             public ushort SE_Time;
-            public ushort BE32K_TineOut;
+            public ushort BE32K_TimeOut;
             public ushort BE64K_TimeOut;
             public uint CE_Time;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 46)]
@@ -135,14 +135,14 @@ namespace FWUpdaterDll.Device
                             hModuleI2C = LoadLibrary("PELRAVELMysticDll_MTK");
                             if (hModuleI2C == 0) return false;
 
-                            hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            if (hwnd == IntPtr.Zero) return false;
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
+                            procAddress = GetProcAddress(hModuleI2C, "_Initial");
+                            if (procAddress == IntPtr.Zero) return false;
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_InitialMystic));
 
                             #region 客制化版本
-                            hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            if (hwnd == IntPtr.Zero) return false;
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
+                            procAddress = GetProcAddress(hModuleI2C, "_GetHWVersion");
+                            if (procAddress == IntPtr.Zero) return false;
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetHWVersion));
                             #endregion
                         }
                         #endregion
@@ -159,41 +159,41 @@ namespace FWUpdaterDll.Device
                         }
                         if (hModule == 0) return false;
 
-                        hwnd = GetProcAddress(hModule, "_Initial");
-                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_Initial");
+                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Initial));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_Release");
-                        release = (_Release)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Release));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_Release");
+                        release = (_Release)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Release));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetICNumber");
-                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetICNumber));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetICNumber");
+                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetICNumber));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_EnableMTKISP");
-                        enableISP = (_EnableMTKISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EnableMTKISP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_EnableMTKISP");
+                        enableISP = (_EnableMTKISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EnableMTKISP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_ExitMTKISP");
-                        disableISP = (_ExitMTKISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ExitMTKISP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_ExitMTKISP");
+                        disableISP = (_ExitMTKISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ExitMTKISP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_ProgramMTKISP");
-                        scalerProgram = (_ProgramMTKISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ProgramMTKISP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_ProgramMTKISP");
+                        scalerProgram = (_ProgramMTKISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ProgramMTKISP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileFWVersion");
-                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileFWVersion));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileFWVersion");
+                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileFWVersion));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileModelIndex");
-                        getScalerFileModelIndex = (_GetScalerFileModelIndex)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileModelIndex));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileModelIndex");
+                        getScalerFileModelIndex = (_GetScalerFileModelIndex)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileModelIndex));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFilePanelName");
-                        getScalerFilePanelName = (_GetScalerFilePanelName)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFilePanelName));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetScalerFilePanelName");
+                        getScalerFilePanelName = (_GetScalerFilePanelName)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFilePanelName));
+                        if (procAddress == IntPtr.Zero) return false;
                         #endregion
 
                         Console.WriteLine("Initial Dll Done");
@@ -203,7 +203,7 @@ namespace FWUpdaterDll.Device
                     catch (Exception) { }
                 }
 
-                if (hModule == 0 || hModuleI2C == 0 || hwnd == IntPtr.Zero)
+                if (hModule == 0 || hModuleI2C == 0 || procAddress == IntPtr.Zero)
                 {
                     return false;
                 }

@@ -35,7 +35,7 @@ namespace FWUpdaterDll.Device
             public byte CE_Code;
             public uint Page;
             public ushort SE_Time;
-            public ushort BE32K_TineOut;
+            public ushort BE32K_TimeOut;
             public ushort BE64K_TimeOut;
             public uint CE_Time;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 46)]
@@ -47,7 +47,7 @@ namespace FWUpdaterDll.Device
         private _EnableISP enableISP;
         private _DisableISP disableISP;
         private _EEPROM_WP eeprom_WP;
-        private _ScalerErase scalerEease;
+        private _ScalerErase scalerErase;
         private _ScalerProgram scalerProgram;
         private _EDIDBackup edidBackup;
         private _EDIDUpdate edidUpdate;
@@ -77,7 +77,7 @@ namespace FWUpdaterDll.Device
                 enableISP = Bind<_EnableISP>(hModule, "_EnableISP");
                 disableISP = Bind<_DisableISP>(hModule, "_DisableISP");
                 eeprom_WP = Bind<_EEPROM_WP>(hModule, "_EEPROM_WP");
-                scalerEease = Bind<_ScalerErase>(hModule, "_ScalerErase");
+                scalerErase = Bind<_ScalerErase>(hModule, "_ScalerErase");
                 scalerProgram = Bind<_ScalerProgram>(hModule, "_ScalerProgram");
                 edidBackup = Bind<_EDIDBackup>(hModule, "_EDIDBackup");
                 edidUpdate = Bind<_EDIDUpdate>(hModule, "_EDIDUpdate");
@@ -166,7 +166,7 @@ namespace FWUpdaterDll.Device
             int ret = 0;
             try
             {
-                ret = this.scalerEease(index, ref TargetID, ref TargetFlashInfo, false);
+                ret = this.scalerErase(index, ref TargetID, ref TargetFlashInfo, false);
             }
             catch
             {

@@ -31,7 +31,7 @@ namespace FWUpdaterDll.Device {
       public byte CE_Code;
       public uint Page;
       public ushort SE_Time;
-      public ushort BE32K_TineOut;
+      public ushort BE32K_TimeOut;
       public ushort BE64K_TimeOut;
       public uint CE_Time;
       [MarshalAs(UnmanagedType.ByValArray, SizeConst = 46)]
@@ -48,7 +48,7 @@ namespace FWUpdaterDll.Device {
     private _EnableISP enableISP;
     private _DisableISP disableISP;
     private _EEPROM_WP eeprom_WP;
-    private _ScalerErase scalerEease;
+    private _ScalerErase scalerErase;
     private _ScalerProgram scalerProgram;
     private _SetInterface setInterface;
     private _GetHWVersion getHWVersion;
@@ -57,7 +57,7 @@ namespace FWUpdaterDll.Device {
     private Flash_Def TargetFlashInfo;
     private ushort TargetID;
     private uint CurFileSize;
-    private IntPtr hwnd = IntPtr.Zero;
+    private IntPtr procAddress = IntPtr.Zero;
 
     [DllImport("kernel32.dll", EntryPoint = "LoadLibrary")]
     static extern int LoadLibrary([MarshalAs(UnmanagedType.LPStr)] string lpLibFileName);
@@ -91,12 +91,12 @@ namespace FWUpdaterDll.Device {
                 return false;
               }
 
-              hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-              if (hwnd == IntPtr.Zero)
+              procAddress = GetProcAddress(hModuleI2C, "_GetHWVersion");
+              if (procAddress == IntPtr.Zero)
               {
                 return false;
               }
-              this.getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
+              this.getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetHWVersion));
             }
           }
           catch
@@ -115,79 +115,79 @@ namespace FWUpdaterDll.Device {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_Initial");
-            this.initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_Initial");
+            this.initial = (_Initial)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Initial));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_Release");
-            this.release = (_Release)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Release));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_Release");
+            this.release = (_Release)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Release));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_GetICNumber");
-            this.getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetICNumber));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_GetICNumber");
+            this.getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetICNumber));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_EnableISP");
-            this.enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EnableISP));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_EnableISP");
+            this.enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EnableISP));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_DisableISP");
-            this.disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_DisableISP));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_DisableISP");
+            this.disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_DisableISP));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_EEPROM_WP");
-            this.eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EEPROM_WP));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_EEPROM_WP");
+            this.eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EEPROM_WP));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_ScalerErase");
-            this.scalerEease = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerErase));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_ScalerErase");
+            this.scalerErase = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerErase));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_ScalerProgram");
-            this.scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerProgram));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_ScalerProgram");
+            this.scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerProgram));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "_SetInterface");
-            this.setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_SetInterface));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "_SetInterface");
+            this.setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_SetInterface));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "OpenFWFile");
-            openFWFile = (OpenFWFile)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(OpenFWFile));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "OpenFWFile");
+            openFWFile = (OpenFWFile)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(OpenFWFile));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
 
-            hwnd = GetProcAddress(hModule, "CheckFileModelCorrect");
-            checkFileModelCorrect = (CheckFileModelCorrect)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(CheckFileModelCorrect));
-            if (hwnd == IntPtr.Zero)
+            procAddress = GetProcAddress(hModule, "CheckFileModelCorrect");
+            checkFileModelCorrect = (CheckFileModelCorrect)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(CheckFileModelCorrect));
+            if (procAddress == IntPtr.Zero)
             {
               return false;
             }
@@ -199,7 +199,7 @@ namespace FWUpdaterDll.Device {
           {
           }
         }
-        if (this.hModule == 0 || hModuleI2C == 0 || hwnd == IntPtr.Zero)
+        if (this.hModule == 0 || hModuleI2C == 0 || procAddress == IntPtr.Zero)
         {
           return false;
         }
@@ -242,7 +242,7 @@ namespace FWUpdaterDll.Device {
     public int StartScalerErase(IntPtr hWnd, int index) {
       int ret = 0;
       try {
-        ret = this.scalerEease(index, ref TargetID, ref TargetFlashInfo, false);
+        ret = this.scalerErase(index, ref TargetID, ref TargetFlashInfo, false);
       } catch {
       }
       LogHelper.Log("Scaler erase:" + ret);
@@ -293,7 +293,7 @@ namespace FWUpdaterDll.Device {
        LogHelper.Log("Open FW file:" + ret.ToString());
       return ret; 
     }
-    public int CheckFileCorrent(IntPtr dataBuffer, byte modelIndex, string panelName) {
+    public int CheckFileCorrect(IntPtr dataBuffer, byte modelIndex, string panelName) {
       byte ret = 0;
       try {
         bool checkPanelName = true;

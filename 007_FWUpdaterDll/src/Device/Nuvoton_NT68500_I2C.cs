@@ -9,7 +9,7 @@ namespace FWUpdaterDll.Device
 {
     internal class Nuvoton_NT68500_I2C
     {
-        IntPtr hwnd = IntPtr.Zero;
+        IntPtr procAddress = IntPtr.Zero;
 
         #region DLL Delegate
         private delegate int _DisableISP(ref IntPtr hWnd, int index, bool BackUpEDID, ref byte BackupSelection, uint Delay);
@@ -53,7 +53,7 @@ namespace FWUpdaterDll.Device
         _EnableISP enableISP;
         _DisableISP disableISP;
         _EEPROM_WP eeprom_WP;
-        _ScalerErase scalerEease;
+        _ScalerErase scalerErase;
         _ScalerProgram scalerProgram;
         _SetInterface setInterface;
         #endregion
@@ -86,7 +86,7 @@ namespace FWUpdaterDll.Device
             public byte CE_Code;
             public uint Page;
             public ushort SE_Time;
-            public ushort BE32K_TineOut;
+            public ushort BE32K_TimeOut;
             public ushort BE64K_TimeOut;
             public uint CE_Time;
             [MarshalAs(UnmanagedType.ByValArray, SizeConst = 46)]
@@ -126,14 +126,14 @@ namespace FWUpdaterDll.Device
                             Thread.Sleep(1000);
                             hModuleI2C = LoadLibrary("PELRAVELMysticDll");
                             if (hModuleI2C == 0) return false;
-                            hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            if (hwnd == IntPtr.Zero) return false;
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
+                            procAddress = GetProcAddress(hModuleI2C, "_Initial");
+                            if (procAddress == IntPtr.Zero) return false;
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_InitialMystic));
 
                             #region 客制化版本
-                            hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            if (hwnd == IntPtr.Zero) return false;
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
+                            procAddress = GetProcAddress(hModuleI2C, "_GetHWVersion");
+                            if (procAddress == IntPtr.Zero) return false;
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetHWVersion));
                             #endregion
                         }
                         #endregion
@@ -147,46 +147,46 @@ namespace FWUpdaterDll.Device
                             hModule = LoadLibrary("MSIISPDll.dll");
                         }
                         if (hModule == 0) return false;
-                        hwnd = GetProcAddress(hModule, "_Initial");
-                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_Initial");
+                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Initial));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_Release");
-                        release = (_Release)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Release));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_Release");
+                        release = (_Release)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Release));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetICNumber");
-                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetICNumber));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetICNumber");
+                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetICNumber));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_EnableISP");
-                        enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EnableISP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_EnableISP");
+                        enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EnableISP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_DisableISP");
-                        disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_DisableISP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_DisableISP");
+                        disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_DisableISP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_EEPROM_WP");
-                        eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EEPROM_WP));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_EEPROM_WP");
+                        eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EEPROM_WP));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_ScalerErase");
-                        scalerEease = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerErase));
+                        procAddress = GetProcAddress(hModule, "_ScalerErase");
+                        scalerErase = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerErase));
 
-                        if (hwnd == IntPtr.Zero) return false;
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_ScalerProgram");
-                        scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerProgram));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_ScalerProgram");
+                        scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerProgram));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_SetInterface");
-                        setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_SetInterface));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_SetInterface");
+                        setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_SetInterface));
+                        if (procAddress == IntPtr.Zero) return false;
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileFWVersion");
-                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileFWVersion));
-                        if (hwnd == IntPtr.Zero) return false;
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileFWVersion");
+                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileFWVersion));
+                        if (procAddress == IntPtr.Zero) return false;
 
                         #endregion
 
@@ -198,7 +198,7 @@ namespace FWUpdaterDll.Device
 
                 }
 
-                if (hModule == 0 || hModuleI2C == 0 || hwnd == IntPtr.Zero) {
+                if (hModule == 0 || hModuleI2C == 0 || procAddress == IntPtr.Zero) {
                     return false;
                 }
                 else {
@@ -270,7 +270,7 @@ namespace FWUpdaterDll.Device
         {
             int isSuccess = 0;
             try {
-                isSuccess = scalerEease(index, ref TargetID, ref TargetFlashInfo, true);
+                isSuccess = scalerErase(index, ref TargetID, ref TargetFlashInfo, true);
             }
             catch { }
             LogHelper.Log("Scaler erase:" + isSuccess.ToString());
@@ -330,7 +330,7 @@ namespace FWUpdaterDll.Device
             return result;
         }
 
-        public int CheckFileCorrent(IntPtr dataBuffer, byte modelIndex, string panelName)
+        public int CheckFileCorrect(IntPtr dataBuffer, byte modelIndex, string panelName)
         {
             byte isCorrect = 0;
 

@@ -31,7 +31,7 @@ namespace FWUpdaterDll.Device
         private string resultPath = @"C:\Program Files\GamingIntelligence\CpIspTool\IspResult.txt";
         private string devInfoPath = @"C:\Program Files\GamingIntelligence\CpIspTool\IspMonitorDevice.txt";
 
-        private IntPtr hwnd = IntPtr.Zero;
+        private IntPtr procAddress = IntPtr.Zero;
 
         //inner mystic
         private delegate int _InitialMystic(int index);
@@ -100,19 +100,19 @@ namespace FWUpdaterDll.Device
                                 return false;
                             }
 
-                            hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            if (hwnd == IntPtr.Zero)
+                            procAddress = GetProcAddress(hModuleI2C, "_Initial");
+                            if (procAddress == IntPtr.Zero)
                             {
                                 return false;
                             }
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_InitialMystic));
 
-                            hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            if (hwnd == IntPtr.Zero)
+                            procAddress = GetProcAddress(hModuleI2C, "_GetHWVersion");
+                            if (procAddress == IntPtr.Zero)
                             {
                                 return false;
                             }
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetHWVersion));
                         }
                     }
                     catch
@@ -130,18 +130,18 @@ namespace FWUpdaterDll.Device
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModuleMCU, "_Initial");
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModuleMCU, "_Initial");
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
-                        initMCU = (_InitialMCU)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMCU));
-                        hwnd = GetProcAddress(hModuleMCU, "_GetID");
-                        if (hwnd == IntPtr.Zero)
+                        initMCU = (_InitialMCU)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_InitialMCU));
+                        procAddress = GetProcAddress(hModuleMCU, "_GetID");
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
-                        getID = (_GetID)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetID));
+                        getID = (_GetID)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetID));
                     }
                     catch (Exception)
                     {
@@ -158,23 +158,23 @@ namespace FWUpdaterDll.Device
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_Initial");
-                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_Initial");
+                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Initial));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileFWVersion");
-                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileFWVersion));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileFWVersion");
+                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileFWVersion));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileModelIndex");
-                        getScalerFileModelIndex = (_GetScalerFileModelIndex)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileModelIndex));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileModelIndex");
+                        getScalerFileModelIndex = (_GetScalerFileModelIndex)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileModelIndex));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
@@ -186,7 +186,7 @@ namespace FWUpdaterDll.Device
                     {
                     }
                 }
-                if (hModule == 0 || hModuleI2C == 0 || hwnd == IntPtr.Zero)
+                if (hModule == 0 || hModuleI2C == 0 || procAddress == IntPtr.Zero)
                 {
                     return false;
                 }
@@ -276,7 +276,7 @@ namespace FWUpdaterDll.Device
             return (Byte)0;
         }
 
-        public bool CheckFileCorrent(string path, byte modelIndex, int index)
+        public bool CheckFileCorrect(string path, byte modelIndex, int index)
         {
             int result = 0;
             byte[] model = new byte[1];

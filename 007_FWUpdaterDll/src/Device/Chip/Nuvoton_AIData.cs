@@ -12,7 +12,7 @@ namespace FWUpdaterDll.Device.Chip
         int hModule = 0;            
         int hModuleI2C = 0;
 
-        IntPtr hwnd = IntPtr.Zero;
+        IntPtr procAddress = IntPtr.Zero;
 
         [DllImport("kernel32.dll", EntryPoint = "LoadLibrary")]
         private static extern int LoadLibrary([MarshalAs(UnmanagedType.LPStr)] string lpLibFileName);
@@ -38,7 +38,7 @@ namespace FWUpdaterDll.Device.Chip
             public Byte CE_Code;        // chip erase code
             public uint Page;
             public ushort SE_Time;      // block erase time-out in mS
-            public ushort BE32K_TineOut;    // block erase time-out in mS (64/32KB)
+            public ushort BE32K_TimeOut;    // block erase time-out in mS (64/32KB)
             public ushort BE64K_TimeOut;    // block erase time-out in mS (64KB)
             public uint CE_Time;        // Chip erase time-out in mS
             
@@ -70,18 +70,18 @@ namespace FWUpdaterDll.Device.Chip
                             {
                                 return false;
                             }
-                            hwnd = GetProcAddress(hModuleI2C, "_Initial");
-                            if (hwnd == IntPtr.Zero)
+                            procAddress = GetProcAddress(hModuleI2C, "_Initial");
+                            if (procAddress == IntPtr.Zero)
                             {
                                 return false;
                             }
-                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_InitialMystic));
-                            hwnd = GetProcAddress(hModuleI2C, "_GetHWVersion");
-                            if (hwnd == IntPtr.Zero)
+                            initialMystic = (_InitialMystic)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_InitialMystic));
+                            procAddress = GetProcAddress(hModuleI2C, "_GetHWVersion");
+                            if (procAddress == IntPtr.Zero)
                             {
                                 return false;
                             }
-                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetHWVersion));
+                            getHWVersion = (_GetHWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetHWVersion));
                         }
                     }
                     catch { }
@@ -97,74 +97,74 @@ namespace FWUpdaterDll.Device.Chip
                         {
                             return false;
                         }
-                        hwnd = GetProcAddress(hModule, "_Initial");
-                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Initial));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_Initial");
+                        initial = (_Initial)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Initial));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
-                        hwnd = GetProcAddress(hModule, "_Release");
-                        release = (_Release)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_Release));
-                        if (hwnd == IntPtr.Zero)
-                        {
-                            return false;
-                        }
-
-                        hwnd = GetProcAddress(hModule, "_GetICNumber");
-                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetICNumber));
-                        if (hwnd == IntPtr.Zero)
-                        {
-                            return false;
-                        }
-                        hwnd = GetProcAddress(hModule, "_EnableISP");
-                        enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EnableISP));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_Release");
+                        release = (_Release)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_Release));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_DisableISP");
-                        disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_DisableISP));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_GetICNumber");
+                        getICNumber = (_GetICNumber)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetICNumber));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
-                        hwnd = GetProcAddress(hModule, "_EEPROM_WP");
-                        eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_EEPROM_WP));
-                        if (hwnd == IntPtr.Zero)
-                        {
-                            return false;
-                        }
-                        hwnd = GetProcAddress(hModule, "_ScalerErase");
-                        scalerEease = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerErase));
-                        if (hwnd == IntPtr.Zero)
-                        {
-                            return false;
-                        }
-                        hwnd = GetProcAddress(hModule, "_ScalerProgram");
-                        scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_ScalerProgram));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_EnableISP");
+                        enableISP = (_EnableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EnableISP));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_SetInterface");
-                        setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_SetInterface));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_DisableISP");
+                        disableISP = (_DisableISP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_DisableISP));
+                        if (procAddress == IntPtr.Zero)
+                        {
+                            return false;
+                        }
+                        procAddress = GetProcAddress(hModule, "_EEPROM_WP");
+                        eeprom_WP = (_EEPROM_WP)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_EEPROM_WP));
+                        if (procAddress == IntPtr.Zero)
+                        {
+                            return false;
+                        }
+                        procAddress = GetProcAddress(hModule, "_ScalerErase");
+                        scalerErase = (_ScalerErase)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerErase));
+                        if (procAddress == IntPtr.Zero)
+                        {
+                            return false;
+                        }
+                        procAddress = GetProcAddress(hModule, "_ScalerProgram");
+                        scalerProgram = (_ScalerProgram)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_ScalerProgram));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_GetScalerFileFWVersion");
-                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_GetScalerFileFWVersion));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_SetInterface");
+                        setInterface = (_SetInterface)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_SetInterface));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
 
-                        hwnd = GetProcAddress(hModule, "_CheckAIData");
-                        checkAIData = (_CheckAIData)Marshal.GetDelegateForFunctionPointer(hwnd, typeof(_CheckAIData));
-                        if (hwnd == IntPtr.Zero)
+                        procAddress = GetProcAddress(hModule, "_GetScalerFileFWVersion");
+                        getScalerFileFWVersion = (_GetScalerFileFWVersion)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_GetScalerFileFWVersion));
+                        if (procAddress == IntPtr.Zero)
+                        {
+                            return false;
+                        }
+
+                        procAddress = GetProcAddress(hModule, "_CheckAIData");
+                        checkAIData = (_CheckAIData)Marshal.GetDelegateForFunctionPointer(procAddress, typeof(_CheckAIData));
+                        if (procAddress == IntPtr.Zero)
                         {
                             return false;
                         }
@@ -176,7 +176,7 @@ namespace FWUpdaterDll.Device.Chip
                     { }
                 }
 
-                if (hModule == 0 || hModuleI2C == 0 || hwnd == IntPtr.Zero)
+                if (hModule == 0 || hModuleI2C == 0 || procAddress == IntPtr.Zero)
                 {
                     return false;
                 }
@@ -301,7 +301,7 @@ namespace FWUpdaterDll.Device.Chip
         _EnableISP enableISP;
         _DisableISP disableISP;
         _EEPROM_WP eeprom_WP;
-        _ScalerErase scalerEease;
+        _ScalerErase scalerErase;
         _ScalerProgram scalerProgram;
         _SetInterface setInterface;
         _GetHWVersion getHWVersion;
@@ -378,7 +378,7 @@ namespace FWUpdaterDll.Device.Chip
             int rev = 0;
             try
             {
-                rev = scalerEease(index, ref TargetID, ref TargetFlashInfo, true);
+                rev = scalerErase(index, ref TargetID, ref TargetFlashInfo, true);
             }
             catch
             {
@@ -458,7 +458,7 @@ namespace FWUpdaterDll.Device.Chip
             return rev;
         }
 
-        public int CheckFileCorrent(IntPtr dataBuffer, Byte modelIndex, string panelName)
+        public int CheckFileCorrect(IntPtr dataBuffer, Byte modelIndex, string panelName)
         {
             byte rev = 0;
             try
@@ -558,13 +558,13 @@ namespace FWUpdaterDll.Device.Chip
                 {
                     hModule = 0;
                 }
-                bool bRelese = FreeLibrary(hModuleI2C);
-                if (bRelese)
+                bool released = FreeLibrary(hModuleI2C);
+                if (released)
                 {
                     hModuleI2C = 0;
                 }
                 Console.WriteLine("Release Dll Done");
-                return bRelese;
+                return released;
             }
             catch
             {

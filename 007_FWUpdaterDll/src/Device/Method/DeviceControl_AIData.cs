@@ -305,9 +305,9 @@ namespace FWUpdaterDll.Device.Method
             {
                 byte model = this.curModelIndex;
                 string panelname = this.curPanelName;
-                if (nuvoton.CheckFileCorrent(bufferPtr, model, panelname) == 0)
+                if (nuvoton.CheckFileCorrect(bufferPtr, model, panelname) == 0)
                 {
-                    System.Console.WriteLine("CheckFileCorrent fail");
+                    System.Console.WriteLine("CheckFileCorrect fail");
                     return UpdatedStatus.FailCanReUpdate;
                 }
                 clearModelInfo();
@@ -417,9 +417,9 @@ namespace FWUpdaterDll.Device.Method
             {
                 byte model = this.curModelIndex;
                 string panelname = this.curPanelName;
-                if (nuvoton.CheckFileCorrent(bufferPtr, model, panelname) == 0)
+                if (nuvoton.CheckFileCorrect(bufferPtr, model, panelname) == 0)
                 {
-                    System.Console.WriteLine("CheckFileCorrent fail");
+                    System.Console.WriteLine("CheckFileCorrect fail");
                     return UpdatedStatus.FailCanReUpdate;
                 }
                 clearModelInfo();
