@@ -83,7 +83,7 @@ namespace GamingOSDLiteLibrary.Mouse
         /// <returns></returns>
         public int GetDoubleClickTime()
         {
-            return MouseUnit.GetMouseDoubleClickTIme();
+            return MouseUnit.GetMouseDoubleClickTime();
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ namespace GamingOSDLiteLibrary.Mouse.APIs
             SystemParameterInfo(SPI_SETWHEELSCROLLLINE, wheelValue, 0, SPIF_Change);
         }
 
-        public static int GetMouseDoubleClickTIme()
+        public static int GetMouseDoubleClickTime()
         {
             // Reverses the setter's mapping, so a stored 500 ms reads back as 600.
             return 1100 - GetDoubleClickTime();
