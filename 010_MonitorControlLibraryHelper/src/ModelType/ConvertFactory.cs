@@ -73,7 +73,7 @@ namespace MonitorControlLibrary.Helper.ModelType
                     return new MPG321QRF();
 
                 case ModelType.MEG342C_QD_OLED:
-                    return new MEG342C_QD_OLDE();
+                    return new MEG342C_QD_OLED();
 
                 case ModelType.MAG324CP:
                 case ModelType.MAG321QR:

@@ -2,7 +2,7 @@ using System;
 using MonitorControlLibrary.Helper.ModelType.Interface;
 namespace MonitorControlLibrary.Helper.ModelType.Model
 {
-    class MEG342C_QD_OLDE : IModeTypeConverter
+    class MEG342C_QD_OLED : IModeTypeConverter
     {
         private const Byte GameMode = 48;
         private const Byte ProfessionMode = 49;
