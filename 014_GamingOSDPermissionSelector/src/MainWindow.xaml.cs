@@ -51,20 +51,20 @@ namespace GamingOSDPermissionSelector
 
         private void ChangeTheme(string type)
         {
-            string thLoc = "pack://application:,,,/OSDAppPermissionSelector;component/Resources/Dictionary/";
+            string themePath = "pack://application:,,,/OSDAppPermissionSelector;component/Resources/Dictionary/";
             switch (type)
             {
                 case "MPG":
-                    thLoc += "RD_Selector_MPG.xaml";
+                    themePath += "RD_Selector_MPG.xaml";
                     break;
                 case "MEG":
-                    thLoc += "RD_Selector_MEG.xaml";
+                    themePath += "RD_Selector_MEG.xaml";
                     break;
                 case "MAG":
-                    thLoc += "RD_Selector_MAG.xaml";
+                    themePath += "RD_Selector_MAG.xaml";
                     break;
                 default:
-                    thLoc += "RD_Selector.xaml";
+                    themePath += "RD_Selector.xaml";
                     break;
             }
 
@@ -83,11 +83,11 @@ namespace GamingOSDPermissionSelector
             {
 
             }
-            ResourceDictionary themeTheme = new ResourceDictionary();
+            ResourceDictionary themeDictionary = new ResourceDictionary();
             // A pack URI that cannot be loaded throws here, outside any try, so the exception ends
             // window construction.
-            themeTheme.Source = new Uri(thLoc, UriKind.Absolute);
-            Resources.MergedDictionaries.Add(themeTheme);
+            themeDictionary.Source = new Uri(themePath, UriKind.Absolute);
+            Resources.MergedDictionaries.Add(themeDictionary);
         }
 
         private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

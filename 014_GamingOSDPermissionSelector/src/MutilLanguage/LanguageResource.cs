@@ -22,13 +22,13 @@ namespace GamingOSDPermissionSelector.MutilLanguage
         public static void Init()
         {
             //Get OS display language
-            var cultrueInfo = CultureInfo.CurrentCulture;
-            LanguageName = cultrueInfo.Name;
+            var cultureInfo = CultureInfo.CurrentCulture;
+            LanguageName = cultureInfo.Name;
 
             //Check display language resource
             if (!IsResourceExist(LanguageName))
             {
-                LanguageName = cultrueInfo.TwoLetterISOLanguageName;
+                LanguageName = cultureInfo.TwoLetterISOLanguageName;
 
                 if (!IsResourceExist(LanguageName))
                 {
