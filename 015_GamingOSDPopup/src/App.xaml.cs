@@ -2,6 +2,7 @@
  * Allows one running popup: the first launch owns a named mutex and loads language strings, while
  * later launches signal the running popup and exit.
  */
+using GamingOSDPopup.Helper;
 using GamingOSDPopup.MutilLanguage;
 using System.Reflection;
 using System.Threading;
@@ -27,7 +28,7 @@ namespace GamingOSDPopup
             {
                 // Finds the running popup by the title set in MainWindow.xaml and posts message
                 // 4752, which that window's WndProc answers by bringing itself forward.
-                GamingOSDPopup.Helper.Win32Api.PostMessage(GamingOSDPopup.Helper.Win32Api.FindWindow(null, "GamingIntelligence Popup"), 4752, 0, 0);
+                Win32Api.PostMessage(Win32Api.FindWindow(null, "GamingIntelligence Popup"), 4752, 0, 0);
                 Shutdown();
                 return;
             }

@@ -82,9 +82,9 @@ namespace GamingOSDPopup
 
             catch { }
 
-            System.Windows.ResourceDictionary r = new System.Windows.ResourceDictionary();
-            r.Source = new Uri(path, UriKind.Absolute);
-            this.Resources.MergedDictionaries.Add(r);
+            ResourceDictionary themeDictionary = new ResourceDictionary();
+            themeDictionary.Source = new Uri(path, UriKind.Absolute);
+            this.Resources.MergedDictionaries.Add(themeDictionary);
         }
 
         private void Timer_Tick(object sender, EventArgs e)
@@ -99,7 +99,7 @@ namespace GamingOSDPopup
         {
             // The hook needs the native handle, which exists only once SourceInitialized fires and
             // not in the constructor.
-            hwndSrc = HwndSource.FromHwnd((new WindowInteropHelper(this)).Handle);
+            hwndSrc = HwndSource.FromHwnd(new WindowInteropHelper(this).Handle);
 
             handle = hwndSrc.Handle;
             hwndSrc.AddHook(new HwndSourceHook(WndProc));
