@@ -582,10 +582,10 @@ namespace SecondScreenLibrary
         private void ProcLaunchCoordinator_OnProcLaunchDone(int id, IntPtr handle, SplitWindowAction.ActionInfo info)
         {
             BoundsType bound = BoundsUtil.GetType(info.ActionBound);
-            // The names cross over: CloneName here holds the device's DeviceName, while friName
+            // The names cross over: CloneName here holds the device's DeviceName, while friendlyName
             // holds its CloneName, which is compared against display friendly names.
             string CloneName = info.Device.DeviceName;
-            string friName = info.Device.CloneName;
+            string friendlyName = info.Device.CloneName;
 
             string SelectDevName = string.Empty;
 
@@ -596,7 +596,7 @@ namespace SecondScreenLibrary
             // matches, SelectDevName stays empty.
             foreach (var dev in DevListViewModel.DisplayDevList)
             {
-                if (dev.FriendlyName.Equals(friName))
+                if (dev.FriendlyName.Equals(friendlyName))
                 {
                     SelectDevName = dev.DeviceName;
                 }
@@ -605,7 +605,7 @@ namespace SecondScreenLibrary
                     SelectDevName = dev.DeviceName;
                 }
 
-                if (dev.DeviceName.Equals(CloneName) && dev.FriendlyName.Equals(friName))
+                if (dev.DeviceName.Equals(CloneName) && dev.FriendlyName.Equals(friendlyName))
                 {
                     SelectDevName = dev.DeviceName;
                     break;

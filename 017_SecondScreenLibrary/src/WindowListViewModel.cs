@@ -460,7 +460,7 @@ namespace SecondScreenLibrary
             try
             {
                 int originSize = selectedWndList.Count;
-                int currSzie = selectedWndList.Count;
+                int currSize = selectedWndList.Count;
                 // Walks backwards from the last entry so RemoveAt does not shift entries still to
                 // be visited, and stops as soon as the size equals boundsCount. Windows with ID 0
                 // or an in-range ID are kept, so the list can stay longer than boundsCount.
@@ -471,10 +471,10 @@ namespace SecondScreenLibrary
                     {
                         selectedWndList[wndIndex].Selected = false;
                         selectedWndList.RemoveAt(wndIndex);
-                        currSzie--;
+                        currSize--;
                     }
 
-                    if (currSzie == boundsCount)
+                    if (currSize == boundsCount)
                     {
                         break;
                     }
