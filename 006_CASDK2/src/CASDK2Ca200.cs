@@ -21,24 +21,24 @@ namespace CASDK2
         public unsafe CASDK2Ca200()
         {
             global::CASDK2Ca200* allocated = (global::CASDK2Ca200*)Module1.@new(8u);
-            bool flag = false;
+            bool constructed = false;
             global::CASDK2Ca200* pImpl;
             try
             {
                 if (allocated != null)
                 {
                     pImpl = Module1.Construct(allocated);
-                    flag = true;
+                    constructed = true;
                 }
                 else
                 {
                     pImpl = null;
-                    flag = true;
+                    constructed = true;
                 }
             }
             finally
             {
-                if (!flag)
+                if (!constructed)
                 {
                     Module1.delete((void*)allocated, 8u);
                 }
@@ -139,12 +139,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strConnecString);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetConfiguration(m_pImpl, lNumber, ptr, lPort, lBaudRate, lType);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.SetConfiguration(m_pImpl, lNumber, (sbyte*)hglobalAnsi.ToPointer(), lPort, lBaudRate, lType);
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
@@ -190,12 +187,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strIpAddress);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetEthernetSetting(m_pImpl, lNumber, ptr);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.SetEthernetSetting(m_pImpl, lNumber, (sbyte*)hglobalAnsi.ToPointer());
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
@@ -209,17 +203,11 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
-                sbyte* ptr2;
-
                 IntPtr hglobalAnsi2 = Marshal.StringToHGlobalAnsi(strBtMacAddress);
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtName);
-                ptr = (sbyte*)(void*)hglobalAnsi2;
-                ptr2 = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetBluetoothSetting(m_pImpl, lNumber, ptr, ptr2);
+                result = Module1.SetBluetoothSetting(m_pImpl, lNumber, (sbyte*)hglobalAnsi2.ToPointer(), (sbyte*)hglobalAnsi.ToPointer());
                 Marshal.FreeHGlobal(hglobalAnsi2);
                 Marshal.FreeHGlobal(hglobalAnsi);
-                result = val;
             }
             return result;
         }
@@ -233,12 +221,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strBtMacAddress);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetBluetoothSetting(m_pImpl, lNumber, ptr);
+                result = Module1.SetBluetoothSetting(m_pImpl, lNumber, (sbyte*)hglobalAnsi.ToPointer());
                 Marshal.FreeHGlobal(hglobalAnsi);
-                result = val;
             }
             return result;
         }

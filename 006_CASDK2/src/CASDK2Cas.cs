@@ -76,12 +76,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetCaID(impl, lNumber, ptr);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.SetCaID(impl, lNumber, (sbyte*)hglobalAnsi.ToPointer());
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
@@ -216,12 +213,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(newVal);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.put_ChannelID(impl, ptr);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.put_ChannelID(impl, (sbyte*)hglobalAnsi.ToPointer());
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
@@ -236,12 +230,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strID);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.SetChannelID(impl, ptr);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.SetChannelID(impl, (sbyte*)hglobalAnsi.ToPointer());
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
@@ -424,12 +415,9 @@ namespace CASDK2
             }
             else
             {
-                sbyte* ptr;
                 IntPtr hglobalAnsi = Marshal.StringToHGlobalAnsi(strFileName);
-                ptr = (sbyte*)(void*)hglobalAnsi;
-                int val = Module1.LoadFlickerSensitivityFactorFromFile(impl, profile, ptr);
-                Marshal.FreeHGlobal((IntPtr)(void*)ptr);
-                result = val;
+                result = Module1.LoadFlickerSensitivityFactorFromFile(impl, profile, (sbyte*)hglobalAnsi.ToPointer());
+                Marshal.FreeHGlobal(hglobalAnsi);
             }
             return result;
         }
