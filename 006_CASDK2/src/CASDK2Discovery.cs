@@ -4,22 +4,16 @@ namespace CASDK2
     {
         public static int DestroyListOfDevices(ref CASDK2DeviceData[] pVal)
         {
-            CASDK2DeviceData[] array = pVal;
             int result;
-            if (array == null)
+            if (pVal == null)
             {
                 result = 410;
             }
             else
             {
-                int num = 0;
-                if (num < array.Length)
+                for (int num = 0; num < pVal.Length; num++)
                 {
-                    do
-                    {
-                        pVal[num] = null;
-                        num++;
-                    } while (num < pVal.Length);
+                    pVal[num] = null;
                 }
                 pVal = null;
                 result = 0;
