@@ -63,7 +63,7 @@ namespace GamingOSDLiteLibrary.Display
             RegistryUnit.TryGetKeyValue(RegistryUnit.ControlPanelPath, RegistryUnit.DPIKey, out DpiKeyVal);
             if (!String.IsNullOrEmpty(DpiKeyVal))
             {
-                int dpi = (int)((Convert.ToDouble(DpiKeyVal) / 96 - 1) / 0.25);
+                int dpi = (int)((Convert.ToDouble(DpiKeyVal) / baseDPI - 1) / 0.25);
                 if ((dpi >= 0) && (dpi < 5))
                 {
                     lastDPI = dpi;
