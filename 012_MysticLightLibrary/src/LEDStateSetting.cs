@@ -288,7 +288,7 @@ namespace MysticLightLibrary
                         {
                             XmlElement xmlclient = xml.CreateElement("Client");
                             xmlclient.SetAttribute("Number", item.Key);
-                            xmlclient.SetAttribute("Color", item.Value as string);
+                            xmlclient.SetAttribute("Color", item.Value);
                             xmlele.AppendChild(xmlclient);
                         }
                     }
@@ -317,7 +317,7 @@ namespace MysticLightLibrary
                         LEDNumList.Add(xe2.GetAttribute("Number"), xe2.GetAttribute("Color"));
                     }
 
-                    if (LEDNumList.Count != (int)GetLedCount())
+                    if (LEDNumList.Count != GetLedCount())
                         return LEDNumListStatus.LEDCountNotMatch;
                 }
             }
@@ -404,7 +404,7 @@ namespace MysticLightLibrary
             {
                 XmlElement xmlclient = xml.CreateElement("Client");
                 xmlclient.SetAttribute("Number", item.Key);
-                xmlclient.SetAttribute("Color", item.Value as string);
+                xmlclient.SetAttribute("Color", item.Value);
                 xmlele.AppendChild(xmlclient);
             }
             xml.Save(fileName);
@@ -424,7 +424,7 @@ namespace MysticLightLibrary
                 {
                     XmlElement xmlclient = xml.CreateElement("Client");
                     xmlclient.SetAttribute("Number", item.Key);
-                    xmlclient.SetAttribute("Color", item.Value as string);
+                    xmlclient.SetAttribute("Color", item.Value);
                     xmlclients.AppendChild(xmlclient);
                 }
                 xml.Save(fileName);

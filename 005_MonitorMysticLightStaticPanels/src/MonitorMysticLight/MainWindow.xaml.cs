@@ -1408,7 +1408,7 @@ namespace MonitorMysticLight
         {
             foreach (var item in controls.Children.OfType<CheckBox>())
             {
-                CheckBox check = item as CheckBox;
+                CheckBox check = item;
 
 
                 check.IsEnabled = isEnable;
@@ -1421,7 +1421,7 @@ namespace MonitorMysticLight
 
             foreach (var item in controls.Children.OfType<Rectangle>())
             {
-                Rectangle rect = item as Rectangle;
+                Rectangle rect = item;
                 if (isEnable == false)
                     rect.Visibility = Visibility.Hidden;
                 else
@@ -1464,7 +1464,7 @@ namespace MonitorMysticLight
             {
                 foreach (var item in controls.Children.OfType<CheckBox>())
                 {
-                    var cb = item as CheckBox;
+                    var cb = item;
                     if (cb != null && cb.IsChecked.Value == true)
                     {
                         cb.IsChecked = false;
@@ -1475,7 +1475,7 @@ namespace MonitorMysticLight
             {
                 foreach (var item in controls.Children.OfType<CheckBox>())
                 {
-                    var cb = item as CheckBox;
+                    var cb = item;
                     if (cb != null)
                     {
                         cb.IsChecked = true;
