@@ -13,7 +13,7 @@ namespace CASDK2
             if (ptr != null)
             {
                 Module1.Destruct(ptr);
-                Module1.delete((void*)ptr, 8u);
+                Module1.delete(ptr, 8u);
                 m_pImpl = null;
             }
         }
@@ -40,7 +40,7 @@ namespace CASDK2
             {
                 if (!constructed)
                 {
-                    Module1.delete((void*)allocated, 8u);
+                    Module1.delete(allocated, 8u);
                 }
             }
             m_pImpl = pImpl;
@@ -52,7 +52,7 @@ namespace CASDK2
             if (ptr != null)
             {
                 Module1.Destruct(ptr);
-                Module1.delete((void*)ptr, 8u);
+                Module1.delete(ptr, 8u);
                 m_pImpl = null;
             }
         }
