@@ -273,7 +273,7 @@ namespace FWUpdaterDll.Device
             catch
             {
             }
-            return (Byte)0;
+            return 0;
         }
 
         public bool CheckFileCorrect(string path, byte modelIndex, int index)

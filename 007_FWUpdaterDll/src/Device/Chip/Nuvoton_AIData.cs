@@ -342,7 +342,7 @@ namespace FWUpdaterDll.Device.Chip
                 Console.WriteLine(ex.Message);
             }
 
-            version = (int)ver;
+            version = ver;
             return rev;
         }
 
