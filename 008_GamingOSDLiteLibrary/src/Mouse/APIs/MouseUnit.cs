@@ -49,7 +49,7 @@ namespace GamingOSDLiteLibrary.Mouse.APIs
         public static void SetMouseDoubleClickTime(UInt32 clickTime)
         {
             // Inverts the caller's value: a request of 600 stores 1100 - 600 = 500 ms.
-            SystemParameterInfo(SPI_SETDOUBLECLICKTIME, (UInt32)1100 - clickTime, 0, SPIF_Change);
+            SystemParameterInfo(SPI_SETDOUBLECLICKTIME, 1100 - clickTime, 0, SPIF_Change);
         }
 
         public static void SetMouseMoveSpeed(UInt32 speed)
