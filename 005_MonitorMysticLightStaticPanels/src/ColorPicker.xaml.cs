@@ -1,6 +1,6 @@
 /*
  * Picks an LED colour with red, green and blue sliders. Every change is reported through
- * OnChageColor, with the colour itself as the sender, so the LEDs preview it. Apply sets
+ * OnChangeColor, with the colour itself as the sender, so the LEDs preview it. Apply sets
  * ApplySetting and closes the popup or menu the picker sits in; closing it any other way leaves
  * ApplySetting false, and the owner then reverts the preview.
  */
@@ -16,7 +16,7 @@ namespace MonitorMysticLight
     {
         private bool repositioning;
 
-        public event EventHandler OnChageColor;
+        public event EventHandler OnChangeColor;
 
         public ColorPicker()
         {
@@ -47,7 +47,7 @@ namespace MonitorMysticLight
 
             CustomColor = Color.FromRgb((byte)SliderR.Value, (byte)SliderG.Value, (byte)SliderB.Value);
             Preview.Fill = new SolidColorBrush(CustomColor);
-            OnChageColor?.Invoke(CustomColor, EventArgs.Empty);
+            OnChangeColor?.Invoke(CustomColor, EventArgs.Empty);
         }
 
         private void ApplyButton_Click(object sender, RoutedEventArgs e)

@@ -97,7 +97,7 @@ namespace MonitorMysticLight.StaticPanels
 
         /// <summary>
         /// Does nothing if the popup is already open, so a second call keeps the first target and
-        /// seed colour. The Closed and OnChageColor subscriptions are added once per opening and
+        /// seed colour. The Closed and OnChangeColor subscriptions are added once per opening and
         /// removed in ColorPickerPopup_Closed.
         /// </summary>
         public void OpenColorPicker(object sender, RoutedEventArgs e)
@@ -124,7 +124,7 @@ namespace MonitorMysticLight.StaticPanels
                 cp.Reposition();
 
                 //ColorPicker의 Color 정보가 변경 되었을 때 발생하는 Event 처리 핸들러
-                cp.OnChageColor += PickerColorChanged;
+                cp.OnChangeColor += PickerColorChanged;
                 // Records the colour the picker opened with, not later picks.
                 _lastselectedcolor = cp.CustomColor;
             }
@@ -148,7 +148,7 @@ namespace MonitorMysticLight.StaticPanels
         private void ColorPickerPopup_Closed(object sender, EventArgs e)
         {
             PopupColorPicker.Closed -= ColorPickerPopup_Closed;
-            cp.OnChageColor -= PickerColorChanged;
+            cp.OnChangeColor -= PickerColorChanged;
             _colorpickerverticaloffset = 0;
 
             OnPopupClosed?.Invoke(cp, e);

@@ -521,7 +521,7 @@ namespace MonitorMysticLight
 
             // PickerChangeColor is attached for each opening and detached in ContextMenu_Closed,
             // so picker changes reach the LEDs only while this menu is open.
-            picker.OnChageColor += PickerChangeColor;
+            picker.OnChangeColor += PickerChangeColor;
         }
 
         /// <summary>
@@ -537,7 +537,7 @@ namespace MonitorMysticLight
 
             IsColorMenuClosed = true;
             this.viewmodel.IsColorMenuClosed = this.IsColorMenuClosed;
-            picker.OnChageColor -= PickerChangeColor;
+            picker.OnChangeColor -= PickerChangeColor;
 
             // Apply path: in select-all mode every LED's brush text is written to LEDNumList,
             // otherwise only the entry for Ledselcetion. The list is then saved under the device
