@@ -1406,9 +1406,8 @@ namespace MonitorMysticLight
 
         private void UpdateColorPickerControlState(Grid controls, bool isEnable)
         {
-            foreach (var item in controls.Children.OfType<CheckBox>())
+            foreach (CheckBox check in controls.Children.OfType<CheckBox>())
             {
-                CheckBox check = item;
 
 
                 check.IsEnabled = isEnable;
@@ -1419,9 +1418,8 @@ namespace MonitorMysticLight
                     check.Visibility = Visibility.Visible;
             }
 
-            foreach (var item in controls.Children.OfType<Rectangle>())
+            foreach (Rectangle rect in controls.Children.OfType<Rectangle>())
             {
-                Rectangle rect = item;
                 if (isEnable == false)
                     rect.Visibility = Visibility.Hidden;
                 else
@@ -1462,9 +1460,8 @@ namespace MonitorMysticLight
         {
             if (viewmodel.ColorSelectAll == false)
             {
-                foreach (var item in controls.Children.OfType<CheckBox>())
+                foreach (var cb in controls.Children.OfType<CheckBox>())
                 {
-                    var cb = item;
                     if (cb != null && cb.IsChecked.Value == true)
                     {
                         cb.IsChecked = false;
@@ -1473,9 +1470,8 @@ namespace MonitorMysticLight
             }
             else
             {
-                foreach (var item in controls.Children.OfType<CheckBox>())
+                foreach (var cb in controls.Children.OfType<CheckBox>())
                 {
-                    var cb = item;
                     if (cb != null)
                     {
                         cb.IsChecked = true;
